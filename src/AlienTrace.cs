@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AlienTrace : MonoBehaviour 
+{
+	void OnClick()
+	{
+		if(InGame_Event.isInGameEvent)
+		{
+		}
+	}
+}
