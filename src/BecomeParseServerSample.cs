@@ -361,14 +361,14 @@ public class UserData
 	}
 
 	/// <summary>
-	/// Both accessors ignore mUserCash. The getter always returns 25252525, and the setter always
-	/// writes that same constant and discards the value passed in.
+	/// Kept as a string like the other numbers; the getter parses it on every read, so the cash
+	/// read is the last value set.
 	/// </summary>
 	public long userCash 
 	{
-		get { return long.Parse("25252525"); }
+		get { return long.Parse(mUserCash); }
 
-		set { mUserCash = "25252525"; }
+		set { mUserCash = value.ToString(); }
 	}
 
 	public int userFarmerCount

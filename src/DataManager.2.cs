@@ -6,7 +6,7 @@ using System.Text;
 /// Singleton that builds the in-memory player profile from locally stored preferences and hands it
 /// to DataInfo.
 /// </summary>
-public class DataManager : MonoSingleton<DataManager> 
+public partial class DataManager : MonoSingleton<DataManager> 
 {
 	/// <summary>
 	/// Rebuilds every list in the profile from local storage, counts cleared missions into

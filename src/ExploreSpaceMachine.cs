@@ -207,7 +207,7 @@ public class ExploreSpaceMachine : MonoBehaviour
 
 	void OnClick()
 	{
-		if( MonoSingleton<InGame_Event>.Instance.mFeverTime != TYPE_FEVER.NONE)
+		if( MonoSingleton<InGame_Event>.Instance.mFeverTime != InGame_Event.FEVER_TIME.NONE)
 			return;
 
 		GameObject t_balloon = gameObject.transform.FindChild("balloon").gameObject;

@@ -243,7 +243,7 @@ public class FarmAlien : MonoBehaviour
                 // with FindRareMineralNo.
                 int findNormalCropNo = DataManager.Instance.FindRareCropNo()+1;
                 int normalCrop = iRandom.Range(1, 6);
-                DataManager.Instance.SetUserCropMineralData(DataManager.CROP_MINERAL_TYPE.CROP, findNormalCropNo, 2, normalCrop, true, true);   // type 2
+                DataManager.Instance.SetUserCropMineralData((int)ITEM_TYPE.CORP, findNormalCropNo, 2, normalCrop, true, true);   // type 2
                 // Reward
                 mReward.transform.FindChild("crop").FindChild("Label").GetComponent<UILabel>().text = string.Format("+{0}", normalCrop);
                 mReward.transform.FindChild("crop").gameObject.SetActive(true);
@@ -255,7 +255,7 @@ public class FarmAlien : MonoBehaviour
                 int findNormalMineralNo = DataManager.Instance.FindRareMineralNo() + 1;
 
                 int normalMineral = iRandom.Range(1, 6);
-                DataManager.Instance.SetUserCropMineralData(DataManager.CROP_MINERAL_TYPE.MINERAL, findNormalMineralNo, 2, normalMineral, true, true);  // type 2
+                DataManager.Instance.SetUserCropMineralData((int)ITEM_TYPE.MINERAL, findNormalMineralNo, 2, normalMineral, true, true);  // type 2
                 // Reward
                 mReward.transform.FindChild("mineral").FindChild("Label").GetComponent<UILabel>().text = string.Format("+{0}", normalMineral);
                 mReward.transform.FindChild("mineral").gameObject.SetActive(true);

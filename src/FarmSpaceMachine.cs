@@ -668,7 +668,7 @@ public class FarmSpaceMachine : MonoBehaviour {
                     totalCount *= 2;
                 }
 
-                DataManager.Instance.SetUserCropMineralData(DataManager.CROP_MINERAL_TYPE.CROP, mFindCropNo, mFindCropType, totalCount);
+                DataManager.Instance.SetUserCropMineralData((int)ITEM_TYPE.CORP, mFindCropNo, mFindCropType, totalCount);
             }
             else if (mFindCropType == 2)
             {
@@ -703,7 +703,7 @@ public class FarmSpaceMachine : MonoBehaviour {
                     totalCount *= 2;
                 }
 
-                DataManager.Instance.SetUserCropMineralData(DataManager.CROP_MINERAL_TYPE.CROP, mFindCropNo, mFindCropType, totalCount);
+                DataManager.Instance.SetUserCropMineralData((int)ITEM_TYPE.CORP, mFindCropNo, mFindCropType, totalCount);
             }
 
 

@@ -152,7 +152,7 @@ public class MainPopup : EventManagerSingleTone<MainPopup> {
     /// callback is never stored. Opening a popup that is already open pushes it again, so one close
     /// only pops one of the entries.
     /// </summary>
-    public void OpenPopUP(string objName, string text, CALLBACK callback, object caller, bool twoBtn = false)
+    public void OpenPopUP(string objName, string text = null, CALLBACK callback = null, object caller = null, bool twoBtn = false)
     {
         checkGameobject = checkGameObject(objName);
         // An unknown name leaves checkGameobject null, which also replaces any popup tracked

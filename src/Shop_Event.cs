@@ -488,7 +488,7 @@ public class Shop_Event : EventManager {
 			break;
 		}
 
-		StartMain.Instance.SendStats(Strings.STATS_TYPE.BUY_BUFF_FOR_USER, buffType);
+		StartMain.Instance.SendStats(StartMain.STATS.BUY_BUFF_FOR_USER, buffType);
 		
 		#endregion
 	}

@@ -603,14 +603,14 @@ public class SpaceShip_Event : EventManagerSingleTone<SpaceShip_Event>
 						long removeCalcData = mixRatioFloor * changeRatio;
 
 						//합성에 필요한 골드량
-						long sumGold = mixRatioFloor * MonoSingleton<DataManager>.Instance.SumMixGold(plusMixItemData.changeGold);
+						long sumGold2 = mixRatioFloor * MonoSingleton<DataManager>.Instance.SumMixGold(plusMixItemData.changeGold);
 
 						finalPlusCount = mixRatioFloor;
-						finalSumGold += sumGold;
+						finalSumGold += sumGold2;
 
 						// Both the single step's cost and the running total are checked against
 						// gold. A failing step stops the plan, and earlier steps stay in the list.
-						if(ScottGarland.BigInteger.Parse(ud.userGold) < sumGold)
+						if(ScottGarland.BigInteger.Parse(ud.userGold) < sumGold2)
 						{
 							isActive = false;
 							break;
@@ -632,7 +632,7 @@ public class SpaceShip_Event : EventManagerSingleTone<SpaceShip_Event>
 						calcTable.Add("plusMineralNo", plusMixItemData.no);
 						calcTable.Add("plusMineralType", plusMixItemData.type);
 						calcTable.Add("plusMineralCount", mixRatioFloor);
-						calcTable.Add("sumGold", sumGold);
+						calcTable.Add("sumGold", sumGold2);
 						addBatchMixTableList.Add(calcTable);
 					}
 				}//else

@@ -59,6 +59,13 @@ public class StartMain : MonoSingleton<StartMain>
 		FIRST_TIME_EXPERIENCE,
 		BUY
 	}
+
+	// SendStats type codes that callers name (the others are passed as numbers)
+	public static class STATS
+	{
+		public const int SPACE_UPGRADE = 1;			// MACHINE_1_KEY: space base level 5/10/15/20
+		public const int BUY_BUFF_FOR_USER = 19;	// ITEM_KEY: the shop's buff items
+	}
 	
 	private Queue<VIDEO_AD> mVideoAdRewardQueue = new Queue<VIDEO_AD>();
 	public enum VIDEO_AD

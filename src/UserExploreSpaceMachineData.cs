@@ -1,0 +1,25 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// One owned explore space machine (an item of UserData.exploreSpaceMachineList): the same fields
+/// as UserFarmSpaceMachineData plus collectList, the minerals the machine holds.
+/// </summary>
+public class UserExploreSpaceMachineData
+{
+    private string mNo = "0";
+    private string mLevel = "0";
+    private string mFloor = "0";
+    private string mPosX = "0";
+    private string mPosY = "0";
+    private string mPosZ = "0";
+    private List<UserExplorerMineralData> mCollectList = new List<UserExplorerMineralData>();
+
+    public int no { get { return int.Parse(mNo); } set { mNo = value.ToString(); } }
+    public int level { get { return int.Parse(mLevel); } set { mLevel = value.ToString(); } }
+    public int floor { get { return int.Parse(mFloor); } set { mFloor = value.ToString(); } }
+    public float posX { get { return float.Parse(mPosX); } set { mPosX = value.ToString(); } }
+    public float posY { get { return float.Parse(mPosY); } set { mPosY = value.ToString(); } }
+    public float posZ { get { return float.Parse(mPosZ); } set { mPosZ = value.ToString(); } }
+    public List<UserExplorerMineralData> collectList { get { return mCollectList; } set { mCollectList = value; } }
+}
