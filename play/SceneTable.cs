@@ -7,8 +7,18 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public static class SceneTable
+public static partial class SceneTable
 {
+	// What each area of the game adds to the scenes for its jobs (SceneTable.<Area>.cs).
+	static partial void FarmingInGame(InGame_Event world, MenuBar menu, InGamePopup popups, List<GameObject> stores);
+	static partial void ExploringInGame(InGame_Event world, MenuBar menu, InGamePopup popups, List<GameObject> stores);
+	static partial void ExploringScenes();
+	static partial void BaseInGame(InGame_Event world, MenuBar menu, InGamePopup popups, List<GameObject> stores);
+	static partial void MenusInGame(InGame_Event world, MenuBar menu, InGamePopup popups, List<GameObject> stores);
+	static partial void MenusIntroMain(Intro_Main intro, IntroMainPopup popups);
+	static partial void MenusStart(StartMain startMain, MainPopup popups);
+	static partial void MenusScenes();
+
 	public const string FirstScene = "scene_start";
 
 	public static void Register()
@@ -22,6 +32,8 @@ public static class SceneTable
 		Engine.RegisterScene("scene_character_create", BuildCharacterCreate);
 		Engine.RegisterScene("scene_intro_story", BuildIntroStory);
 		Engine.RegisterScene("scene_ingame", BuildInGame);
+		ExploringScenes();
+		MenusScenes();
 	}
 
 	// ---- building blocks
@@ -136,6 +148,7 @@ public static class SceneTable
 		main.NetworkFail = Popup<NetworkFail_Event>(popups, "NetworkFail").gameObject;
 		main.GameCenterLogin = Popup<GameCenterLogin_Event>(popups, "GameCenterLogin").gameObject;
 		Obj("Tutorial_toast", popups);
+		MenusStart(startMain, main);
 	}
 
 	static void BuildIntroMain()
@@ -169,6 +182,7 @@ public static class SceneTable
 		Bind(sliders.mEffectSlider.gameObject, sliders, "effectVolume", 0f);
 		option.mCheck = Obj("check", option.gameObject);
 		manager.ReservationReward = BlankPopup(popups, "ReservationReward");
+		MenusIntroMain(intro, manager);
 	}
 
 	/// The intro: scroll effects only; its last button marks the intro seen and goes on to
@@ -195,15 +209,63 @@ public static class SceneTable
 		Obj("touchtostart", root);
 	}
 
+	/// The in-game scene: the world (InGame_Event builds it from the user data with the prefabs
+	/// below), the menu bar with its stores, the popups and the tutorial.
 	static void BuildInGame()
 	{
 		GameObject root = Scene<InGameScene>("scene_ingame");
-		Add<InGame_Event>(root, "InGame");
+		InGame_Event world = Add<InGame_Event>(root, "InGame");
+		world.mFarmerObject = FarmerPrefab();
+		world.mExplorerObject = ExplorerPrefab();
+		world.mExploreFloorObject = Engine.CreatePrefab("explore_floor");
+		ExploreFloor floor = world.mExploreFloorObject.AddComponent<ExploreFloor>();
+		floor.mMineralObj = Enumerable.Range(1, 5).Select(i => MineralSpot(world.mExploreFloorObject, "mineral_" + i)).ToArray();
+		world.mFarmMachineObjects = new[] { "o2_1", "o2_2", "o2_3", "o2_4", "h2o_1", "h2o_2", "h2o_3", "h2o_4" }
+			.Select(n => Engine.CreatePrefab(n)).ToArray();
 		MenuBar menu = Add<MenuBar>(root, "MenuBar");
 		menu.mMoveBtns = Kids(menu.gameObject, true, "menu_btns", "back_btns", "close_btns");
 		menu.mBuffIcons = Kids(menu.gameObject, true, "buff_1", "buff_2", "buff_3", "buff_4", "buff_5");
-		menu.mStoreObjects = new GameObject[0];
-		Add<InGamePopup>(root, "InGamePopup");
+		GameObject popupRoot = Obj("InGamePopup", root);
+		InGamePopup popups = popupRoot.AddComponent<InGamePopup>();
+		popups.LevelUp = BlankPopup(popupRoot, "LevelUp");
+		popups.CharacterOut = BlankPopup(popupRoot, "CharacterOut");
+		popups.FarmerExplorerRefresh = BlankPopup(popupRoot, "FarmerExplorerRefresh");
+		popups.ShortageMaterial = BlankPopup(popupRoot, "ShortageMaterial");
+		popups.ReservationReward = BlankPopup(popupRoot, "ReservationReward");
 		Add<InGame_Tutorial>(root, "Tutorial");
+		List<GameObject> stores = new List<GameObject>();
+		FarmingInGame(world, menu, popups, stores);
+		ExploringInGame(world, menu, popups, stores);
+		BaseInGame(world, menu, popups, stores);
+		MenusInGame(world, menu, popups, stores);
+		menu.mStoreObjects = stores.ToArray();
+	}
+
+	/// A farmer: the crop icon that a tap collects, the icons that fly up on a harvest.
+	static GameObject FarmerPrefab()
+	{
+		GameObject prefab = Engine.CreatePrefab("farmer");
+		Farmer farmer = prefab.AddComponent<Farmer>();
+		farmer.mCropIcon = Obj("crop_icon", prefab, false);
+		Bind(farmer.mCropIcon, farmer, "GetCrop");
+		farmer.mGetCropIcons = Enumerable.Range(1, 3).Select(i => Add<UISprite>(prefab, "get_crop_" + i, false).gameObject).ToArray();
+		return prefab;
+	}
+
+	/// An explorer: the balloon of the mineral found, which a tap collects.
+	static GameObject ExplorerPrefab()
+	{
+		GameObject prefab = Engine.CreatePrefab("explorer");
+		Explorer explorer = prefab.AddComponent<Explorer>();
+		Bind(Obj("balloon", prefab, false), explorer, "GetMineral");
+		return prefab;
+	}
+
+	static GameObject MineralSpot(GameObject floor, string name)
+	{
+		GameObject spot = Obj(name, floor, false);
+		spot.AddComponent<Explore_Mineral>();
+		Obj("get", Add<UISprite>(spot, "icon").gameObject, false);
+		return spot;
 	}
 }

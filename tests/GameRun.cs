@@ -91,9 +91,14 @@ public sealed class GameRun : IDisposable
 	/// "DataInfo.Instance.getUserData().userName" or "PlayerPrefs.GetString(\"user_name\")".
 	public object Eval(string path)
 	{
+		return Resolve(path, out Type _);
+	}
+
+	object Resolve(string path, out Type type)
+	{
 		List<string> parts = Split(path);
 		int used = 0;
-		Type type = null;
+		type = null;
 		for( int i = 1; i <= parts.Count && type == null; i++ )
 		{
 			type = FindType(string.Join(".", parts.Take(i)));
@@ -110,11 +115,12 @@ public sealed class GameRun : IDisposable
 		return value;
 	}
 
-	/// Calls a method on a value that Eval reads, e.g. Call("DataManager.Instance", "SetUserCash", 100L).
+	/// Calls a method on a value that Eval reads (or a static one of a type), inside a frame, e.g.
+	/// Call("DataManager.Instance", "SetUserCash", 100L).
 	public object Call(string path, string method, params object[] args)
 	{
-		object target = Eval(path);
-		MethodInfo info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+		object target = Resolve(path, out Type type);
+		MethodInfo info = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
 			.First(m => m.Name == method && m.GetParameters().Length >= args.Length && m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
 		args = args.Concat(info.GetParameters().Skip(args.Length).Select(p => p.DefaultValue)).ToArray();
 		object result = null;
