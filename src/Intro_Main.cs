@@ -587,7 +587,7 @@ public class Intro_Main : EventManagerSingleTone<Intro_Main>
         {
             DebugMode.log("애플 로그인");
             MonoSingleton<StartMain>.Instance.mDataLoad.SetActive(true);
-            LoginAction();
+            MonoSingleton<LoginManager>.Instance.AppleGameCenterLoginIn();
         }
         else if ("guest_login".Equals(gui.name))
         {

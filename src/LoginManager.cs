@@ -320,8 +320,8 @@ public class LoginManager : MonoSingleton<LoginManager>
         string loginType = string.Empty;
 
         // Merges every queued load result into one UserData, so all three tables must have arrived
-        // before this runs. The queue is read but never dequeued, so results from an earlier login
-        // stay in it and are merged again on the next pass.
+        // before this runs. The queue is emptied after the merge, so a later login merges only its
+        // own results.
         foreach (Hashtable ht in mDataLoadSuccess)
         {
             string type = ht["type"] as string;
@@ -750,6 +750,7 @@ public class LoginManager : MonoSingleton<LoginManager>
 
 			MonoSingleton<StartMain>.Instance.mDataLoad.SetActive(false);
         }
+        mDataLoadSuccess.Clear();
 
         // An empty name in the current local data means there is no profile on the device yet. Off
         // the intro scene, this case applies nothing.

@@ -1,0 +1,177 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+// Start-up, account and save (J1-J14, J18), from the start through the same commands.
+public class StartTests
+{
+	static string Scene(GameRun run)
+	{
+		return run.Text("BCSceneManager.Instance.CurrentScene().name");
+	}
+
+	static string Pref(GameRun run, string key)
+	{
+		return run.Text("UnityEngine.PlayerPrefs.GetString(\"" + key + "\")");
+	}
+
+	static int PrefInt(GameRun run, string key)
+	{
+		return (int)run.Eval("PlayerPrefsManager.getPrefsInt(\"" + key + "\")");
+	}
+
+	[Fact]
+	public void J1_J3_StartSyncsServerTimeThenSplashThenPermissionGrantedIntroScreen()
+	{
+		using GameRun run = new GameRun();
+		run.Do("wait 2");
+		Assert.Equal("scene_splash", Scene(run));
+		Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d$", run.Text("StartMain.serverTime"));
+		run.Do("wait 6", "show scene_intro_main");
+		Assert.Equal("scene_intro_main", Scene(run));
+		Assert.Contains("touchtostart", run.Shown());
+		Assert.Empty(run.Errors);
+	}
+
+	[Fact]
+	public void J1_WithoutTheServerTimeTheNetworkFailPopupShowsAndTheGameDoesNotStart()
+	{
+		using GameRun run = new GameRun(null, ("GAME_SERVER", "off"));
+		run.Do("wait 14", "show MainPopup");
+		Assert.Contains("NetworkFail", run.Shown());
+		Assert.Equal("", run.Text("StartMain.serverTime"));
+		Assert.Null(run.Eval("AudioController.CurrentMusic"));
+		run.Do("click NetworkFail/yes");
+		Assert.True((bool)run.Eval("UnityEngine.Engine.QuitRequested"));
+	}
+
+	[Fact]
+	public void J2_ANewerStoredVersionOpensTheVersionPopupWhoseYesOpensTheStore()
+	{
+		string dir = GameRun.NewDir();
+		Directory.CreateDirectory(Path.Combine(dir, "parse"));
+		File.WriteAllText(Path.Combine(dir, "parse", "VersionData.json"),
+			"[{\"objectId\":\"v2\",\"createdAt\":\"2026-01-01T00:00:00.000Z\",\"updatedAt\":\"2026-01-01T00:00:00.000Z\",\"data\":{\"androidVersion\":2,\"iphoneVersion\":2,\"booksLimitNo\":33}}]");
+		using GameRun run = new GameRun(dir);
+		run.Do("wait 1", "show MainPopup");
+		Assert.Contains("VersionUpdate", run.Shown());
+		run.Do("click VersionUpdate/yes");
+		Assert.StartsWith("market://details?id=", run.Text("UnityEngine.Engine.OpenedUrls[0]"));
+	}
+
+	[Fact]
+	public void J4_J5_TouchToStartShowsTheLoginChoiceAndAGuestLoginShowsTheStartButton()
+	{
+		using GameRun run = new GameRun().TouchToStart();
+		run.Do("show scene_intro_main");
+		Assert.Contains("guest_login", run.Shown());
+		run.Do("click guest_login", "click Message/two/yes", "show scene_intro_main");
+		Assert.Contains("game_start", run.Shown());
+		Assert.StartsWith("Guest_", Pref(run, "user_id"));
+		Assert.Equal(1, PrefInt(run, "login_type"));
+		Assert.Equal("GUEST", run.Text("DataManager.Instance.mLoginType"));
+	}
+
+	[Fact]
+	public void J6_J11_FacebookLoginMakesTheServerRowsAndCharacterCreationSavesToThem()
+	{
+		using GameRun run = new GameRun().TouchToStart();
+		run.Do("click facebook_login", "wait 6");
+		string id = Pref(run, "user_id");
+		Assert.StartsWith("fb_", id);
+		Assert.Equal(2, PrefInt(run, "login_type"));
+		run.Do("click game_start", "wait 2", "click scene_intro/touchtostart", "wait 2",
+			"click character_1", "type name_input Ann", "click create_btn", "wait 8");
+		string saved = File.ReadAllText(Path.Combine(run.DataDir, "parse", "UserData.json"));
+		Assert.Contains("\"userID\":\"" + id + "\"", saved);
+		Assert.Contains("\"userName\":\"Ann\"", saved);
+		Assert.True(File.Exists(Path.Combine(run.DataDir, "parse", "UserListData2.json")));
+	}
+
+	[Fact]
+	public void J7_GoogleLoginUsesThePlayerIdOfGooglePlay()
+	{
+		using GameRun run = new GameRun().TouchToStart();
+		run.Do("click game_login", "wait 6");
+		Assert.StartsWith("g_", Pref(run, "user_id"));
+		Assert.Equal(3, PrefInt(run, "login_type"));
+		Assert.Contains("\"userID\":\"g_", File.ReadAllText(Path.Combine(run.DataDir, "parse", "UserData.json")));
+	}
+
+	[Fact]
+	public void J8_J10_AGuestLinksGameCenterOnTheAccountScreen()
+	{
+		using GameRun run = new GameRun().TouchToStart();
+		run.Do("click guest_login", "click Message/two/yes", "click account", "show LoginSupport");
+		Assert.Contains("Guest : " + Pref(run, "user_id"), run.Shown());
+		run.Do("click LoginSupport/apple_login", "wait 6");
+		Assert.StartsWith("gc_", Pref(run, "user_id"));
+		Assert.Equal(4, PrefInt(run, "login_type"));
+		run.Do("click account", "show LoginInfo");
+		Assert.Contains("GameCenter : " + Pref(run, "user_id"), run.Shown());
+	}
+
+	[Fact]
+	public void J9_ASocialLoginWithDataOnBothSidesAsksWhichSaveWins()
+	{
+		string server = GameRun.NewDir();
+		using( GameRun first = new GameRun(server).TouchToStart() )
+		{
+			first.Do("click facebook_login", "wait 6", "click game_start", "wait 2", "click scene_intro/touchtostart", "wait 2",
+				"click character_1", "type name_input Ann", "click create_btn", "wait 8");
+		}
+		string device = GameRun.NewDir();
+		using( GameRun guest = new GameRun(device).NewPlayer("Tom") ) { }
+		File.Copy(Path.Combine(server, "signin_fb.txt"), Path.Combine(device, "signin_fb.txt"));
+		foreach( string file in Directory.GetFiles(Path.Combine(server, "parse")) )
+		{
+			Directory.CreateDirectory(Path.Combine(device, "parse"));
+			File.Copy(file, Path.Combine(device, "parse", Path.GetFileName(file)));
+		}
+		using( GameRun run = new GameRun(device).TouchToStart() )
+		{
+			run.Do("click account", "click LoginSupport/facebook_login", "wait 4", "show IntroMainPopup");
+			Assert.Contains("LoadData", run.Shown());
+			run.Do("click LoadData/toclient", "wait 7");
+			Assert.Equal("Ann", run.Text("DataInfo.Instance.getUserData().userName"));
+			Assert.Equal(2, PrefInt(run, "login_type"));
+		}
+	}
+
+	[Fact]
+	public void J12_J14_ANewPlayerPassesTheIntroAndNamesACharacterToReachTheFarm()
+	{
+		using GameRun run = new GameRun().TouchToStart();
+		run.Do("click guest_login", "click Message/two/yes", "click game_start", "wait 2");
+		Assert.Equal("scene_intro", Scene(run));
+		run.Do("click scene_intro/touchtostart", "wait 2", "click create_btn", "show Message");
+		Assert.Contains("Choose", run.Shown());
+		run.Do("click Message/one/yes", "click character_3", "click create_btn", "show Message");
+		Assert.Contains("Enter", run.Shown());
+		run.Do("click Message/one/yes", "type name_input Mia", "click create_btn", "wait 8");
+		Assert.Equal("scene_intro_story", Scene(run));
+		run.Do("click scene_intro_story/touchtostart", "wait 6", "show MenuBar");
+		Assert.Equal("scene_ingame", Scene(run));
+		string shown = run.Shown();
+		Assert.Contains("name_Label \"Mia\"", shown);
+		Assert.Contains("mGoldTxt \"0\"", shown);
+		Assert.Contains("mCashTxt \"0\"", shown);
+		Assert.Empty(run.Errors);
+	}
+
+	[Fact]
+	public void J18_HomeGoesBackToTheMainScreenAndTheNextStartLoadsThePlayer()
+	{
+		string dir = GameRun.NewDir();
+		using( GameRun run = Steps.InGame(7, "0", dir) )
+		{
+			run.Do("click MenuBar/home", "click GoMain/two/yes", "wait 2");
+			Assert.Equal("scene_intro_main", Scene(run));
+			Assert.NotEqual("", Pref(run, "absence_time"));
+		}
+		using GameRun next = new GameRun(dir).TouchToStart();
+		next.Do("click game_start", "wait 6", "show MenuBar");
+		Assert.Equal("scene_ingame", Scene(next));
+		Assert.Contains("mCashTxt \"7\"", next.Shown());
+	}
+}
