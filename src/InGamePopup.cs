@@ -3,12 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Shows the popups of the in-game scene by name and keeps them in a stack, the way MainPopup does,
-/// so the most recently opened popup is the one the next close acts on.
+/// The popups of the in-game scene, opened by name (PopupManager keeps the stack).
 /// </summary>
-public class InGamePopup : EventManagerSingleTone<InGamePopup> {
+public class InGamePopup : PopupManager<InGamePopup> {
 
-	public GameObject checkGameobject;
 	public GameObject CharacterInfo;
 	public GameObject AlienInfo;
 	public GameObject MachineInfo;
@@ -25,98 +23,8 @@ public class InGamePopup : EventManagerSingleTone<InGamePopup> {
 	public GameObject PeriodLimit;
 	public GameObject BuyCashReward;
 
-	/// <summary>
-	/// Mirrors the Hashtable stack one for one.
-	/// </summary>
-	public Stack<GameObject> popupStack = new Stack<GameObject>();
-
-	public delegate void CALLBACK(bool bOK, object caller);
-
-	/// <summary>
-	/// Each entry holds "gameObject", "callback" and "caller" for one open popup.
-	/// </summary>
-	private Stack< Hashtable > stack = new Stack< Hashtable >();
-
-	public override void OnClick(GameObject gui)
+	protected override void SetContents(string objName, string text, object caller, bool twoBtn)
 	{
-		if( gui.name.Equals("yes") )
-		{
-			ClosePopUP(true);
-		}
-		else if( gui.name.Equals("cancel") )
-		{
-			ClosePopUP(false);
-		}
-		else if( gui.name.Equals("close") )
-		{
-			// Closes without a result; the stored callback is dropped.
-			ClosePopUP();
-		}
-	}
-
-	/// <summary>
-	/// Hides the top popup and discards its callback.
-	/// </summary>
-	public void ClosePopUP()
-	{
-		if( stack.Count > 0 )
-		{
-			Hashtable t = stack.Pop();
-			GameObject go = t["gameObject"] as GameObject;
-			go.SetActive(false);
-		}
-
-		if( popupStack.Count > 0 )
-		{
-			popupStack.Pop();
-		}
-		else
-		{
-			checkGameobject = null;
-		}
-	}
-
-	/// <summary>
-	/// Hides the top popup, then calls its callback with the result and the caller it was opened
-	/// with.
-	/// </summary>
-	public void ClosePopUP(bool bOK)
-	{
-		if( stack.Count > 0 )
-		{
-			Hashtable t = stack.Pop();
-			GameObject go = t["gameObject"] as GameObject;
-			go.SetActive(false);
-
-			CALLBACK callback = t["callback"] as CALLBACK;
-			if( callback != null )
-			{
-				callback(bOK, t["caller"]);
-			}
-		}
-
-		if( popupStack.Count > 0 )
-		{
-			popupStack.Pop();
-		}
-		else
-		{
-			checkGameobject = null;
-		}
-	}
-
-	/// <summary>
-	/// objName must be one of the names in checkGameObject, otherwise nothing opens. The popup's
-	/// contents are set before it is activated, because the popup scripts read them in OnEnable.
-	/// </summary>
-	public void OpenPopUP(string objName, string text = null, CALLBACK callback = null, object caller = null, bool twoBtn = false)
-	{
-		checkGameobject = checkGameObject(objName);
-		if( checkGameobject == null )
-		{
-			return;
-		}
-
 		if( "LevelUp".Equals(objName) || "CharacterOut".Equals(objName) || "FarmerExplorerRefresh".Equals(objName) || "ShortageMaterial".Equals(objName) )
 		{
 			// Yes/no questions; the work is done by the caller's callback.
@@ -158,30 +66,12 @@ public class InGamePopup : EventManagerSingleTone<InGamePopup> {
 			Hashtable to = caller as Hashtable;
 			checkGameobject.GetComponent<SellItem_Event>().SetData((int)to["dataType"], (int)to["itemNo"], (int)to["itemType"]);
 		}
-
-		TweenAlpha ta = checkGameobject.transform.FindChild("bg").GetComponent<TweenAlpha>();
-		ta.ResetToBeginning();
-		ta.PlayForward();
-
-		TweenScale ts = checkGameobject.transform.FindChild("boxGroup").GetComponent<TweenScale>();
-		ts.ResetToBeginning();
-		ts.PlayForward();
-
-		Hashtable ht = new Hashtable();
-		ht.Add("gameObject", checkGameobject);
-		ht.Add("callback", callback);
-		ht.Add("caller", caller);
-		stack.Push(ht);
-
-		popupStack.Push(checkGameobject);
-
-		checkGameobject.gameObject.SetActive(true);
 	}
 
 	/// <summary>
 	/// Maps a name to its popup object; null for an unknown name.
 	/// </summary>
-	public GameObject checkGameObject(string objName)
+	public override GameObject checkGameObject(string objName)
 	{
 		if( "CharacterInfo".Equals(objName) )
 		{
