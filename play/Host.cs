@@ -81,6 +81,8 @@ public class Host
 		OnMain(() =>
 		{
 			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// A button linked to its receiver (ClickEventReceiver) has had its click passed on.
+			if( target.GetComponents<ClickEventReceiver>().Any(r => r.Reciver != null) ) return;
 			for( Transform t = target.transform.parent; t != null; t = t.parent )
 			{
 				MonoBehaviour receiver = t.gameObject.GetComponents<MonoBehaviour>().FirstOrDefault(TakesClick);
