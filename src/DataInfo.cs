@@ -693,7 +693,7 @@ public class DataInfo : MonoSingleton<DataInfo>
 	private System.Collections.Generic.List<LevelUpPriceData>	mMachineLevelUpPriceDataList = new System.Collections.Generic.List<LevelUpPriceData>();	// space machine level-up prices
 	private System.Collections.Generic.List<SkillOpenData>	mSkillOpenDataList = new System.Collections.Generic.List<SkillOpenData>();	// skill opening levels
 	private System.Collections.Generic.List<SkillPriceData>	mSkillPriceDataList = new System.Collections.Generic.List<SkillPriceData>();	// skill prices
-	private PeriodLimitData	mPeriodLimitData;
+	private PeriodLimitData	mPeriodLimitData = new PeriodLimitData();	// no sale running: a blank record
 	private System.Collections.Generic.List<LetterData>	mLetterDataList = new System.Collections.Generic.List<LetterData>();
 	private UserData	mUserData;
 

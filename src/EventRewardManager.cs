@@ -197,7 +197,7 @@ public class EventRewardManager : MonoSingleton<EventRewardManager> {
     /// Columns: [0] id, [3] type, [4] character or item index, [5] cash. The package tables keep a
     /// count in [5] and cash in [6]. int.Parse throws if a table cell is not a number.
     /// </summary>
-    private void SetCouponReward(string product_id) {
+    public void SetCouponReward(string product_id) {
         bool isSuccess = false;
         for (int i = 0; i < Strings.BILLING_GROUP_PREMIUM.Length; i++) {
             string[] product = Strings.BILLING_GROUP_PREMIUM[i];

@@ -458,6 +458,17 @@ public class InappRewardManager : MonoSingleton<InappRewardManager>
 
 
         }
+        else
+        {
+            // sft_pre* / sft_pck* (PremiumPackagePopup, Shop get_buy): what the coupon path gives for them, at their INAPP_KEY price.
+            MonoSingleton<EventRewardManager>.Instance.SetCouponReward(product_id);
+            string[] key = System.Array.Find(Strings.INAPP_KEY, k => k[0] == product_id);
+            if (key != null)
+                MonoSingleton<DataManager>.Instance.SetBilling(float.Parse(key[2]));
+
+            if (onInAppPurchase != null)
+                onInAppPurchase(2, product_id);
+        }
     }
 
     public void BuyReward(int type)

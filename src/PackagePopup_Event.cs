@@ -337,7 +337,7 @@ public class PackagePopup_Event : EventManager
 		}
 		mPeriodLimitTitle.transform.FindChild("period_Label").GetComponent<UILabel>().text = txt;
 		
-		mPeriodLimitTitle.transform.FindChild("comment_Label").GetComponent<UILabel>().text = string.Format(Localization.Get("INGAME_SCRIPT_90"), Localization.Get(farmerData.name));
+		mPeriodLimitTitle.transform.FindChild("comment_Label").GetComponent<UILabel>().text = string.Format(Localization.Get("INGAME_SCRIPT_90"), farmerData != null ? Localization.Get(farmerData.name) : string.Empty);
 
 		string farmerInfo = string.Empty;
 		string explorerInfo = string.Empty;

@@ -63,7 +63,7 @@ public class SellItem_Event : EventManager {
 				mItemName = Localization.Get(mCd.name);
 				mStandardSellPrice = mCd.price;
 			} else if ( mItemType == 2 ) {
-				mRcd = MonoSingleton<DataManager>.Instance.FindRareCropMineralData(mItemType, mItemNo);
+				mRcd = MonoSingleton<DataManager>.Instance.FindRareCropMineralData(mDataType, mItemNo);
 				mItemName = Localization.Get(mRcd.name);
 				mStandardSellPrice = mRcd.price;
 			}
@@ -89,9 +89,9 @@ public class SellItem_Event : EventManager {
 		mSellCount = itemCount;
 
 		mNameCount.text = string.Format("{0} {1} {2}", mItemName, NumberSymbolic.parseNumberSymbol(itemCount.ToString()), Localization.Get("INGAME_SCRIPT_68"));
-		// Unit price from CropSellPriceSum times the count, kept as long; item type 1 shows it as
-		// gold, type 2 as cash.
-		long lastPrice = MonoSingleton<SpaceBase_Event>.Instance.CropSellPriceSum(mStandardSellPrice) * itemCount;
+		// Unit price from CropSellPriceSum (MineralSellPriceSum for a mineral) times the count,
+		// kept as long; item type 1 shows it as gold, type 2 as cash.
+		long lastPrice = (mDataType == 2 ? MonoSingleton<SpaceBase_Event>.Instance.MineralSellPriceSum(mStandardSellPrice) : MonoSingleton<SpaceBase_Event>.Instance.CropSellPriceSum(mStandardSellPrice)) * itemCount;
 		mLastPrice = lastPrice;
 
 		if ( mItemType == 1 ) {

@@ -1,7 +1,7 @@
 // Stand-in for the "Become" in-app billing plugin (BecomeInappManager). It answers unpaid: a purchase
 // fails (printed "Purchase failed: <id>"; the game has no failure event) and nothing is restored.
 // Only a test's own call to PayNextPurchaseForTest() makes the next purchase succeed, once, raising
-// PurchaseSucceedEvent with that product on a later frame.
+// PurchaseSucceedEvent with that product on a later frame; RestoreForTest() reports a restore.
 using System;
 
 public class BecomeInappManager : Singleton<BecomeInappManager>
@@ -20,6 +20,13 @@ public class BecomeInappManager : Singleton<BecomeInappManager>
 	public static void PayNextPurchaseForTest()
 	{
 		payNext = true;
+	}
+
+	/// <summary>For tests only: the store reports a restored purchase of that product (on a later frame).</summary>
+	public static void RestoreForTest(string productId)
+	{
+		Product product = new Product { product_id = productId };
+		NextFrame.Run(() => RestoreSucceedEvent?.Invoke(product));
 	}
 
 	public void Init()
