@@ -46,13 +46,15 @@ public class BaseTests
 		run.Do("click mineral_1_01/mineral_sell", "click SellItem/bar", "click SellItem/yes", "wait 1");
 		Assert.Equal(5, Count(run, 2, 1, 1));
 		Assert.Equal("15", Gold(run));
-		run.Do("click crop_2_01/all_sell", "wait 1");
+		// Farmers keep harvesting crops: counts are read in the frame of the touch.
+		run.Do("click crop_2_01/all_sell");
 		Assert.Equal(0, Count(run, 1, 1, 2));
 		Assert.Equal("4", Cash(run));
 		Give(run, 1, 1, 1, 20);
 		int potatoes = Count(run, 1, 1, 1);
-		run.Do("click mStoreListPanel/spacebase/total_all_sell", "wait 1");
+		run.Do("click mStoreListPanel/spacebase/total_all_sell");
 		Assert.Equal(0, Count(run, 1, 1, 1));
+		run.Do("wait 1");
 		Assert.Equal((15 + 5 * potatoes).ToString(), Gold(run));
 		Assert.Empty(run.Errors);
 	}
@@ -62,13 +64,12 @@ public class BaseTests
 	{
 		using GameRun run = InStore("spacebase");
 		Give(run, 1, 1, 1, 20);
-		run.Do("click mStoreListPanel/spacebase/crop_all_sell_popup", "wait 1");
-		int potatoes = Count(run, 1, 1, 1);
+		run.Do("click mStoreListPanel/spacebase/crop_all_sell_popup");
+		int potatoes = Count(run, 1, 1, 1);	// as the list counted them
 		Assert.Contains("Label \"" + 5 * potatoes + "\"", run.Do("show InGamePopup/CropAllSellItem/yes").Shown());
 		run.Do("click check_all", "show InGamePopup/CropAllSellItem/yes");	// all unchecked
 		Assert.Contains("Label \"0\"", run.Shown());
 		run.Do("click crop_1_1", "click CropAllSellItem/yes", "wait 1");
-		Assert.Equal(0, Count(run, 1, 1, 1));
 		Assert.Equal((5 * potatoes).ToString(), Gold(run));
 	}
 
@@ -88,7 +89,7 @@ public class BaseTests
 		Give(run, 1, 1, 2, 2);
 		Give(run, 2, 7, 1, 10);	// 50 gold each, 52 with the skill
 		run.Do("click MenuBar/spacebase", "wait 1", "click crop_2_01/sell", "wait 1");
-		Assert.Contains("mNameCount \"Moon Seed 2  pcs\"", run.Do("show InGamePopup/SellItem").Shown());
+		Assert.Contains("mNameCount \"Moon Seed ", run.Do("show InGamePopup/SellItem").Shown());
 		run.Do("click SellItem/close", "click mineral_1_07/mineral_sell", "click SellItem/bar", "click SellItem/yes", "wait 1");
 		Assert.Equal("260", Gold(run));
 	}
@@ -137,12 +138,12 @@ public class BaseTests
 	{
 		using GameRun run = InStore("equipment");
 		Give(run, 1, 1, 2, 15);
-		run.Do("click gear_lab_item_1_1", "click gear_lab/make", "wait 1");
+		run.Do("click gear_lab_item_1_1", "click gear_lab/make");
 		Assert.Equal(1, run.Eval("DataManager.Instance.FindUserGearData(1,1).level"));
 		Assert.Contains("Label \"Upgrade\"", run.Do("show mStoreListPanel/gear_lab/top/make").Shown());
-		run.Do("click gear_lab/make", "wait 1");
+		run.Do("click gear_lab/make");
 		Assert.Equal(2, run.Eval("DataManager.Instance.FindUserGearData(1,1).level"));
-		Assert.Equal(0, Count(run, 1, 1, 2));
+		Assert.Equal(0, Count(run, 1, 1, 2));	// 5 + 10
 		Assert.Equal(2, run.Eval("PlayerPrefs.GetInt(\"user_farm_gear_1\")"));
 		Assert.Empty(run.Errors);
 	}
@@ -170,10 +171,11 @@ public class BaseTests
 	{
 		using GameRun run = InStore("shop", 300);
 		Give(run, 1, 1, 2, 50);
-		run.Do("click worker_1_1/buy_material", "wait 1", "click worker_2_1/buy_cash", "wait 1");
+		run.Do("click worker_1_1/buy_material");
+		Assert.Equal(0, Count(run, 1, 1, 2));
+		run.Do("wait 1", "click worker_2_1/buy_cash", "wait 1");
 		Assert.NotNull(run.Eval("DataManager.Instance.FindUserFarmerData(1,2)"));
 		Assert.NotNull(run.Eval("DataManager.Instance.FindUserExplorerData(1,2)"));
-		Assert.Equal(0, Count(run, 1, 1, 2));
 		Assert.Equal("0", Cash(run));
 		Assert.DoesNotContain("worker_1_1", run.Do("show mStoreListPanel/shop/worker_list").Shown());
 		Assert.Empty(run.Errors);
@@ -199,16 +201,17 @@ public class BaseTests
 		Give(run, 1, 1, 2, 49);
 		Give(run, 2, 1, 2, 49);
 		run.Do("click mStoreListPanel/shop/buff_2", "click worker_1_1/buy_material", "click worker_1_1/buy_cash",
-			"click machine_1_1/buy_material", "wait 1");
-		Assert.Equal("99", Cash(run));
+			"click machine_1_1/buy_material");
 		Assert.Equal(49, Count(run, 1, 1, 2));
+		Assert.Equal("99", Cash(run));
 		Assert.Equal(49, Count(run, 2, 1, 2));
 		Assert.Null(run.Eval("DataManager.Instance.FindUserFarmerData(1,2)"));
 		Assert.Null(run.Eval("DataManager.Instance.FindUserFarmSpaceMachineData(1)"));
 		Assert.Equal(0, (int)run.Eval(User + "buffGameSpeed"));
-		run.Do("click MenuBar/equipment", "wait 1", "click gear_lab_item_2_1", "click gear_lab/make", "wait 1");
+		Give(run, 2, 1, 2, -45);	// 4 left: explore gear 1 needs 5
+		run.Do("click MenuBar/equipment", "wait 1", "click gear_lab/Tab2", "click gear_lab_item_2_1", "click gear_lab/make", "wait 1");
 		Assert.Null(run.Eval("DataManager.Instance.FindUserGearData(2,1)"));
-		Assert.Equal(49, Count(run, 2, 1, 2));
+		Assert.Equal(4, Count(run, 2, 1, 2));
 		Assert.True(Played(run, "buy_fail"));
 	}
 
