@@ -34,26 +34,6 @@ public static partial class SceneTable
 		return prefab;
 	}
 
-	/// A list panel whose rows the script builds: a touch on a row's button reaches the script once,
-	/// through the receiver the script links to that button or, for a button it doesn't link,
-	/// through the panel (as the scene's own receivers route it).
-	static GameObject ListPanel(string name, GameObject parent, MonoBehaviour script)
-	{
-		GameObject panel = Obj(name, parent);
-		panel.AddComponent<ListRelay>().script = script;
-		return panel;
-	}
-
-	public class ListRelay : MonoBehaviour
-	{
-		public MonoBehaviour script;
-
-		void OnClick(GameObject gui)
-		{
-			if( !gui.GetComponents<ClickEventReceiver>().Any(r => r.Reciver != null) ) script.gameObject.SendMessage("OnClick", gui);
-		}
-	}
-
 	// ---- the space base: storage lists, selling, mixing, upgrade
 
 	static GameObject SpaceBaseStore()
@@ -68,8 +48,8 @@ public static partial class SceneTable
 		// The sell-all lists (AllSellItem_Event), opened from the storage tabs.
 		BindTo<InGamePopup>(Obj("crop_all_sell_popup", script.mTabGroup), "OpenPopUP", "CropAllSellItem", null, null, null, false);
 		BindTo<InGamePopup>(Obj("mineral_all_sell_popup", script.mTabGroup), "OpenPopUP", "MineralAllSellItem", null, null, null, false);
-		script.mCropListPanel = ListPanel("crop_list", script.mTabGroup, script);
-		script.mMineralListPanel = ListPanel("mineral_list", script.mTabGroup, script);
+		script.mCropListPanel = Obj("crop_list", script.mTabGroup);
+		script.mMineralListPanel = Obj("mineral_list", script.mTabGroup);
 		script.mUpgradeBtnObject = Obj("upgrade_group", store);
 		script.mUpgradeBtn = Obj("upgrade", script.mUpgradeBtnObject);
 		script.mInfoGroup = Obj("info_group", store);
@@ -97,9 +77,9 @@ public static partial class SceneTable
 		GameObject tabs = Obj("tabs", store);
 		shop.mTabs = new[] { "Tab1", "Tab2", "Tab3", "Tab4" }.Select(n => Add<UIToggle>(tabs, n)).ToArray();
 		shop.mItemListPanel = Obj("item_list", store);
-		shop.mWorkerListPanel = ListPanel("worker_list", store, shop);
-		shop.mMachineListPanel = ListPanel("machine_list", store, shop);
-		shop.mCashListPanel = ListPanel("cash_list", store, shop);
+		shop.mWorkerListPanel = Obj("worker_list", store);
+		shop.mMachineListPanel = Obj("machine_list", store);
+		shop.mCashListPanel = Obj("cash_list", store);
 		shop.mBuffItems = Enumerable.Range(1, 5).Select(i => Obj("shop_item" + i, shop.mItemListPanel)).ToArray();
 		for( int i = 0; i < 5; i++ )
 		{
@@ -127,9 +107,9 @@ public static partial class SceneTable
 		lab.mTop = Obj("top", store, false);
 		lab.mMakeBtn = Obj("make", lab.mTop);
 		Obj("shortage", lab.mTop);
-		lab.mFarmGearListPanel = ListPanel("farm_gear_list", store, lab);
-		lab.mExploreGearListPanel = ListPanel("explore_gear_list", store, lab);
-		lab.mSpaceMachineListPanel = ListPanel("machine_list", store, lab);
+		lab.mFarmGearListPanel = Obj("farm_gear_list", store);
+		lab.mExploreGearListPanel = Obj("explore_gear_list", store);
+		lab.mSpaceMachineListPanel = Obj("machine_list", store);
 		lab.mGearLabItem = Engine.CreatePrefab("gear_lab_item");
 		lab.mWorkerMachine = Row("worker_machine_item", "buy_material", "buy_cash");
 		return store;
@@ -143,7 +123,7 @@ public static partial class SceneTable
 		AllSellItem_Event popup = Popup<AllSellItem_Event>(manager, name);
 		popup.mCheckAll = Add<UIToggle>(popup.gameObject, "check_all");
 		popup.mSellBtn = Obj("yes", popup.gameObject);
-		popup.mListPanel = ListPanel("list", popup.gameObject, popup);
+		popup.mListPanel = Obj("list", popup.gameObject);
 		popup.mAllSellItemObject = Row("all_sell_item", "check");
 		return popup.gameObject;
 	}
@@ -207,7 +187,7 @@ public static partial class SceneTable
 	{
 		PremiumPackagePopup p = SelfClosingPopup<PremiumPackagePopup>(manager, "PremiumPackage");
 		p.mCheck = Add<UIToggle>(p.gameObject, "check");
-		p.mPackageListPanel = ListPanel("package_list", p.gameObject, p);
+		p.mPackageListPanel = Obj("package_list", p.gameObject);
 		p.mPremium = Row("premium_item", "get_buy");
 		p.mSlotPremium = Row("slot_premium_item", "get_buy");
 		p.mPackage = Row("package_item", "get_buy");
