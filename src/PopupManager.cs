@@ -9,6 +9,10 @@ using System.Collections.Generic;
 /// </summary>
 public abstract class PopupManager<T> : EventManagerSingleTone<T> where T : MonoSingleton<T> {
 
+	/// <summary>
+	/// The popup opened last: state of the running scene, not set in the scene.
+	/// </summary>
+	[System.NonSerialized]
 	public GameObject checkGameobject;
 
 	/// <summary>
