@@ -182,10 +182,10 @@ public partial class DataManager : MonoSingleton<DataManager > {
 			PlayerPrefsManager.setPrefsInt(farmerKey, ud.farmerList[j].position);
 			string farmerLvKey = string.Format("{0}_{1}_{2}","user_farmer_level",ud.farmerList[j].type, ud.farmerList[j].no);
 			PlayerPrefsManager.setPrefsInt(farmerLvKey, ud.farmerList[j].level);
-			// Skill keys are numbered 1..N by position and keyed by farmer no without the type, so
-			// farmers of two types that share a no also share skill flags.
+			// Skill keys are keyed by farmer no without the type, so farmers of two types that
+			// share a no also share skill flags.
 			for (int k = 1; k <= ud.farmerList[j].skillList.Count; k++) {
-				string farmerSkillKey = string.Format("{0}_{1}_{2}","user_farmer_skill",ud.farmerList[j].no, k);
+				string farmerSkillKey = string.Format("{0}_{1}_{2}","user_farmer_skill",ud.farmerList[j].no, ud.farmerList[j].skillList[k - 1]);
 				PlayerPrefsManager.setPrefsBoolean(farmerSkillKey, true);
 			}
 			string farmerEnchantKey = string.Format("{0}_{1}_{2}","user_farmer_enchant",ud.farmerList[j].type, ud.farmerList[j].no);
@@ -200,7 +200,7 @@ public partial class DataManager : MonoSingleton<DataManager > {
 			PlayerPrefsManager.setPrefsInt(explorerLvKey, ud.explorerList[i].level);
 			
 			for (int j = 1; j <= ud.explorerList[i].skillList.Count; j++) {
-				string farmerSkillKey = string.Format("{0}_{1}_{2}","user_explorer_skill",ud.explorerList[i].no, j);
+				string farmerSkillKey = string.Format("{0}_{1}_{2}","user_explorer_skill",ud.explorerList[i].no, ud.explorerList[i].skillList[j - 1]);
 				PlayerPrefsManager.setPrefsBoolean(farmerSkillKey, true);
 			}
 			

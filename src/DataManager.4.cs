@@ -94,9 +94,7 @@ public partial class DataManager : MonoSingleton<DataManager> {
                 // Keeps farmerList sorted by number. Callers may rely on this order, and it does
                 // not follow position.
                 mUd.farmerList = mUd.farmerList.OrderBy(f => f.no).ToList();
-                // The value stored under the "user_farmer" key is the list size after the add, not
-                // the position field set above.
-                PlayerPrefsManager.setPrefsInt(farmerListKey, mUd.farmerList.Count);
+                PlayerPrefsManager.setPrefsInt(farmerListKey, ud.position);
 
                 string farmerLvKey = string.Format("{0}_{1}_{2}", "user_farmer_level", type, farmerNo);
                 PlayerPrefsManager.setPrefsInt(farmerLvKey, 1);
@@ -144,7 +142,7 @@ public partial class DataManager : MonoSingleton<DataManager> {
             mUd.farmerList.Add(ud);
             
             mUd.farmerList = mUd.farmerList.OrderBy(f => f.no).ToList();
-            PlayerPrefsManager.setPrefsInt(farmerListKey, mUd.farmerList.Count);
+            PlayerPrefsManager.setPrefsInt(farmerListKey, ud.position);
 
             string farmerLvKey = string.Format("{0}_{1}_{2}", "user_farmer_level", type, farmerNo);
             PlayerPrefsManager.setPrefsInt(farmerLvKey, 1);

@@ -465,8 +465,8 @@ public partial class DataManager : MonoSingleton<DataManager>
 	}
 
 	/// <summary>
-	/// Bonuses add onto the dictionaries without clearing them first, so calling this twice counts
-	/// every skill twice. Skill types in mSkillTypeMap are left out.
+	/// Rebuilds the bonus totals from the skills in the user data. Skill types in mSkillTypeMap are
+	/// left out.
 	/// </summary>
 	public void CreateSkillValue()
 	{
@@ -474,6 +474,8 @@ public partial class DataManager : MonoSingleton<DataManager>
 		{
 			mUd = DataInfo.Instance.getUserData();
 		}
+		FARMER_SKILL_VALUE.Clear();
+		EXPLORER_SKILL_VALUE.Clear();
 		// Only the farmer list is checked for null; the explorer loop below expects its list to
 		// exist.
 		if(mUd.farmerList == null)

@@ -439,7 +439,6 @@ public void CheckLevelUpNewIcon()
 				{
 					isNew = false;
 				}
-				isNew = false;
 			}else if(mUd.explorerList[i].type == 2) // 탐험에서 이다. - 외계인 찾기
 			{			
 

@@ -28,7 +28,7 @@ public class Engineer : MonoBehaviour
 
     void Start()
     {
-        float temp = PlayerPrefsManager.getPrefsFloat("mycharacter_pos");
+        float temp = PlayerPrefsManager.getPrefsFloat("engineer_pos");
         // A stored 0 counts as "no saved position", so the worker starts at the right edge (x =
         // 320).
         if (temp == 0)

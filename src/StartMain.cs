@@ -637,6 +637,7 @@ public class StartMain : MonoSingleton<StartMain>
 	    DataManager.Instance.CreateMineralData();
 	    DataManager.Instance.CreateGearLevelMap();
 	    DataManager.Instance.CreateSkillData();
+	    DataManager.Instance.CreateSkillValue();
 
 	    // The total crop and mineral data is built once per process. The static flag survives
 	    // scene reloads, while the other tables are rebuilt on every call.
