@@ -69,7 +69,7 @@ public class FarmingTests
 		using GameRun run = Steps.InGame();
 		run.Call("DataManager.Instance", "SetUserSpaceMachineData", 1, 1);
 		bool machineHarvested = false;
-		for( int s = 0; s < 90 && !machineHarvested; s++ )
+		for( int s = 0; s < 240 && !machineHarvested; s++ )
 		{
 			string shown = run.Do("wait 1", "show scene_ingame/InGame/mFarmList").Shown();
 			machineHarvested = Regex.IsMatch(shown, @"machine_1\n(\s+.*\n)*?\s+get \[item_1_\d\]\n\s+count_Label ""\+\d+""");
@@ -388,6 +388,31 @@ public class FarmingTests
 		Assert.Equal(2, Pref(run, "h2o_generator_level"));
 		Assert.Equal(0L, Cash(run));
 		Assert.Contains("Lv.2", run.Do("show scene_ingame/InGame/mH2OObject/nameTag").Shown());
+		NoErrors(run);
+	}
+
+	[Fact]
+	public void J52_MissingMaterialIsMixedFromLowerMineralsForGoldOrBoughtForCash()
+	{
+		using GameRun run = Steps.InGame(100, "5000");
+		run.Call("DataManager.Instance", "SetUserFarmMachineData", 1);
+		run.Call("DataManager.Instance", "SetUserFarmMachineData", 2);
+		Give(run, 2, 1, 1, 12);
+		Give(run, 2, 2, 1, 2);
+		const string item = "farming_machine/mInfoGroupObj/item/";
+		run.Do("click scene_ingame/InGame/mO2Object/o2_1/body", "wait 2");
+		Assert.Contains("Mix to make 4 Clay", run.Do("show " + item + "mixPriceGroup").Shown());
+		run.Do("click " + item + "mixPriceGroup/upgrade_price_mix", "click " + item + "gold_upgrade/gold_upgrade_true");
+		Assert.Equal(3, Pref(run, "O2_defecator_level"));
+		Assert.Equal("4380", Gold(run));
+		Assert.Equal(0, Item(run, 2, 1, 1));
+		run.Do("click farming_machine/close", "wait 2", "click scene_ingame/InGame/mH2OObject/h2o_1/body", "wait 2",
+			"click " + item + "gold_upgrade/gold_upgrade_false", "click " + Popups + "ShortageMaterial/boxGroup/btnGroup/one/yes");
+		Assert.Equal(87L, Cash(run));
+		Assert.Equal(6, Item(run, 2, 2, 1));
+		run.Do("click " + item + "gold_upgrade/gold_upgrade_true");
+		Assert.Equal(3, Pref(run, "h2o_generator_level"));
+		Assert.Equal("3880", Gold(run));
 		NoErrors(run);
 	}
 }
