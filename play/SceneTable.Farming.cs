@@ -77,11 +77,6 @@ public static partial class SceneTable
 		farmers.mFarmerObjects = Engine.CreatePrefab("farmer_row");
 		farmers.mFarmerObjects.AddComponent<Farmer_Sorting_Data>();
 		farmers.mFarmGearObjects = Engine.CreatePrefab("farm_gear_row");
-		// The rows' buttons reach the store through their ClickEventReceiver; until the host stops
-		// also sending a receiver-linked click to the nearest parent, an inert handler on the row
-		// takes that second copy, so a purchase is not made twice.
-		farmers.mFarmerObjects.AddComponent<EventManager>();
-		farmers.mFarmGearObjects.AddComponent<EventManager>();
 		return store;
 	}
 }
