@@ -99,12 +99,18 @@ public class Letter_Event : EventManager
 		List<LetterData> dataList = MonoSingleton<DataInfo>.Instance.getLetterDataList ();
 		for(int i = 0 ; i < dataList.Count ; i++){
 			MonoSingleton<StartMain>.Instance.mDataLoad.SetActive (true);
-			// Only types 1 and 2 are granted here, yet every letter, types 3 to 5 included, is
-			// marked as given and removed.
+			// Each type is granted as GetReward grants it, then the letter is marked as given and
+			// removed.
 			if(dataList [i].type == 1) {
 				MonoSingleton<DataManager>.Instance.SetUserGold ((BigInteger)dataList [i].count, false, false);
 			}else if(dataList [i].type == 2) {
 				MonoSingleton<DataManager>.Instance.SetUserCash (dataList [i].count);
+			}else if(dataList [i].type == 3) {
+				MonoSingleton<DataManager>.Instance.SetUserCropMineralData (1, 1, 2, (int)dataList [i].count, false, false, false);
+			}else if(dataList [i].type == 4) {
+				MonoSingleton<DataManager>.Instance.SetUserCropMineralData (2, 1, 2, (int)dataList [i].count, false, false, false);
+			}else if(dataList [i].type == 5) {
+				MonoSingleton<DataManager>.Instance.SetTicketData ((int)dataList [i].count);
 			}
 			LetterLogData lld = new LetterLogData ();
 			lld.userID = ud.userID;

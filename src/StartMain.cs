@@ -526,7 +526,7 @@ public class StartMain : MonoSingleton<StartMain>
 	public IEnumerator CloseMissionToast()
 	{
 		StopCoroutine("MissionToast");
-		mMissionToast.GetComponent<Animation>().Play("quiz_toast_close");
+		mMissionToast.GetComponent<Animation>().Play("mission_toast_close");
 		yield return new WaitForSeconds(1.2f);
 		mMissionToast.SetActive(false);
 		mDayMissionToastFlag = true;

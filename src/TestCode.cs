@@ -19,13 +19,13 @@ public class TestCode : MonoBehaviour {
 
         GUILayout.BeginArea(new Rect(240, 150, 720, 1280));
 
-        if (GUILayout.Button("골드 +100,000,000", GUILayout.Width(120), GUILayout.Height(50)))
+        if (GUILayout.Button("골드 +1,000,000,000,000,000,000", GUILayout.Width(120), GUILayout.Height(50)))
         {
             MonoSingleton<DataManager>.Instance.SetUserGold((ScottGarland.BigInteger)1000000000000000000L, false, false);
             // Refresh after the data change so the menu bar shows the new totals.
             MonoSingleton<MenuBar>.Instance.ViewGoldCashUI();
         }
-        if (GUILayout.Button("보석 +1,000,000", GUILayout.Width(120), GUILayout.Height(50)))
+        if (GUILayout.Button("보석 +100,000,000", GUILayout.Width(120), GUILayout.Height(50)))
         {
             MonoSingleton<DataManager>.Instance.SetUserCash(100000000L);
 

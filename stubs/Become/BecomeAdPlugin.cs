@@ -1,6 +1,6 @@
 // Stand-in for the "Become" banner ad plugin (BecomeAdPlugin): no ad is shown. initAd reports a
 // successful start on a later frame; until then isUseBecomeAd() is false. Banner calls are recorded
-// in Calls.
+// in Calls and printed to standard output.
 using System;
 using System.Collections.Generic;
 
@@ -28,7 +28,7 @@ public class BecomeAdPlugin : Singleton<BecomeAdPlugin>
 		});
 	}
 
-	public void showBannerInGame(bool closedFront, bool activeMid) { Calls.Add("showBannerInGame"); }
+	public void showBannerInGame(bool closedFront, bool activeMid) { Calls.Add("showBannerInGame"); Console.WriteLine("Ad: showBannerInGame"); }
 
-	public void showBannerMain(bool closedFront, bool activeMid) { Calls.Add("showBannerMain"); }
+	public void showBannerMain(bool closedFront, bool activeMid) { Calls.Add("showBannerMain"); Console.WriteLine("Ad: showBannerMain"); }
 }
