@@ -1,7 +1,7 @@
 // The host's scene table, menus area: what the intro main screen's popups (coupon, mailbox,
-// options, account), the first scene, the in-game mission, menu and science-lab stores, the side
-// story popup and the in-game tutorial hold for their jobs, and the sample screens of the first
-// commit, each in a scene of its own.
+// options, account), the in-game mission, menu and science-lab stores and the side story popup
+// hold for their jobs, and the sample screens of the first commit, each in a scene of its own. (The
+// in-game tutorial's only link, its finger, is the engine's placeholder.)
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -29,7 +29,6 @@ public static partial class SceneTable
 
 		LoginSupport_Event support = popups.LoginSupport.GetComponent<LoginSupport_Event>();
 		support.mGuestLabel = Add<UILabel>(popups.LoginSupport, "guest_Label");
-		Obj("facebook_login", popups.LoginSupport);
 		support.mGameLoginBtn = Obj("game_login", popups.LoginSupport);
 		support.mAppleLoginBtn = Obj("apple_login", popups.LoginSupport);
 		popups.LoginInfo.GetComponent<LoginInfo_Event>().mSocialLabel = Add<UILabel>(popups.LoginInfo, "social_Label");
@@ -111,6 +110,7 @@ public static partial class SceneTable
 		ScienceLab_Event lab = prefab.AddComponent<ScienceLab_Event>();
 		lab.mSkillBtn = Enumerable.Range(1, Strings.SCIENCE_LAB_SKILL_TITLE.Length).Select(n => Obj("skill_" + n, prefab)).ToArray();
 		foreach( GameObject button in lab.mSkillBtn ) Add<UILabel>(button, "level_Label");
+		lab.mIntensify = Obj("intensify", prefab, false);
 		Kids(prefab, true, "gold", "cash", "close");
 		return prefab;
 	}

@@ -678,12 +678,9 @@ public partial class DataManager : MonoSingleton<DataManager>
 			}
 			dicAlienTraces.Add(i.ToString(), sb.ToString());
 			
-			// ALIEN_TRACE_VALUE is filled only the first time a group is seen. Later reloads leave
-			// the original unopened list in place even after more traces open.
-			if ( !ALIEN_TRACE_VALUE.ContainsKey(i) )
-			{
-				ALIEN_TRACE_VALUE.Add(i, unOpendList);
-			}
+			// ALIEN_TRACE_VALUE holds the traces still unopened as of this load, so a reload after the
+			// saved traces changed (a server restore) searches only the ones left.
+			ALIEN_TRACE_VALUE[i] = unOpendList;
 			
 			string key1 = string.Format("{0}_{1}", "alien_trace_reward", i);
 			if ( PlayerPrefsManager.CheckPrefsKey(key1) )

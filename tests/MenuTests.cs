@@ -62,7 +62,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void CouponsAndMailStayClosedUntilTheTutorialIsDone()
+	public void ACouponStaysClosedUntilTheTutorialIsDone()
 	{
 		string dir = GameRun.NewDir();
 		using( new GameRun(dir).NewPlayer() ) { }
@@ -213,6 +213,177 @@ public class MenuTests
 		Assert.Equal(reward, Cash(run));
 		Assert.True((bool)run.Eval("PlayerPrefsManager.getPrefsBoolean(\"quiz_clear_" + no + "\")"));
 		Assert.Contains("Correct! You got " + reward + " gems.", run.Do("show MainPopup").Shown());
+		Assert.Empty(run.Errors);
+	}
+
+	[Fact]
+	public void TheMenuShowsTheProfileCompanionsAndTheBookEntryChosen()
+	{
+		using GameRun run = Steps.InGame();
+		run.Do("click MenuBar/menu", "wait 2");
+		string menu = run.Do("show mStoreListPanel/menu").Shown();
+		Assert.Contains("mName \"Tom\"", menu);
+		Assert.Contains("mFriendCount \"Friends: 3\"", menu);
+		Assert.Contains("mBooksCount \"Collected 3 / 34\"", menu);
+		Assert.Contains("name_Label \"Ada(Farmer)\"", menu);
+		run.Do("click books/book_1_4");
+		string box = run.Do("show mStoreListPanel/menu/mExplorerBox").Shown();
+		Assert.Contains("name_Label \"Uma(Explorer)\"", box);
+		Assert.Contains("  Label", box);
+		Assert.Contains("select", run.Do("show books/book_1_4").Shown());
+		Assert.DoesNotContain("select", run.Do("show books/book_1_1").Shown());
+		run.Do("click mStoreListPanel/menu/personal");
+		Assert.Equal("http://admin.provider.example/provision/provision.php?lang=en", ((IList)run.Eval("UnityEngine.Engine.OpenedUrls")).Cast<string>().Single());
+		Assert.Empty(run.Errors);
+	}
+
+	[Fact]
+	public void AnUnlockedSideStoryOpensFromTheMenuAndEachShareIsMarked()
+	{
+		using GameRun run = Steps.InGame();
+		run.Call("DataManager.Instance", "SetSideStoryData", 1);
+		run.Do("click MenuBar/menu", "wait 2");
+		Assert.Contains("name_Label", run.Do("show mStoreListPanel/menu/sidestory_item_1").Shown());
+		run.Do("click mStoreListPanel/menu/sidestory_item_2");
+		Assert.DoesNotContain("popup", run.Do("show SideStoryPopup").Shown());
+		run.Do("click mStoreListPanel/menu/sidestory_item_1");
+		Assert.Contains("title_Label \"" + run.Text("Localization.Get(\"SIDE_STORY_2\")") + "\"", run.Do("show SideStoryPopup/popup").Shown());
+		run.Do("click SideStoryPopup/popup/facebook", "wait 1", "click SideStoryPopup/popup/twitter", "wait 1");
+		Assert.Equal(1, PrefInt(run, "side_story_reward_1_1"));
+		Assert.Equal(1, PrefInt(run, "side_story_reward_1_2"));
+		run.Do("click SideStoryPopup/popup/close");
+		Assert.DoesNotContain("popup", run.Do("show SideStoryPopup").Shown());
+		Assert.Empty(run.Errors);
+	}
+
+	[Fact]
+	public void ResearchInTheScienceLabIsPaidOnEitherTrackAndRefusedWhenShort()
+	{
+		using GameRun run = Steps.InGame(30, "3000");
+		run.Do("click MenuBar/sience", "wait 2", "click mStoreListPanel/science_lab/skill_1", "click mStoreListPanel/science_lab/intensify");
+		Assert.Equal("1000", Gold(run));
+		Assert.Equal(1, PrefInt(run, "science_lab_skill_1_1"));
+		Assert.Contains("level_Label \"1/5\"", run.Do("show mStoreListPanel/science_lab/skill_1").Shown());
+		run.Do("click mStoreListPanel/science_lab/intensify");
+		Assert.Equal("1000", Gold(run));
+		Assert.Equal(1, PrefInt(run, "science_lab_skill_1_1"));
+		Assert.Equal("buy_fail", ((IList)run.Eval("AudioController.PlayedSounds")).Cast<string>().Last());
+		run.Do("click mStoreListPanel/science_lab/cash", "click mStoreListPanel/science_lab/intensify", "click mStoreListPanel/science_lab/intensify");
+		Assert.Equal(0, Cash(run));
+		Assert.Equal(1, PrefInt(run, "science_lab_skill_2_1"));
+		Assert.Equal(1, PrefInt(run, "science_lab_skill_1_1"));
+		Assert.Empty(run.Errors);
+	}
+
+	[Fact]
+	public void TheMenuBarMovesBetweenTheStoresAndViews()
+	{
+		using GameRun run = Steps.InGame();
+		foreach( (string button, string store) in new[] { ("mission", "mission"), ("menu", "menu"), ("sience", "science_lab") } )
+		{
+			run.Do("click MenuBar/" + button, "wait 2");
+			Assert.Equal(store, run.Text("MenuBar.Instance.GetStoreGameObject().name"));
+		}
+		run.Do("click mStoreListPanel/science_lab/close", "wait 2");
+		Assert.True((bool)run.Eval("MenuBar.Instance.CheckNullStoreObject()"));
+		run.Do("click MenuBar/go_explore", "wait 2");
+		Assert.Equal("EXPLORE", run.Text("InGame_Event.Instance.mSceneFlag"));
+		run.Do("click MenuBar/go_farm", "wait 2");
+		Assert.Equal("FARM", run.Text("InGame_Event.Instance.mSceneFlag"));
+		Assert.Empty(run.Errors);
+	}
+
+	[Fact]
+	public void ANewPlayersFirstEntryRunsTheTutorialAndHoldsTheMenus()
+	{
+		using GameRun run = new GameRun().NewPlayer();
+		Assert.True((bool)run.Eval("StartMain.Instance.isTutorial"));
+		Assert.Contains("Tap the crop above the farmer to harvest it.", run.Do("show StartMain/tutorial_toast").Shown());
+		run.Do("click MenuBar/mission", "wait 2");
+		Assert.True((bool)run.Eval("MenuBar.Instance.CheckNullStoreObject()"));
+		run.Do("click farmer_1_13/crop_icon", "wait 25");
+		Assert.Equal(2, run.Eval("InGame_Tutorial.Instance.stepIndex"));
+		Assert.Equal(200, run.Eval("DataManager.Instance.FindUserCropMineralData(1,1,1).count"));
+		Assert.True((bool)run.Eval("InGame_Tutorial.Instance.mFingerObject.activeSelf"));
+		Assert.Equal(0, run.Eval("DataInfo.Instance.getUserData().tutorial"));
+		Assert.Empty(run.Errors);
+	}
+
+	[Fact]
+	public void DebugCheatsShowOnlyInADebugBuild()
+	{
+		string dir = GameRun.NewDir();
+		using( GameRun release = new GameRun(dir).TouchToStart().Do("click 보석 +100,000,000", "wait 1") )
+		{
+			Assert.Equal("0", Pref(release, "user_cash"));
+		}
+		using GameRun debug = new GameRun(dir, ("GAME_DEBUG", "1")).TouchToStart().Do("click 보석 +100,000,000", "wait 1");
+		Assert.Equal("100000000", Pref(debug, "user_cash"));
+	}
+
+	[Fact]
+	public void AServerRestoreStartsTheAlienTraceSearchFromTheRestoredTraces()
+	{
+		string dir = FacebookPlayer();
+		using( GameRun first = new GameRun(dir).TouchToStart().Do("click game_start", "wait 6") )
+		{
+			for( int t = 1; t <= 6; t++ ) first.Call("DataManager.Instance", "SetUserAlienTraceData", 1, t);
+		}
+		// The same account on a new device: only the server's rows and the sign-in come along.
+		string device = GameRun.NewDir();
+		Directory.CreateDirectory(Path.Combine(device, "parse"));
+		foreach( string file in Directory.GetFiles(Path.Combine(dir, "parse")) ) File.Copy(file, Path.Combine(device, "parse", Path.GetFileName(file)));
+		File.Copy(Path.Combine(dir, "signin_fb.txt"), Path.Combine(device, "signin_fb.txt"));
+		using GameRun run = new GameRun(device).TouchToStart().Do("click facebook_login", "wait 8", "click game_start", "wait 6");
+		Assert.Equal("scene_ingame", run.Text("InGame_Event.Instance.transform.parent.name"));
+		Assert.Equal(6, run.Eval("DataManager.Instance.FindUserAlienTraceData(1).traceList.Count"));
+		Assert.Equal(new[] { 7, 8, 9, 10 }, ((IList)run.Eval("DataManager.Instance.ALIEN_TRACE_VALUE[1]")).Cast<int>());
+	}
+
+	/// Starts the program on a scene of its own, as `dotnet run --project play SCENE` does.
+	static GameRun Scene(string name)
+	{
+		GameRun run = new GameRun();
+		object host = typeof(GameRun).GetField("host", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(run);
+		host.GetType().GetMethod("Start").Invoke(host, new object[] { run.DataDir, name });
+		return run;
+	}
+
+	static string[] Calls(GameRun run, string path) => ((IList)run.Eval(path)).Cast<string>().ToArray();
+
+	[Fact]
+	public void TheParseSampleSignsUpLogsInAndSavesItsRows()
+	{
+		using GameRun run = Scene("scene_sample_parse").Do("wait 1", "click 가입", "wait 2", "click 로그인", "wait 2", "click Insert1", "click Insert1", "click Insert2", "wait 1", "click LoadData");
+		string parse = Path.Combine(run.DataDir, "parse");
+		Assert.Contains("\"username\":\"SampleUser\"", File.ReadAllText(Path.Combine(parse, "_User.json")));
+		string scores = File.ReadAllText(Path.Combine(parse, "GameScore.json"));
+		Assert.Single(scores.Split("\"objectId\"").Skip(1));
+		Assert.Contains("\"score\":110007,\"score2\":2", scores);
+		Assert.Contains("\"userCash\":0", File.ReadAllText(Path.Combine(parse, "UserData.json")));
+		Assert.Empty(run.Errors);
+	}
+
+	[Fact]
+	public void TheAdSampleShowsItsAdsAndAnswersItsButtons()
+	{
+		using GameRun run = Scene("scene_sample_ads").Do("wait 1");
+		Assert.Equal(new[] { "Init", "ReqADFront", "ReqADIcon" }, Calls(run, "BC21ADLib.Calls"));
+		Assert.Equal(new[] { "showBannerMain" }, Calls(run, "BecomeAdPlugin.Calls"));
+		run.Do("click Mid4AniScale", "click landscape", "click IconInGame", "click HideAD", "key Escape");
+		Assert.Equal(new[] { "ReqADMid scale", "ReqADIngameIcon", "HideADIcon", "ReqADEnd" }, Calls(run, "BC21ADLib.Calls").Skip(3));
+		Assert.Equal("landscape", run.Text("BC21ADLib.orientation"));
+		Assert.Equal(1280f, run.Eval("BC21ADLib.Cs.referenceResolution.x"));
+		Assert.Empty(run.Errors);
+	}
+
+	[Fact]
+	public void TheDemoSampleAddsItsComponentLineToTheScreenText()
+	{
+		using GameRun run = Scene("scene_sample_demo").Do("wait 1");
+		object text = run.Eval("UnityEngine.GameObject.Find(\"GUI Text\")");
+		object guiText = text.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(text, new object[] { text.GetType().Assembly.GetType("UnityEngine.GUIText") });
+		Assert.Equal("Demo\nComponent started! Sample [7]", guiText.GetType().GetProperty("text").GetValue(guiText));
 		Assert.Empty(run.Errors);
 	}
 }
