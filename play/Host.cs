@@ -78,6 +78,12 @@ public class Host
 			}
 			return;
 		}
+		// A button whose collider is switched off takes no touch.
+		if( target.GetComponents<BoxCollider2D>().Any(c => !c.enabled) )
+		{
+			output.WriteLine("not touchable: " + path);
+			return;
+		}
 		OnMain(() =>
 		{
 			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -210,6 +216,8 @@ public class Host
 		if( sprite != null && !string.IsNullOrEmpty(sprite.spriteName) ) line += " [" + sprite.spriteName + "]";
 		UIInput input = t.gameObject.GetComponents<UIInput>().FirstOrDefault();
 		if( input != null ) line += " <" + input.value + ">";
+		GUIText guiText = t.gameObject.GetComponents<GUIText>().FirstOrDefault();
+		if( guiText != null && !string.IsNullOrEmpty(guiText.text) ) line += " \"" + guiText.text.Replace("\n", "\\n") + "\"";
 		output.WriteLine(line);
 		for( int i = 0; i < t.childCount; i++ )
 		{

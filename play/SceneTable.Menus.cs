@@ -17,7 +17,6 @@ public static partial class SceneTable
 		Letter_Event letters = popups.Letterbox.GetComponent<Letter_Event>();
 		letters.mLetterParent = Obj("list", popups.Letterbox);
 		letters.mLetter = Engine.CreatePrefab("letter");
-		letters.mLetter.AddComponent<OwnReceiverRow>();
 		Kids(letters.mLetter, true, "hidden_Label", "title_Label", "comment_Label", "date_Label", "get");
 		Obj("img", Obj("icon", letters.mLetter));
 
@@ -30,7 +29,6 @@ public static partial class SceneTable
 		LoginSupport_Event support = popups.LoginSupport.GetComponent<LoginSupport_Event>();
 		support.mGuestLabel = Add<UILabel>(popups.LoginSupport, "guest_Label");
 		support.mGameLoginBtn = Obj("game_login", popups.LoginSupport);
-		support.mAppleLoginBtn = Obj("apple_login", popups.LoginSupport);
 		popups.LoginInfo.GetComponent<LoginInfo_Event>().mSocialLabel = Add<UILabel>(popups.LoginInfo, "social_Label");
 	}
 
@@ -62,9 +60,7 @@ public static partial class SceneTable
 		GameObject prefab = Engine.CreatePrefab("mission");
 		Mission_Event mission = prefab.AddComponent<Mission_Event>();
 		mission.mMissionObject = Engine.CreatePrefab("mission_row");
-		mission.mMissionObject.AddComponent<OwnReceiverRow>();
 		mission.mMissionAllObject = Engine.CreatePrefab("mission_all_row");
-		mission.mMissionAllObject.AddComponent<OwnReceiverRow>();
 		Kids(prefab, true, "Tab1", "Tab2", "Tab3", "close");
 		GameObject[][] marks = new GameObject[3][];
 		mission.mRewardBtns = new GameObject[3];
@@ -96,7 +92,6 @@ public static partial class SceneTable
 		Obj("lock", menu.mBookObj);
 		Obj("select", menu.mBookObj, false);
 		menu.mBooksListPanel = Obj("books", prefab);
-		menu.mBooksListPanel.AddComponent<OwnReceiverRow>();
 		menu.mNews = Enumerable.Range(1, Strings.POST_TITLE.Length).Select(n => Obj("sidestory_item_" + n, prefab)).ToArray();
 		menu.mInputText = Add<UIInput>(prefab, "input");
 		Kids(prefab, true, "coupon_quiz", "personal", "close");
@@ -150,14 +145,6 @@ public static partial class SceneTable
 			component.MyName = "Sample";
 			component.JustSomething = 7;
 		});
-	}
-
-	/// Rows (and lists) whose buttons the script links to its receiver through their own
-	/// ClickEventReceiver: a touch reaches that receiver once, from the button, as NGUI delivers it;
-	/// this ends the host's search for a parent receiver here, so it does not deliver it again.
-	public class OwnReceiverRow : MonoBehaviour
-	{
-		void OnClick(GameObject gui) { }
 	}
 
 	/// What NGUI's UIToggledObjects does on a toggle: shows "on" while the toggle is on and "off"

@@ -40,8 +40,9 @@ public sealed class GameRun : IDisposable
 	readonly bool ownDir;
 	public readonly string DataDir;
 
-	/// Starts the program on dataDir (a new empty folder when null), with env set during the start.
-	public GameRun(string dataDir = null, params (string, string)[] env)
+	/// Starts the program on dataDir (a new empty folder when null) from its first scene, or from
+	/// the scene named, with env set during the start.
+	public GameRun(string dataDir = null, string scene = null, params (string, string)[] env)
 	{
 		ownDir = dataDir == null;
 		DataDir = dataDir ?? NewDir();
@@ -50,7 +51,7 @@ public sealed class GameRun : IDisposable
 		foreach( (string key, string value) in env ) Environment.SetEnvironmentVariable(key, value);
 		try
 		{
-			host.GetType().GetMethod("Start").Invoke(host, new object[] { DataDir, null });
+			host.GetType().GetMethod("Start").Invoke(host, new object[] { DataDir, scene });
 		}
 		finally
 		{

@@ -313,12 +313,14 @@ public class MenuTests
 	public void DebugCheatsShowOnlyInADebugBuild()
 	{
 		string dir = GameRun.NewDir();
-		using( GameRun release = new GameRun(dir).TouchToStart().Do("click 보석 +100,000,000", "wait 1") )
+		using( GameRun release = Steps.InGame(0, "0", dir).Do("click 보석 +100,000,000", "wait 1") )
 		{
 			Assert.Equal("0", Pref(release, "user_cash"));
 		}
-		using GameRun debug = new GameRun(dir, ("GAME_DEBUG", "1")).TouchToStart().Do("click 보석 +100,000,000", "wait 1");
+		using GameRun debug = new GameRun(dir, null, ("GAME_DEBUG", "1")).TouchToStart()
+			.Do("click game_start", "wait 6", "click 보석 +100,000,000", "wait 1", "show MenuBar");
 		Assert.Equal("100000000", Pref(debug, "user_cash"));
+		Assert.Contains("mCashTxt \"100000000\"", debug.Shown());
 	}
 
 	[Fact]
@@ -340,21 +342,12 @@ public class MenuTests
 		Assert.Equal(new[] { 7, 8, 9, 10 }, ((IList)run.Eval("DataManager.Instance.ALIEN_TRACE_VALUE[1]")).Cast<int>());
 	}
 
-	/// Starts the program on a scene of its own, as `dotnet run --project play SCENE` does.
-	static GameRun Scene(string name)
-	{
-		GameRun run = new GameRun();
-		object host = typeof(GameRun).GetField("host", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(run);
-		host.GetType().GetMethod("Start").Invoke(host, new object[] { run.DataDir, name });
-		return run;
-	}
-
 	static string[] Calls(GameRun run, string path) => ((IList)run.Eval(path)).Cast<string>().ToArray();
 
 	[Fact]
 	public void TheParseSampleSignsUpLogsInAndSavesItsRows()
 	{
-		using GameRun run = Scene("scene_sample_parse").Do("wait 1", "click 가입", "wait 2", "click 로그인", "wait 2", "click Insert1", "click Insert1", "click Insert2", "wait 1", "click LoadData");
+		using GameRun run = new GameRun(scene: "scene_sample_parse").Do("wait 1", "click 가입", "wait 2", "click 로그인", "wait 2", "click Insert1", "click Insert1", "click Insert2", "wait 1", "click LoadData");
 		string parse = Path.Combine(run.DataDir, "parse");
 		Assert.Contains("\"username\":\"SampleUser\"", File.ReadAllText(Path.Combine(parse, "_User.json")));
 		string scores = File.ReadAllText(Path.Combine(parse, "GameScore.json"));
@@ -367,7 +360,7 @@ public class MenuTests
 	[Fact]
 	public void TheAdSampleShowsItsAdsAndAnswersItsButtons()
 	{
-		using GameRun run = Scene("scene_sample_ads").Do("wait 1");
+		using GameRun run = new GameRun(scene: "scene_sample_ads").Do("wait 1");
 		Assert.Equal(new[] { "Init", "ReqADFront", "ReqADIcon" }, Calls(run, "BC21ADLib.Calls"));
 		Assert.Equal(new[] { "showBannerMain" }, Calls(run, "BecomeAdPlugin.Calls"));
 		run.Do("click Mid4AniScale", "click landscape", "click IconInGame", "click HideAD", "key Escape");
@@ -380,7 +373,7 @@ public class MenuTests
 	[Fact]
 	public void TheDemoSampleAddsItsComponentLineToTheScreenText()
 	{
-		using GameRun run = Scene("scene_sample_demo").Do("wait 1");
+		using GameRun run = new GameRun(scene: "scene_sample_demo").Do("wait 1");
 		object text = run.Eval("UnityEngine.GameObject.Find(\"GUI Text\")");
 		object guiText = text.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(text, new object[] { text.GetType().Assembly.GetType("UnityEngine.GUIText") });
 		Assert.Equal("Demo\nComponent started! Sample [7]", guiText.GetType().GetProperty("text").GetValue(guiText));

@@ -36,7 +36,7 @@ public class StartTests
 	[Fact]
 	public void J1_WithoutTheServerTimeTheNetworkFailPopupShowsAndTheGameDoesNotStart()
 	{
-		using GameRun run = new GameRun(null, ("GAME_SERVER", "off"));
+		using GameRun run = new GameRun(null, null, ("GAME_SERVER", "off"));
 		run.Do("wait 14", "show MainPopup");
 		Assert.Contains("NetworkFail", run.Shown());
 		Assert.Equal("", run.Text("StartMain.serverTime"));

@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.WWW (Unity engine): there is no network. The game server's time URL is
-// answered in process by GameServer (done on the next frame, or never when the server is off);
-// every other URL fails on the next frame as an unreachable host does on the device.
+// Stand-in for UnityEngine.WWW (Unity engine): there is no network. The game's servers (time and
+// tables) are answered in process by GameServer (done on the next frame, or never when the server is
+// off; a table it lacks fails as "404 Not Found"); every other URL fails on the next frame as an
+// unreachable host does on the device.
 using System;
 
 namespace UnityEngine
@@ -19,6 +20,7 @@ namespace UnityEngine
 			{
 				answers = GameServer.Online;
 				body = answers ? GameServer.Answer(url) : null;
+				failure = answers && body == null ? "404 Not Found" : null;
 			}
 			else
 			{
