@@ -71,12 +71,6 @@ public class BasementExplore_Event : EventManager
 
         ud = DataInfo.Instance.getUserData();
 
-        if (ud.tutorial < 3)
-        {
-            DataManager.Instance.SetTutorialFlag(3);
-        }
-
-
         // This is counted on every start, replays included.
         DataManager.Instance.SetMissionCountData(6, 1);
 
@@ -93,6 +87,11 @@ public class BasementExplore_Event : EventManager
         {
             Basement_Explore_Tutorial.Instance.TutorialStart();
             yield return StartCoroutine(Basement_Explore_Tutorial.Instance.Step0());
+        }
+
+        if (ud.tutorial < 3)
+        {
+            DataManager.Instance.SetTutorialFlag(3);
         }
 
         // userCharacter is 1-based, so mMyCharacters needs one entry per selectable character.
@@ -397,7 +396,7 @@ public class BasementExplore_Event : EventManager
         // hidden again.
         if (CheckLeftEnd(blockNo))
         {
-            openBlockCount--;
+            if (mBlockDic[blockNo - 1].GetComponent<BoxCollider2D>().enabled) openBlockCount--;
 
             mBlockDic[blockNo - 1].transform.FindChild("touch").gameObject.SetActive(false);
             if (StartMain.Instance.isTutorial)
@@ -408,7 +407,7 @@ public class BasementExplore_Event : EventManager
         // In the same way, the n+1 neighbour of a row end is the first tile of the next row.
         if (CheckRightEnd(blockNo))
         {
-            openBlockCount--;
+            if (mBlockDic[blockNo + 1].GetComponent<BoxCollider2D>().enabled) openBlockCount--;
 
             mBlockDic[blockNo + 1].transform.FindChild("touch").gameObject.SetActive(false);
             if (StartMain.Instance.isTutorial)
@@ -417,7 +416,8 @@ public class BasementExplore_Event : EventManager
             }
         }
 
-        if ( openBlockCount == 0)
+        // On the last step GiveReward ends the run; ending it here too would pay it twice.
+        if ( openBlockCount == 0 && mStepCount > 1)
         {
             StartCoroutine(DealyOpenPopup());
         }

@@ -70,12 +70,12 @@ public class SpaceExplore_Event : EventManager {
 		MonoSingleton<DataManager>.Instance.SetMissionCountData(5, 1);
 		ViewStartData();
 
-		if(ud.tutorial < 2)
-			MonoSingleton<DataManager>.Instance.SetTutorialFlag(2);
-
 		MonoSingleton<StartMain>.Instance.PlayEffect("space_explore_start");
 		if(ud.tutorial == 1)
 			MonoSingleton<Space_Explore_Tutorial>.Instance.TutorialStart();
+
+		if(ud.tutorial < 2)
+			MonoSingleton<DataManager>.Instance.SetTutorialFlag(2);
 
 		if(MonoSingleton<StartMain>.Instance.isTutorial)
 			StartCoroutine(TutorialCheck());
