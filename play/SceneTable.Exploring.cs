@@ -22,16 +22,12 @@ public static partial class SceneTable
 		}
 
 		menu.mBasementBtn = Obj("basement", menu.mBottomMenuBar);	// shows the tickets, from base Lv 4
-		// The popup shown last (OpenPopUP sets it): none is shown at the start. While it holds an
-		// active object InGame_Event starts no random event, the alien visitor included.
-		popups.checkGameobject = Obj("checkGameobject", popups.gameObject, false);
 		stores.Add(ExplorerStore());
 		stores.Add(ExploreStore<Explore_Machine_Event>("explore_machine"));
 		GameObject ship = ExploreStore<SpaceShip_Event>("spaceship");
 		ship.GetComponent<SpaceShip_Event>().mStartBtn = Obj("start", ship, false);
 		stores.Add(ship);
 		stores.Add(ExploreStore<Explore_MixMachine_Event>("explore_mix_machine"));
-		menu.gameObject.AddComponent<SpaceBaseStoreFallback>();
 	}
 
 	static partial void ExploringScenes()
@@ -68,16 +64,7 @@ public static partial class SceneTable
 		Kids(script.mExplorerObject, true, "buy_gold", "buy_cash", "enchant");
 		script.mExploreGearObject = Engine.CreatePrefab("explore_gear_item");
 		Obj("upgrade", script.mExploreGearObject);
-		ExploreClickSink(script.mExplorerObject, script.mExploreGearObject);
 		return store;
-	}
-
-	/// The buttons under these objects reach their script through the receiver the script links
-	/// to them; until the host stops also sending such a click to the nearest parent that takes
-	/// one, an inert handler here takes that second copy, so a purchase is not made twice.
-	static void ExploreClickSink(params GameObject[] parents)
-	{
-		foreach( GameObject parent in parents ) parent.AddComponent<EventManager>();
 	}
 
 	// ---- scenes
@@ -91,7 +78,6 @@ public static partial class SceneTable
 		space.mPlanets = Enumerable.Range(1, 3).Select(i => Resources.Load<Sprite>("SpaceExplore/planet_" + i)).ToArray();
 		space.mGarbages = Enumerable.Range(1, 2).Select(i => Resources.Load<Sprite>("SpaceExplore/garbage_" + i)).ToArray();
 		space.mPlanetParent = Obj("planets", Obj("game", Obj("panel", root)));
-		ExploreClickSink(space.mPlanetParent);
 		Kids(space.mSpaceShip = Obj("space_ship", root), false, "fire1", "fire2", "fire3", "fire4");
 		space.mPlanet = Engine.CreatePrefab("planet");
 		PlanetScroller2 planet = space.mPlanet.AddComponent<PlanetScroller2>();
@@ -112,7 +98,6 @@ public static partial class SceneTable
 		GameObject root = Scene<BCScene>("scene_basement_explore");
 		BasementExplore_Event basement = root.AddComponent<BasementExplore_Event>();
 		basement.mBlockParent = Obj("board", root);
-		ExploreClickSink(basement.mBlockParent);
 		basement.mBlockPrefab = Engine.CreatePrefab("block");
 		Obj("touch", basement.mBlockPrefab, false);
 		Obj("Finger", basement.mBlockPrefab, false);
@@ -167,36 +152,6 @@ public static partial class SceneTable
 			transform.FindChild("icon").GetComponent<UISprite>().enabled = true;
 			transform.FindChild("icon").FindChild("get").gameObject.SetActive(false);
 			gameObject.SetActive(false);
-		}
-	}
-
-	/// Until the base area's space base store is on this branch: a minimal one (its mineral rows, with
-	/// the mix buttons and the Explore_AllMix_Checker they sit with), added only when no other area
-	/// made a store of that name.
-	public class SpaceBaseStoreFallback : MonoBehaviour
-	{
-		void Start()
-		{
-			MenuBar menu = GetComponent<MenuBar>();
-			if( menu.mStoreObjects.Any(s => s.name == "spacebase") ) return;
-			GameObject store = Engine.CreatePrefab("spacebase");
-			SpaceBase_Event script = store.AddComponent<SpaceBase_Event>();
-			script.mTabs = Kids(store, true, "Tab1", "Tab2");
-			script.mCropTabLabel = script.mMineralTabLabel = new UILabel[0];
-			script.mCropMineralObject = Engine.CreatePrefab("crop_mineral_item");
-			script.mExplorerMineralObject = MineralRow("mineral_item");
-			script.mExplorerMineralObject15 = MineralRow("mineral_item15");
-			ExploreClickSink(script.mCropMineralObject);
-			menu.mStoreObjects = menu.mStoreObjects.Concat(new[] { store }).ToArray();
-		}
-
-		static GameObject MineralRow(string name)
-		{
-			GameObject row = Engine.CreatePrefab(name);
-			row.AddComponent<Explore_AllMix_Checker>();
-			Kids(row, true, "mineral_sell", "mix", "all_mix");
-			ExploreClickSink(row);
-			return row;
 		}
 	}
 }
