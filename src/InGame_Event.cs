@@ -170,13 +170,26 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 		StartCheckScoutFarmerInvoke();
 		StartCheckScoutExplorerInvoke();
 
+		// 시간 이벤트 보상 : the event server's running timed events are paid once each
+		Singleton<CouponManager>.Instance.OnEventReward += TimeEventRewardAction;
+		Singleton<CouponManager>.Instance.EventCheck();
+
 		InvokeRepeating("CheckTimeEvent", 1f, 1f);
 		StartCoroutine(MonoSingleton<WWWNetwork>.Instance.NetWorkChecker());
 		StartCoroutine(StartDelayAction());
 	}
 
+	void TimeEventRewardAction(DataServerEvent.Reward[] rewards)
+	{
+		for( int i = 0; i < rewards.Length; i++ )
+		{
+			MonoSingleton<EventRewardManager>.Instance.TimeEventReward(rewards[i]);
+		}
+	}
+
 	void OnDestroy()
 	{
+		Singleton<CouponManager>.Instance.OnEventReward -= TimeEventRewardAction;
 		isInGameEvent = false;
 		Time.timeScale = 1f;
 	}

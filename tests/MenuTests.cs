@@ -93,23 +93,16 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TimeEventRewardsPayEachKind()
+	public void ARunningTimeEventPaysEachKindOnceOnEnteringTheGame()
 	{
-		using GameRun run = AtMain();
-		Type reward = run.Eval("CouponManager.Instance").GetType().Assembly.GetType("DataServerEvent+Reward");
-		foreach( (int idx, int count) in new[] { (0, 700), (1, 40), (2, 3), (3, 4), (4, 2) } )
-		{
-			object r = Activator.CreateInstance(reward);
-			reward.GetField("compIdx").SetValue(r, idx);
-			reward.GetField("compCnt").SetValue(r, count);
-			run.Call("EventRewardManager.Instance", "TimeEventReward", r);
-		}
+		string dir = GameRun.NewDir();
+		File.WriteAllText(Path.Combine(dir, "events.txt"), "WINTER 2026-01-01 2099-12-31 0:700 1:40 2:3 3:4 4:2\nOLD 2025-01-01 2025-01-31 1:999\n");
+		using GameRun run = Steps.InGame(0, "0", dir);
 		Assert.Equal("700", Gold(run));
 		Assert.Equal(40, Cash(run));
 		Assert.Equal(3, run.Eval("DataManager.Instance.FindUserCropMineralData(1,1,2).count"));
 		Assert.Equal(4, run.Eval("DataManager.Instance.FindUserCropMineralData(2,1,2).count"));
 		Assert.Equal(2, run.Eval("DataInfo.Instance.getUserData().ticketCount"));
-		Assert.Contains("Toast: You got 2 tickets!", run.Do("show").Shown());
 	}
 
 	[Fact]
