@@ -4,8 +4,8 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Coupons, mail, options, missions, quiz, menu, science lab, tutorial, debug cheats and the sample
-// screens (jobs J15-J17, J58-J70).
+// Coupons, mail, options, missions, quiz, menu, science lab, debug cheats and the sample screens
+// (jobs J15-J17, J58-J70; the tutorial, J67, is in TutorialTests).
 public class MenuTests
 {
 	/// A guest past every tutorial, back on the main screen after a restart.
@@ -283,22 +283,6 @@ public class MenuTests
 		Assert.Equal("EXPLORE", run.Text("InGame_Event.Instance.mSceneFlag"));
 		run.Do("click MenuBar/go_farm", "wait 2");
 		Assert.Equal("FARM", run.Text("InGame_Event.Instance.mSceneFlag"));
-		Assert.Empty(run.Errors);
-	}
-
-	[Fact]
-	public void ANewPlayersFirstEntryRunsTheTutorialAndHoldsTheMenus()
-	{
-		using GameRun run = new GameRun().NewPlayer();
-		Assert.True((bool)run.Eval("StartMain.Instance.isTutorial"));
-		Assert.Contains("Tap the crop above the farmer to harvest it.", run.Do("show StartMain/tutorial_toast").Shown());
-		run.Do("click MenuBar/mission", "wait 2");
-		Assert.True((bool)run.Eval("MenuBar.Instance.CheckNullStoreObject()"));
-		run.Do("click farmer_1_13/crop_icon", "wait 25");
-		Assert.Equal(2, run.Eval("InGame_Tutorial.Instance.stepIndex"));
-		Assert.Equal(200, run.Eval("DataManager.Instance.FindUserCropMineralData(1,1,1).count"));
-		Assert.True((bool)run.Eval("InGame_Tutorial.Instance.mFingerObject.activeSelf"));
-		Assert.Equal(0, run.Eval("DataInfo.Instance.getUserData().tutorial"));
 		Assert.Empty(run.Errors);
 	}
 

@@ -1,7 +1,8 @@
 // Stand-in for the Spine runtime (spine-csharp: Spine.AnimationState, Spine.TrackEntry; spine-unity:
 // Spine.Unity.SkeletonAnimation, WaitForSpineAnimationComplete). No skeleton is drawn: the component
 // keeps the animation set on it, and every animation counts as 1 s long at timeScale 1 (scaled game
-// time), so a wait for its completion ends.
+// time), so a wait for its completion ends (in the first frame past its end: a wait of the same
+// length started with it, such as a toast's hide, has had its turn).
 using UnityEngine;
 
 namespace Spine
@@ -10,7 +11,7 @@ namespace Spine
 	{
 		internal string animationName;
 		internal bool loop;
-		internal float completeTime;
+		internal double completeTime;
 	}
 
 	public class AnimationState
@@ -31,7 +32,7 @@ namespace Spine
 			{
 				animationName = animationName,
 				loop = loop,
-				completeTime = Time.time + AnimationLength / speed
+				completeTime = Time.timeD + AnimationLength / speed
 			};
 			if (trackIndex == 0)
 			{
@@ -82,7 +83,7 @@ namespace Spine.Unity
 
 		public override bool keepWaiting
 		{
-			get { return trackEntry != null && Time.time < trackEntry.completeTime; }
+			get { return trackEntry != null && Time.timeD < trackEntry.completeTime + 1e-6; }
 		}
 	}
 }
