@@ -125,7 +125,7 @@ public class BasementExplore_Event : EventManager
             // Tiles are named "block_N", and the number after the underscore is the mBlockDic key.
             int blockNo = int.Parse(gui.name.Split(new char[] { '_' })[1]);
 
-            if (mStepCount >= 0)
+            if (mStepCount > 0)
             {
                 OpenBlock(blockNo, gui);
             }

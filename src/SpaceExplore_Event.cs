@@ -146,9 +146,9 @@ public class SpaceExplore_Event : EventManager {
 	#endregion
 
 	public override void OnClick(GameObject gui) {
-		// During the tutorial, taps are ignored except at subIndex 3, the step that asks the
-		// player to tap.
-		if(MonoSingleton<StartMain>.Instance.isTutorial && MonoSingleton<Space_Explore_Tutorial>.Instance.subIndex != 3)
+		// Taps are ignored once the energy is spent, and during the tutorial except at subIndex 3,
+		// the step that asks the player to tap.
+		if(mEnergy <= 0 || MonoSingleton<StartMain>.Instance.isTutorial && MonoSingleton<Space_Explore_Tutorial>.Instance.subIndex != 3)
 			return;
 
 		// Dispatch goes by the object name set at spawn, so spawned objects must keep the names
@@ -314,8 +314,8 @@ public class SpaceExplore_Event : EventManager {
 		planetObj.transform.FindChild("select").gameObject.SetActive(false);
 
 		mEnergy -= 5;
-		// Energy is clamped at zero, and the end popup opens on the tap that reaches it. Colliders
-		// stay active afterward, so more taps can reach OpenPopUP again.
+		// Energy is clamped at zero, and the end popup opens on the tap that reaches it. OnClick
+		// takes no tap after that, so the run is paid once.
 		if(mEnergy <= 0) {
 			mEnergy = 0;
 			OpenPopUP();

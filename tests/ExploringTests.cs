@@ -275,6 +275,8 @@ public class ExploringTests
 		Assert.Equal("50", Label(run, "scene_space_explore/mEnergyCountLabel"));
 		var before = Owned(run);
 		for( int i = 0; i < 10; i++ ) run.Do("click scene_space_explore/planets/planet", "wait 2.5");
+		// Taps after the end pay nothing more.
+		run.Do("wait 1", "click scene_space_explore/planets/planet", "click scene_space_explore/planets/garbage", "wait 1");
 		Assert.Equal(AfterReward(run, before), Owned(run));
 		run.Do("click MainPopup/BasementExploreFinish/boxGroup/btnGroup/cancel", "wait 3");
 		Assert.True((bool)run.Eval("InGame_Event.isInGameEvent"));
@@ -316,7 +318,8 @@ public class ExploringTests
 		run.Do("click MenuBar/mBottomMenuBar/basement", "wait 5");
 		Assert.Equal(1, User(run).Ticket);
 		var before = Owned(run);
-		Dig(run, 3, 8, 13, 14, 19);
+		// 20, a neighbour of 19 tapped during the game-over banner, opens nothing.
+		Dig(run, 3, 8, 13, 14, 19, 20);
 		Assert.Equal("0", Label(run, "scene_basement_explore/mStepCountLabel"));
 		Assert.Equal(AfterReward(run, before), Owned(run));
 		before = Owned(run);
