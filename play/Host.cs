@@ -118,6 +118,17 @@ public class Host
 			output.WriteLine("not found: " + path);
 			return;
 		}
+		// A slider is dragged to the value: it takes it and sends its bound event that value.
+		UISlider slider = target.GetComponents<UISlider>().FirstOrDefault();
+		if( slider != null )
+		{
+			OnMain(() =>
+			{
+				slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+				target.GetComponent<InspectorEvent>().Call(new object[] { slider.value });
+			});
+			return;
+		}
 		OnMain(() => target.GetComponent<UIInput>().value = text);
 	}
 

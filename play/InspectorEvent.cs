@@ -13,9 +13,10 @@ public class InspectorEvent : MonoBehaviour
 	public string method;
 	public object[] args = new object[0];
 
+	/// An argument that is a slider passes the slider's value, as an NGUI parameter bound to it does.
 	void OnClick()
 	{
-		Call(args);
+		Call(args.Select(a => a is UIProgressBar bar ? bar.value : a).ToArray());
 	}
 
 	/// Calls the method with the given arguments (a slider passes its value).

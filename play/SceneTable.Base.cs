@@ -17,7 +17,7 @@ public static partial class SceneTable
 		popups.SellItem = Popup<SellItem_Event>(root, "SellItem").gameObject;
 		SellItem_Event sell = popups.SellItem.GetComponent<SellItem_Event>();
 		sell.mBar = Add<UISlider>(popups.SellItem, "bar");
-		Bind(sell.mBar.gameObject, sell, "SetCountValue", 0.5f);	// a touch in the middle of the bar
+		Bind(sell.mBar.gameObject, sell, "SetCountValue", sell.mBar);
 		popups.CropAllSellItem = AllSellPopup(root, "CropAllSellItem");
 		popups.MineralAllSellItem = AllSellPopup(root, "MineralAllSellItem");
 		popups.Package = PackagePopup(root);

@@ -178,8 +178,8 @@ public static partial class SceneTable
 		SoundOptionSlider sliders = option.gameObject.AddComponent<SoundOptionSlider>();
 		sliders.mBgmSlider = Add<UISlider>(option.gameObject, "bgm_slider");
 		sliders.mEffectSlider = Add<UISlider>(option.gameObject, "effect_slider");
-		Bind(sliders.mBgmSlider.gameObject, sliders, "bgmVolume", 0f);
-		Bind(sliders.mEffectSlider.gameObject, sliders, "effectVolume", 0f);
+		Bind(sliders.mBgmSlider.gameObject, sliders, "bgmVolume", sliders.mBgmSlider);
+		Bind(sliders.mEffectSlider.gameObject, sliders, "effectVolume", sliders.mEffectSlider);
 		option.mCheck = Obj("check", option.gameObject);
 		manager.ReservationReward = BlankPopup(popups, "ReservationReward");
 		MenusIntroMain(intro, manager);

@@ -274,7 +274,11 @@ public class AllSellItem_Event : EventManager
 
 		if(this.mDataType == (int)ITEM_TYPE.CORP)
 		{
-			BindCropItemListData(MonoSingleton<DataInfo>.Instance.getCropDataList(), itemper);
+			BindCropItemListData(MonoSingleton<DataInfo>.Instance.getCropDataList().ConvertAll(data => data.no), itemper);
+		}
+		else if(this.mDataType == (int)ITEM_TYPE.MINERAL)
+		{
+			BindCropItemListData(MonoSingleton<DataInfo>.Instance.getMineralDataList().ConvertAll(data => data.no), itemper);
 		}
 	}
 
@@ -283,15 +287,15 @@ public class AllSellItem_Event : EventManager
 	/// </summary>
 	/// <param name="itemList">Item list.</param>
 	/// <param name="parentObj">Parent object.</param>
-	private void BindCropItemListData(List<CropData> itemList, GameObject parentObj)
+	private void BindCropItemListData(List<int> itemList, GameObject parentObj)
 	{
 		string itemName = string.Empty;
 		for(int i = 0; i < itemList.Count; i++)
 		{
 			//아웃랜드에 해당 아이템(작물)이 있는지 확인
-			if(this.CheckCropMineralHarvest((int)ITEM_TYPE.CORP, itemList[i].no))
+			if(this.CheckCropMineralHarvest(this.mDataType, itemList[i]))
 			{
-				string itemKeyStr = string.Format("crop_{0}_{1}", itemList[i].no, (int)CROP_GRADE.GENERAL);
+				string itemKeyStr = string.Format(this.mDataType == (int)ITEM_TYPE.CORP ? "crop_{0}_{1}" : "mineral_{0}_{1}", itemList[i], (int)CROP_GRADE.GENERAL);
 				GameObject itemObj = null;
 				
 				if(!mItemListDic.ContainsKey(itemKeyStr))
@@ -314,31 +318,37 @@ public class AllSellItem_Event : EventManager
 					itemObj = mItemListDic[itemKeyStr];
 				}
 				
-				CropData data = MonoSingleton<DataManager>.Instance.FindCropData(itemList[i].no);			//작물 판매 정보
-				long sellPirce = data.price;
-
 				long incomeGold = 0;
 				int count = 0;
 
-				itemName = Localization.Get(data.name);
-				
-				UserCropMineralData cropUser = MonoSingleton<DataManager>.Instance.FindUserCropMineralData((int)ITEM_TYPE.CORP, itemList[i].no, (int)CROP_GRADE.GENERAL);
+				UserCropMineralData cropUser = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(this.mDataType, itemList[i], (int)CROP_GRADE.GENERAL);
 				
 				if(cropUser != null)
 				{
 					count = cropUser.count;
 				}
 				
-				incomeGold = MonoSingleton<SpaceBase_Event>.Instance.CropSellPriceSum(sellPirce) * count;
+				if(this.mDataType == (int)ITEM_TYPE.CORP)
+				{
+					CropData data = MonoSingleton<DataManager>.Instance.FindCropData(itemList[i]);			//작물 판매 정보
+					itemName = Localization.Get(data.name);
+					incomeGold = MonoSingleton<SpaceBase_Event>.Instance.CropSellPriceSum(data.price) * count;
+				}
+				else
+				{
+					MineralData data = MonoSingleton<DataManager>.Instance.FindMineralData(itemList[i]);	//광물 판매 정보
+					itemName = Localization.Get(data.name);
+					incomeGold = MonoSingleton<SpaceBase_Event>.Instance.MineralSellPriceSum(data.sellGold) * count;
+				}
 				
-				itemObj.transform.FindChild("img").GetComponent<UISprite>().spriteName = string.Format("item_{0}_{1}", this.mDataType, itemList[i].no);				
+				itemObj.transform.FindChild("img").GetComponent<UISprite>().spriteName = string.Format("item_{0}_{1}", this.mDataType, itemList[i]);				
 				itemObj.transform.FindChild("name_Label").GetComponent<UILabel>().text = itemName;
 				
 				if(!mFirstLoad)
 				{					
 					Hashtable ght = new Hashtable();
 					ght.Add("gameObj", itemObj);
-					ght.Add("no", itemList[i].no);
+					ght.Add("no", itemList[i]);
 					ght.Add("count", count);
 					ght.Add("sellPirce", incomeGold);
 					
@@ -365,7 +375,7 @@ public class AllSellItem_Event : EventManager
 						{
 							Hashtable ght = new Hashtable();
 							ght.Add("gameObj", itemObj);
-							ght.Add("no", itemList[i].no);
+							ght.Add("no", itemList[i]);
 							ght.Add("count", count);
 							ght.Add("sellPirce", incomeGold);
 							

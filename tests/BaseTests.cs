@@ -43,9 +43,9 @@ public class BaseTests
 		using GameRun run = InStore("spacebase");
 		Give(run, 1, 1, 2, 4);	// rare crop 1 (price 1 gem)
 		Give(run, 2, 1, 1, 10);	// sand (3 gold)
-		run.Do("click mineral_1_01/mineral_sell", "click SellItem/bar", "click SellItem/yes", "wait 1");
-		Assert.Equal(5, Count(run, 2, 1, 1));
-		Assert.Equal("15", Gold(run));
+		run.Do("click mineral_1_01/mineral_sell", "type SellItem/bar 0.3", "click SellItem/yes", "wait 1");
+		Assert.Equal(7, Count(run, 2, 1, 1));
+		Assert.Equal("9", Gold(run));
 		// Farmers keep harvesting crops: counts are read in the frame of the touch.
 		run.Do("click crop_2_01/all_sell");
 		Assert.Equal(0, Count(run, 1, 1, 2));
@@ -55,7 +55,7 @@ public class BaseTests
 		run.Do("click mStoreListPanel/spacebase/total_all_sell");
 		Assert.Equal(0, Count(run, 1, 1, 1));
 		run.Do("wait 1");
-		Assert.Equal((15 + 5 * potatoes).ToString(), Gold(run));
+		Assert.Equal((9 + 5 * potatoes).ToString(), Gold(run));
 		Assert.Empty(run.Errors);
 	}
 
@@ -71,6 +71,20 @@ public class BaseTests
 		Assert.Contains("Label \"0\"", run.Shown());
 		run.Do("click crop_1_1", "click CropAllSellItem/yes", "wait 1");
 		Assert.Equal((5 * potatoes).ToString(), Gold(run));
+	}
+
+	[Fact]
+	public void TheMineralSellAllListSellsTheMinerals()
+	{
+		using GameRun run = InStore("spacebase");
+		Give(run, 2, 1, 1, 10);	// sand (3 gold)
+		Give(run, 2, 2, 1, 5);	// clay (5 gold)
+		string shown = run.Do("click mStoreListPanel/spacebase/mineral_all_sell_popup", "show InGamePopup/MineralAllSellItem").Shown();
+		Assert.Contains("name_Label \"Clay\"", shown);
+		Assert.Contains("Label \"55\"", shown);	// both ticked
+		run.Do("click MineralAllSellItem/yes", "wait 1");
+		Assert.Equal("55", Gold(run));
+		Assert.Equal(0, Count(run, 2, 1, 1) + Count(run, 2, 2, 1));
 	}
 
 	[Fact]
@@ -90,7 +104,7 @@ public class BaseTests
 		Give(run, 2, 7, 1, 10);	// 50 gold each, 52 with the skill
 		run.Do("click MenuBar/spacebase", "wait 1", "click crop_2_01/sell", "wait 1");
 		Assert.Contains("mNameCount \"Moon Seed ", run.Do("show InGamePopup/SellItem").Shown());
-		run.Do("click SellItem/close", "click mineral_1_07/mineral_sell", "click SellItem/bar", "click SellItem/yes", "wait 1");
+		run.Do("click SellItem/close", "click mineral_1_07/mineral_sell", "type SellItem/bar 0.5", "click SellItem/yes", "wait 1");
 		Assert.Equal("260", Gold(run));
 	}
 

@@ -139,7 +139,7 @@ public class MenuTests
 		{
 			first.Do("click option");
 			Assert.Contains("    on", first.Do("show IntroMainPopup/Option").Shown());
-			first.Do("click Option/check", "click Option/bgm_slider", "click Option/close");
+			first.Do("click Option/check", "type Option/bgm_slider 0", "click Option/close");
 			Assert.True((bool)first.Eval("StartMain.mEventFlag"));
 			Assert.Equal(0f, first.Eval("AudioController.CategoryVolumes[\"Bgm\"]"));
 		}
@@ -149,6 +149,10 @@ public class MenuTests
 		Assert.Equal(0f, run.Eval("AudioController.CategoryVolumes[\"Bgm\"]"));
 		Assert.Equal(1f, run.Eval("AudioController.CategoryVolumes[\"Effect\"]"));
 		Assert.Contains("    off", run.Do("show IntroMainPopup/Option").Shown());
+		Assert.Null(run.Eval("AudioController.CurrentMusic"));
+		run.Do("type Option/bgm_slider 0.8", "click Option/close");	// sound back on
+		Assert.Equal("BGM_main", run.Eval("AudioController.CurrentMusic"));
+		Assert.Equal(0.8f, run.Eval("PlayerPrefs.GetFloat(\"bgm_volume\")"));
 		Assert.Empty(run.Errors);
 	}
 
