@@ -189,8 +189,8 @@ public class Intro_Main : EventManagerSingleTone<Intro_Main>
     }
 
     /// <summary>
-    /// Recovery after a server load fails: any missing server object is created empty, local user
-    /// data is loaded and saved to the server, and then login is checked again.
+    /// Recovery after a server load fails: any missing server object is created empty, the tables
+    /// and local user data are loaded and saved to the server, and then login is checked again.
     /// </summary>
     IEnumerator BindFirstLoadFailCoroutine()
     {
@@ -210,7 +210,7 @@ public class Intro_Main : EventManagerSingleTone<Intro_Main>
             Singleton<BecomeParseServer>.Instance.mSaveUserListData2 = new ParseObject("UserListData2");
         }
 
-        MonoSingleton<DataManager>.Instance.LoadUserData();
+        yield return StartCoroutine(DataLoad());
 
         // The realtime waits keep running while Time.timeScale is 0; they give the load and the
         // save time to finish before the next step.

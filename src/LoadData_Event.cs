@@ -31,12 +31,13 @@ public class LoadData_Event : EventManager {
 	}
 
 	/// <summary>
-	/// Loads the stored user data, saves the login type on the intro scene, then saves and closes
-	/// the popup.
+	/// Takes the signed-in account's user id, loads the stored user data, saves the login type on
+	/// the intro scene, then saves and closes the popup.
 	/// </summary>
 	IEnumerator ToServer(){
 		MonoSingleton<StartMain>.Instance.mDataLoad.SetActive (true);
 
+		MonoSingleton<DataManager>.Instance.SetUserId ((mLoadDataTable ["ud"] as UserData).userID);
 		MonoSingleton<DataManager>.Instance.LoadUserData ();
 		yield return new WaitForSecondsRealtime(3f);
 		string loginType = (string)mLoadDataTable ["loginType"];

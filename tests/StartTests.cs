@@ -111,31 +111,77 @@ public class StartTests
 		Assert.Contains("GameCenter : " + Pref(run, "user_id"), run.Shown());
 	}
 
+	/// A Facebook player, Ann with 5 of crop 1, whose rows are in its folder's server store.
+	static string FacebookPlayer()
+	{
+		string dir = GameRun.NewDir();
+		using GameRun run = new GameRun(dir).TouchToStart().Do("click facebook_login", "wait 6", "click game_start", "wait 2",
+			"click scene_intro/touchtostart", "wait 2", "click character_1", "type name_input Ann", "click create_btn", "wait 8");
+		run.Call("DataManager.Instance", "SetUserCropMineralData", 1, 1, 1, 5);
+		return dir;
+	}
+
+	/// Gives folder to the Facebook sign-in and the server store of folder from.
+	static void Account(string from, string to)
+	{
+		File.Copy(Path.Combine(from, "signin_fb.txt"), Path.Combine(to, "signin_fb.txt"));
+		Directory.CreateDirectory(Path.Combine(to, "parse"));
+		foreach( string file in Directory.GetFiles(Path.Combine(from, "parse")) )
+		{
+			File.Copy(file, Path.Combine(to, "parse", Path.GetFileName(file)), true);
+		}
+	}
+
+	/// A guest, Leo with 4242 gold, on a device whose Facebook account already has Ann's save.
+	static string GuestBesideAFacebookSave()
+	{
+		string device = GameRun.NewDir();
+		using( GameRun guest = new GameRun(device).NewPlayer("Leo") )
+		{
+			guest.Call("DataManager.Instance", "SetUserGold", guest.Eval("ScottGarland.BigInteger.Parse(\"4242\")"), true, false);
+		}
+		Account(FacebookPlayer(), device);
+		return device;
+	}
+
 	[Fact]
 	public void J9_ASocialLoginWithDataOnBothSidesAsksWhichSaveWins()
 	{
-		string server = GameRun.NewDir();
-		using( GameRun first = new GameRun(server).TouchToStart() )
-		{
-			first.Do("click facebook_login", "wait 6", "click game_start", "wait 2", "click scene_intro/touchtostart", "wait 2",
-				"click character_1", "type name_input Ann", "click create_btn", "wait 8");
-		}
-		string device = GameRun.NewDir();
-		using( GameRun guest = new GameRun(device).NewPlayer("Tom") ) { }
-		File.Copy(Path.Combine(server, "signin_fb.txt"), Path.Combine(device, "signin_fb.txt"));
-		foreach( string file in Directory.GetFiles(Path.Combine(server, "parse")) )
-		{
-			Directory.CreateDirectory(Path.Combine(device, "parse"));
-			File.Copy(file, Path.Combine(device, "parse", Path.GetFileName(file)));
-		}
+		using GameRun run = new GameRun(GuestBesideAFacebookSave()).TouchToStart();
+		run.Do("click account", "click LoginSupport/facebook_login", "wait 4", "show IntroMainPopup");
+		Assert.Contains("LoadData", run.Shown());
+		run.Do("click LoadData/toclient", "wait 7");
+		Assert.Equal("Ann", run.Text("DataInfo.Instance.getUserData().userName"));
+		Assert.Equal(2, PrefInt(run, "login_type"));
+	}
+
+	[Fact]
+	public void J9_KeepingTheDeviceSaveGivesItToTheAccountForTheNextDevice()
+	{
+		string device = GuestBesideAFacebookSave(), next = GameRun.NewDir();
 		using( GameRun run = new GameRun(device).TouchToStart() )
 		{
-			run.Do("click account", "click LoginSupport/facebook_login", "wait 4", "show IntroMainPopup");
-			Assert.Contains("LoadData", run.Shown());
-			run.Do("click LoadData/toclient", "wait 7");
-			Assert.Equal("Ann", run.Text("DataInfo.Instance.getUserData().userName"));
-			Assert.Equal(2, PrefInt(run, "login_type"));
+			run.Do("click account", "click LoginSupport/facebook_login", "wait 4", "click LoadData/toserver", "wait 5");
 		}
+		Account(device, next);
+		using GameRun other = new GameRun(next).TouchToStart().Do("click facebook_login", "wait 6");
+		Assert.Equal("Leo", other.Text("DataInfo.Instance.getUserData().userName"));
+		Assert.Equal("4242", other.Text("DataInfo.Instance.getUserData().userGold"));
+	}
+
+	[Fact]
+	public void J11_ServerRowsRemovedAreRemadeFromTheDevice()
+	{
+		string dir = FacebookPlayer();
+		foreach( string file in Directory.GetFiles(Path.Combine(dir, "parse"), "User*") )
+		{
+			File.WriteAllText(file, "[]");
+		}
+		using GameRun run = new GameRun(dir).TouchToStart().Do("wait 6");
+		string rows = File.ReadAllText(Path.Combine(dir, "parse", "UserListData2.json"));
+		Assert.Contains("user_farmer_1_13", rows);
+		Assert.Contains("user_explorer_1_4", rows);
+		Assert.Contains("user_crop_1_1", rows);
 	}
 
 	[Fact]
