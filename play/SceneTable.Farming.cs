@@ -13,8 +13,8 @@ public static partial class SceneTable
 		world.mFarmAlienObject = FarmAlienPrefab();
 		world.mFarmMachineObject = Engine.CreatePrefab("farm_machine");
 		world.mFarmMachineObject.AddComponent<FarmSpaceMachine>();
-		// The guide popup InGame_Event closes after its farmer's harvest (nothing in the code opens
-		// it): a farmer named "x_type_no" with its crop icon, and an alien.
+		// The guide popup InGame_Event opens for a new player and closes after its farmer's harvest:
+		// a farmer named "x_type_no" with its crop icon, and an alien.
 		world.mInducementPopup = Obj("inducement", world.gameObject, false);
 		FarmerInducement guide = Add<FarmerInducement>(world.mInducementPopup, "farmer_1_13");
 		guide.mCropIcon = Obj("crop_icon", guide.gameObject, false);

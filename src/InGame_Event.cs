@@ -165,6 +165,8 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 			MonoSingleton<InGame_Tutorial>.Instance.TutorialStart();
 			MonoSingleton<InGame_Tutorial>.Instance.stepIndex = 0;
 			mFarmList.GetComponent<UIScrollView>().enabled = false;
+			mInducementPopup.SetActive(true);
+			mInducementPopup.transform.FindChild("farmer_1_13").GetComponent<FarmerInducement>().StartWork();
 		}
 
 		StartCheckScoutFarmerInvoke();

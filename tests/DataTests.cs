@@ -58,4 +58,19 @@ public class DataTests
 		Assert.Equal(7, second.Eval("DataManager.Instance.FindUserCropMineralData(1,2,1).count"));
 		Assert.Empty(second.Errors);
 	}
+
+	[Fact]
+	public void AKoreanPlayerSeesTheEnglishTextsAndEntersTheGame()
+	{
+		string dir = GameRun.NewDir();
+		(string, string) korean = ("GAME_LANGUAGE", "Korean");
+		using( GameRun first = new GameRun(dir, null, korean).NewPlayer() )
+		{
+			Assert.Contains("\"Tap the crop above the farmer to harvest it.\"", first.Do("show StartMain/tutorial_toast").Shown());
+			first.Call("DataManager.Instance", "SetTutorialFlag", 3);
+		}
+		using GameRun run = new GameRun(dir, null, korean).TouchToStart().Do("click game_start", "wait 6");
+		Assert.Contains("price_Label \"Price: 5,500\"", run.Do("show Package/sft_start_pck1_5500").Shown());
+		Assert.Empty(run.Errors);
+	}
 }

@@ -31,6 +31,12 @@ public class TutorialTests
 	public void ANewPlayerPlaysTheInGameTutorialToItsEndAndTheMenusAreFreeAgain()
 	{
 		using GameRun run = new GameRun().NewPlayer();
+		// The guide: its farmer's crop, tapped, gives farmer 13's harvest, and the guide closes.
+		const string crops = "DataManager.Instance.FindUserCropMineralTotalCount(1)";
+		int before = (int)run.Eval(crops);
+		run.Do("wait 4", "click inducement/farmer_1_13/crop_icon", "wait 3");
+		Assert.Equal(before + (int)run.Eval("DataManager.Instance.FindFarmerData(13).maxProduce"), run.Eval(crops));
+		Assert.DoesNotContain("inducement", run.Do("show InGame").Shown());
 		run.Do("click MenuBar/mission", "wait 2");
 		Assert.True((bool)run.Eval("MenuBar.Instance.CheckNullStoreObject()"));
 		// What the finger points at in each step, then the toast of the next step (a tap hides it).
@@ -58,8 +64,8 @@ public class TutorialTests
 		}
 		Assert.Equal(1, run.Eval("PlayerPrefs.GetInt(\"tutorial\")"));
 		Assert.False(InTutorial(run));
-		// 200 crops sold for 1000 gold, a farmer hired for 300, a mix for 5, the base upgrade for 100.
-		Assert.Equal("595", run.Text("DataInfo.Instance.getUserData().userGold"));
+		// 204 crops (4 the guide's) sold for 1020 gold, a farmer hired for 300, a mix for 5, the base upgrade for 100.
+		Assert.Equal("615", run.Text("DataInfo.Instance.getUserData().userGold"));
 		Assert.Equal(2, run.Eval("DataInfo.Instance.getUserData().spaceBaseLv"));
 		Assert.Equal(2, run.Eval("DataInfo.Instance.getUserData().farmerList.Count"));
 		Assert.NotEmpty((IEnumerable)run.Eval("DataInfo.Instance.getUserData().scoutFarmerList"));

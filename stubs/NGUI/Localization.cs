@@ -1,7 +1,8 @@
 // Stand-in for NGUI's Localization: the table is the TextAsset "Localization" (the game's
 // Resources/Localization.csv: a header "KEY,<language codes...>", then one key a line, CSV with
 // "quoted, fields" and "" escapes), read once. Get gives the text of the current language ("\n" in a
-// text is a new line), or the key itself when the table has no text for it, as NGUI does.
+// text is a new line), where that is empty the text of the first language column that has one, or
+// the key itself when the table has no text for it, as NGUI does.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -34,9 +35,10 @@ public static class Localization
 			return key;
 		}
 		int column = Array.IndexOf(languages, language);
-		if (column >= 0 && table.TryGetValue(key, out string[] texts) && column < texts.Length && texts[column].Length > 0)
+		if (column >= 0 && table.TryGetValue(key, out string[] texts))
 		{
-			return texts[column].Replace("\\n", "\n");
+			string text = column < texts.Length && texts[column].Length > 0 ? texts[column] : Array.Find(texts, t => t.Length > 0);
+			return text == null ? key : text.Replace("\\n", "\n");
 		}
 		return key;
 	}
