@@ -219,7 +219,11 @@ public static partial class SceneTable
 		world.mExplorerObject = ExplorerPrefab();
 		world.mExploreFloorObject = Engine.CreatePrefab("explore_floor");
 		ExploreFloor floor = world.mExploreFloorObject.AddComponent<ExploreFloor>();
-		floor.mMineralObj = Enumerable.Range(1, 5).Select(i => MineralSpot(world.mExploreFloorObject, "mineral_" + i)).ToArray();
+		// As many mineral spots as a floor shows at once: a tap on an explorer or an explore machine
+		// flies one spot per kind in its bag (the radar finds up to 15, MineralRadarData), the first
+		// five only; a floor holds 5 explorers (InGame_Event.FLOOR_CHARACTER_COUNT) and any of the
+		// 3 explore machines (ExploreSpaceMachineData), each placed on a floor at random.
+		floor.mMineralObj = Enumerable.Range(1, 5 * (5 + 3)).Select(i => MineralSpot(world.mExploreFloorObject, "mineral_" + i)).ToArray();
 		world.mFarmMachineObjects = new[] { "o2_1", "o2_2", "o2_3", "o2_4", "h2o_1", "h2o_2", "h2o_3", "h2o_4" }
 			.Select(n => Engine.CreatePrefab(n)).ToArray();
 		MenuBar menu = Add<MenuBar>(root, "MenuBar");

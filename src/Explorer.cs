@@ -904,6 +904,11 @@ public class Explorer : MonoBehaviour {
 	
 	public bool CheckCollectCount()
 	{
+		if(ed == null)
+		{
+			BindDefaultParm(false);
+		}
+
 		// Skills are refreshed first so the cap reflects the current skill values. Returns true
 		// when storage is full.
 		CheckSkill();

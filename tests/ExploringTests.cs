@@ -92,6 +92,23 @@ public class ExploringTests
 		Assert.Empty(run.Errors);
 	}
 
+	[Fact]
+	public void TwoExplorersAndTwoMachinesFindingThreeKindsStoreAllTheyDugAtATap()
+	{
+		using GameRun run = Player(0, "0", Calls(Do("SetUserSpaceMachineData", 2, 1), Do("SetUserSpaceMachineData", 2, 2),
+			Do("SetUserMineralMachineData", 1), Do("SetUserMineralMachineData", 1)));
+		run.Do("click MenuBar/mBottomMenuBar/go_explore", "wait 40");
+		// What the bags hold (minerals, not rare ones), all stored by the taps.
+		int dug = new[] { "ExplorerData(13,1)", "ExplorerData(4,1)", "ExploreSpaceMachineData(1)", "ExploreSpaceMachineData(2)" }
+			.Sum(bag => ((IEnumerable)run.Eval($"DataManager.Instance.FindUser{bag}.collectList")).Cast<object>()
+				.Where(i => (int)Field(i, "type") == 1).Sum(i => (int)Field(i, "count")));
+		int before = (int)run.Eval("DataManager.Instance.FindUserCropMineralTotalCount(2)");
+		run.Do("click " + Floor + "explorers/explorer_1_13", "click " + Floor + "explorers/explorer_1_4",
+			"click " + Floor + "machines/machine_1", "click " + Floor + "machines/machine_2", "wait 2");
+		Assert.Equal(before + dug, run.Eval("DataManager.Instance.FindUserCropMineralTotalCount(2)"));
+		Assert.Empty(run.Errors);
+	}
+
 	// ---- J34-J38 the explorer store
 
 	static GameRun ExplorerStore(long cash, string gold, params (string, object[])[] setup)
@@ -121,6 +138,20 @@ public class ExploringTests
 		Assert.Equal(1, run.Eval("DataManager.Instance.FindUserExplorerData(4,1).enchant"));
 		Assert.Equal(15, User(run).Count(2, 1, 2));
 		Assert.Equal(1, run.Eval("PlayerPrefs.GetInt(\"user_explorer_enchant_1_4\")"));
+		Assert.Empty(run.Errors);
+	}
+
+	[Fact]
+	public void FromTheFarmTheStoreHiresTwoExplorersThenEnchantsOne()
+	{
+		using GameRun run = ExplorerStore(50, "1800", Do("SetScoutExplorerData", new List<int> { 1, 2, 4 }),
+			Do("SetUserCropMineralData", 2, 1, 2, 25, true));
+		run.Do("click explore_explorer/top/buy_slot", "click " + Scout + "explorer_01/buy_gold", "wait 2",
+			"click " + Scout + "explorer_02/buy_gold", "wait 2", "click " + Scout + "explorer_04/enchant", "wait 1");
+		Assert.Equal("0", Label(run, "MenuBar/mGoldTxt"));
+		Assert.Contains("explorer_02", Shown(run, "explore_explorer/mUserExplorerListPanel"));
+		Assert.Contains("\"+1\"", Shown(run, "explore_explorer/mUserExplorerListPanel/item/explorer_04/icon"));
+		run.Do("click explore_explorer/close", "wait 2", "click MenuBar/explore", "wait 2");
 		Assert.Empty(run.Errors);
 	}
 
