@@ -215,6 +215,9 @@ public static partial class SceneTable
 	{
 		GameObject root = Scene<InGameScene>("scene_ingame");
 		InGame_Event world = Add<InGame_Event>(root, "InGame");
+		world.mFarmView = Obj("farm_view", world.gameObject);	// the player's character and the engineer walk there
+		world.mMyCharacter = Add<MyCharacter>(world.mFarmView, "my_character").gameObject;
+		world.mEngineer = Add<Engineer>(world.mFarmView, "engineer").gameObject;
 		world.mFarmerObject = FarmerPrefab();
 		world.mExplorerObject = ExplorerPrefab();
 		world.mExploreFloorObject = Engine.CreatePrefab("explore_floor");

@@ -153,9 +153,6 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 		ViewFarmNameTagLevelData();
 		ViewExploreNameTagLevelData();
 
-		mMyCharacter.GetComponent<MyCharacter>();
-		mEngineer.GetComponent<Engineer>();
-
 		// 버프
 		CheckBuffData();
 
@@ -271,7 +268,7 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 		}
 		RemoveCharacterObjects(mFarmerDic, keyList);
 
-		CreateFloorObjects(mFarmFloorDic, FindFloorCount(farmerList.Count), mFarmFloorObject, mFarmList, false);
+		CreateFloorObjects(mFarmFloorDic, FindFloorCount(farmerList.Count), mFarmFloorObject, mFarmList);
 
 		// 새 일꾼
 		for( int i = 0; i < farmerList.Count; i++ )
@@ -284,7 +281,6 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 
 			string objName = string.Format("farmer_{0}_{1}", farmerList[i].type, farmerList[i].no);
 			GameObject farmerObj = CreateObject(mFarmerObject, objName, FindCharacterGroup(mFarmFloorDic, i, "farmers"), FindCharacterPos(i));
-			farmerObj.GetComponent<Farmer>();
 			mFarmerDic.Add(key, farmerObj);
 		}
 
@@ -299,7 +295,6 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 
 			Transform group = FindMachineGroup(mFarmFloorDic, machineData.floor);
 			GameObject machineObj = CreateObject(mFarmMachineObject, string.Format("machine_{0}", machineData.no), group, new Vector3(machineData.posX, 0f, 1f));
-			machineObj.GetComponent<FarmSpaceMachine>();
 			mFarmMachineDic.Add(machineData.no, machineObj);
 		}
 
@@ -340,7 +335,7 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 		}
 		RemoveCharacterObjects(mExplorerDic, keyList);
 
-		CreateFloorObjects(mExploreFloorDic, FindFloorCount(explorerList.Count), mExploreFloorObject, mExploreList, true);
+		CreateFloorObjects(mExploreFloorDic, FindFloorCount(explorerList.Count), mExploreFloorObject, mExploreList);
 
 		for( int i = 0; i < explorerList.Count; i++ )
 		{
@@ -352,7 +347,6 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 
 			string objName = string.Format("explorer_{0}_{1}", explorerList[i].type, explorerList[i].no);
 			GameObject explorerObj = CreateObject(mExplorerObject, objName, FindCharacterGroup(mExploreFloorDic, i, "explorers"), FindCharacterPos(i));
-			explorerObj.GetComponent<Explorer>();
 			mExplorerDic.Add(key, explorerObj);
 		}
 
@@ -366,7 +360,6 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 
 			Transform group = FindMachineGroup(mExploreFloorDic, machineData.floor);
 			GameObject machineObj = CreateObject(mExploreMachineObject, string.Format("machine_{0}", machineData.no), group, new Vector3(machineData.posX, 0f, 1f));
-			machineObj.GetComponent<ExploreSpaceMachine>();
 			mExploreMachineDic.Add(machineData.no, machineObj);
 		}
 
@@ -383,7 +376,7 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 		ud = MonoSingleton<DataInfo>.Instance.getUserData();
 
 		int floorCount = FindFloorCount(GetViewFarmerList().Count);
-		CreateFloorObjects(mFarmFloorDic, floorCount, mFarmFloorObject, mFarmList, false);
+		CreateFloorObjects(mFarmFloorDic, floorCount, mFarmFloorObject, mFarmList);
 		PlaceFarmers(CharacterInfo_Event.mCharacterMoveFlag);
 		RemoveFloorObjects(mFarmFloorDic, floorCount);
 		PlaceFarmMachines();
@@ -514,7 +507,7 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 		return floorCount;
 	}
 
-	private void CreateFloorObjects(Dictionary<int, GameObject> floorDic, int floorCount, GameObject floorPrefab, GameObject listObj, bool exploreFlag)
+	private void CreateFloorObjects(Dictionary<int, GameObject> floorDic, int floorCount, GameObject floorPrefab, GameObject listObj)
 	{
 		for( int i = 1; i <= floorCount; i++ )
 		{
@@ -524,10 +517,6 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 			}
 
 			GameObject floorObj = CreateObject(floorPrefab, string.Format("floor_{0}", i), listObj.transform, new Vector3(0f, -(i - 1) * FLOOR_HEIGHT, 0f));
-			if( exploreFlag )
-			{
-				floorObj.GetComponent<ExploreFloor>();
-			}
 			floorDic.Add(i, floorObj);
 		}
 	}
@@ -1454,7 +1443,6 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 
 			Vector3 pos = farmerObj.transform.localPosition + new Vector3(0f, 120f, 0f);
 			GameObject alienObj = CreateObject(mFarmAlienObject, string.Format("farm_alien_{0}", keyList[i]), farmerObj.transform.parent, pos);
-			alienObj.GetComponent<FarmAlien>();
 		}
 
 		mCamera.GetComponent<CameraShake>().PlayCameraShake();
@@ -1477,7 +1465,6 @@ public class InGame_Event : EventManagerSingleTone<InGame_Event>
 
 			Vector3 pos = explorerObj.transform.localPosition + new Vector3(0f, 120f, 0f);
 			GameObject alienObj = CreateObject(mExploreAlienObject, string.Format("explore_alien_{0}", keyList[i]), explorerObj.transform.parent, pos);
-			alienObj.GetComponent<ExploreAlien>();
 		}
 
 		mCamera.GetComponent<CameraShake>().PlayCameraShake();

@@ -415,4 +415,22 @@ public class FarmingTests
 		Assert.Equal("3880", Gold(run));
 		NoErrors(run);
 	}
+
+	/// The player's character and the engineer walk in the farm, from where they stood when the
+	/// player last left it.
+	[Fact]
+	public void TheCharacterAndTheEngineerWalkInTheFarmFromTheirSavedPlaces()
+	{
+		using GameRun run = Steps.InGame();
+		Assert.Equal(320f, run.Eval("InGame_Event.Instance.mEngineer.transform.localPosition.x"));
+		run.Do("click MenuBar/home", "click MainPopup/GoMain/boxGroup/btnGroup/two/yes", "wait 6");
+		Assert.Equal(320f, run.Eval("PlayerPrefs.GetFloat(\"engineer_pos\")"));
+		run.Call("PlayerPrefsManager", "setPrefsFloat", "engineer_pos", 100f);
+		run.Call("PlayerPrefsManager", "setPrefsFloat", "mycharacter_pos", -50f);
+		run.Do("click game_start", "wait 6");
+		Assert.Equal(100f, run.Eval("InGame_Event.Instance.mEngineer.transform.localPosition.x"));
+		Assert.Equal(-50f, run.Eval("InGame_Event.Instance.mMyCharacter.transform.localPosition.x"));
+		Assert.Equal(-190f, run.Eval("InGame_Event.Instance.mMyCharacter.transform.localPosition.y"));
+		NoErrors(run);
+	}
 }
