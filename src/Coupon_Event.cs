@@ -32,6 +32,13 @@ public class Coupon_Event : EventManager {
 
 	void CheckCoupon(){
 		if (!string.Empty.Equals (mInputText.value)) {
+			// A reserved account is refused before any request is sent, using the same message as
+			// server code "CUBU".
+			if (ud.reservation) {
+				MonoSingleton<StartMain>.Instance.ShowNativeToast (string.Empty, Localization.Get("COUPON_FAIL_MESSAGE_2"));
+				return;
+			}
+
 			// Upper-cases the code and strips any dashes the player typed, so "abcd-efgh-ij" and
 			// "ABCDEFGHIJ" both become "ABCDEFGHIJ".
 			string tempUpperStr = mInputText.value.ToUpper ().Replace ("-", string.Empty);

@@ -72,23 +72,23 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void CouponRewardsPayThePreOrderBonusOnceAndPackagesAfterIt()
+	public void CouponRewardsPayPackagesAndThePreOrderBonusAfterWhichEveryCouponIsRefused()
 	{
 		using GameRun run = AtMain().Do("click coupon");
+		Coupon(run, "PACK-AGE9-01");
+		Assert.Equal(3000, Cash(run));
+		Assert.Equal(5000, run.Eval("DataManager.Instance.FindUserCropMineralData(1,1,2).count"));
+		Assert.True((bool)run.Eval("PlayerPrefsManager.getPrefsBoolean(\"sft_pck1_55000\")"));
 		Coupon(run, "PREO-RDER-01");
 		Assert.True((bool)run.Eval("DataInfo.Instance.getUserData().reservation"));
-		Assert.Equal(300, Cash(run));
+		Assert.Equal(3300, Cash(run));
 		Assert.NotNull(run.Eval("DataManager.Instance.FindUserFarmerData(14,1)"));
 		Assert.Contains("ReservationReward", run.Do("show IntroMainPopup").Shown());
 		run.Do("click ReservationReward/close");
-		// A second pre-order code pays nothing more; other coupons still pay.
-		Coupon(run, "PREO-RDER-02");
+		// A reserved account is refused every coupon.
+		Coupon(run, "CASH-0100-01");
 		Assert.Contains("Toast: You have already used this coupon.", run.Do("show").Shown());
-		Assert.Equal(300, Cash(run));
-		Coupon(run, "PACK-AGE9-01");
 		Assert.Equal(3300, Cash(run));
-		Assert.Equal(5000, run.Eval("DataManager.Instance.FindUserCropMineralData(1,1,2).count"));
-		Assert.True((bool)run.Eval("PlayerPrefsManager.getPrefsBoolean(\"sft_pck1_55000\")"));
 		Assert.Empty(run.Errors);
 	}
 
