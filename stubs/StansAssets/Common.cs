@@ -7,28 +7,9 @@ using UnityEngine;
 
 namespace SA.Common.Pattern
 {
-	/// <summary>The live T when one exists, else a new GameObject named after T holding it, kept across scene loads.</summary>
-	public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
+	/// <summary>The global Singleton&lt;T&gt; (stubs/Singleton) under Stan's Assets' name.</summary>
+	public class Singleton<T> : global::Singleton<T> where T : MonoBehaviour
 	{
-		private static T instance;
-
-		public static T Instance
-		{
-			get
-			{
-				if (instance == null)
-				{
-					instance = (T)FindObjectOfType(typeof(T));
-					if (instance == null)
-					{
-						GameObject go = new GameObject(typeof(T).Name);
-						instance = go.AddComponent<T>();
-						DontDestroyOnLoad(go);
-					}
-				}
-				return instance;
-			}
-		}
 	}
 }
 

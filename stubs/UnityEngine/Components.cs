@@ -2,7 +2,6 @@
 // GUIText) and the SerializeField attribute (Unity engine): no rendering, physics or sound; they
 // keep the state the code sets.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -11,16 +10,7 @@ namespace UnityEngine
 
 	public sealed class Animation : Behaviour
 	{
-		/// Clip names passed to Play, in order (nothing is animated).
-		public readonly List<string> playedClips = new List<string>();
-
-		public bool Play(string animation)
-		{
-			playedClips.Add(animation);
-			return true;
-		}
-
-		public bool IsPlaying(string name) { return false; }
+		public bool Play(string animation) { return true; }
 	}
 
 	public sealed class BoxCollider2D : Behaviour { }

@@ -12,7 +12,6 @@ namespace UnityEngine
 	internal sealed class SceneData
 	{
 		public string name;
-		public bool loaded = true;
 		public SceneData(string name) { this.name = name; }
 	}
 
@@ -26,7 +25,6 @@ namespace UnityEngine
 		public static bool DebugBuild;
 		public static SystemLanguage Language = SystemLanguage.English;
 		public static int Seed;
-		public static int FrameCount { get { return Time.frames; } }
 		public static bool QuitRequested;
 		public static List<string> OpenedUrls = new List<string>();
 		public static List<string> Errors = new List<string>();
@@ -106,19 +104,6 @@ namespace UnityEngine
 		{
 			int frames = (int)Math.Round(seconds * 30.0);
 			for( int i = 0; i < frames; i++ ) Step();
-		}
-
-		public static void Pause(bool paused)
-		{
-			InContext(() =>
-			{
-				foreach( MonoBehaviour mb in Snapshot() )
-				{
-					if( !Alive(mb) || !mb.awoken || !mb.owner.activeInHierarchy ) continue;
-					Messages.Call(mb, "OnApplicationFocus", !paused);
-					Messages.Call(mb, "OnApplicationPause", paused);
-				}
-			});
 		}
 
 		public static void Quit()
@@ -523,8 +508,6 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- scenes
 
-		internal static SceneData ActiveScene { get { return buildingScene ?? scenes[scenes.Count - 1]; } }
-
 		internal static bool LoadScene(string name, bool additive)
 		{
 			if( !builders.TryGetValue(name, out Action builder) )
@@ -578,7 +561,6 @@ namespace UnityEngine
 
 		static void DestroyScene(SceneData s)
 		{
-			s.loaded = false;
 			foreach( GameObject go in live.ToArray() )
 				if( !go.destroyed && go.transform.parentTr is null && ReferenceEquals(go.ownScene, s) ) DestroyNow(go);
 		}

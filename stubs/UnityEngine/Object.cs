@@ -18,8 +18,6 @@ namespace UnityEngine
 			set { objName = value; }
 		}
 
-		public int GetInstanceID() { return instanceId; }
-
 		static bool IsNull(Object o) { return o is null || o.destroyed; }
 
 		public static bool operator ==(Object x, Object y)

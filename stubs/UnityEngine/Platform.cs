@@ -6,14 +6,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum SystemLanguage
-	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-		Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian,
-		Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-		Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
-		ChineseTraditional, Unknown
-	}
+	public enum SystemLanguage { English, Japanese, Korean, ChineseSimplified, ChineseTraditional }
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
@@ -81,7 +74,5 @@ namespace UnityEngine
 		public static void LogWarning(object message) { if( Verbose ) Console.Error.WriteLine("Warning: " + message); }
 
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-
-		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
 	}
 }

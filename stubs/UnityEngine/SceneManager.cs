@@ -4,13 +4,6 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single, Additive }
 
-	public struct Scene
-	{
-		internal Scene(string name, bool loaded) { this.name = name; isLoaded = loaded; }
-		public string name { get; }
-		public bool isLoaded { get; }
-	}
-
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName, false); }
@@ -18,11 +11,5 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.LoadScene(sceneName, mode == LoadSceneMode.Additive); }
 
 		public static bool UnloadScene(string sceneName) { return Engine.UnloadScene(sceneName); }
-
-		public static Scene GetActiveScene()
-		{
-			SceneData s = Engine.ActiveScene;
-			return new Scene(s.name, s.loaded);
-		}
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return delta; } }
 		public static float time { get { return (float)timeD; } }
 		public static float unscaledTime { get { return (float)unscaledTimeD; } }
-		public static int frameCount { get { return frames; } }
 
 		internal static void ResetClock()
 		{
