@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 using System.Security.Cryptography;
 
 using Parse;
@@ -653,217 +654,217 @@ public class SpaceMachineData
 /// </summary>
 public class DataInfo : MonoSingleton<DataInfo>
 {
-	private System.Collections.Generic.List<SpaceBaseData>	mSpaceBaseDataList = new System.Collections.Generic.List<SpaceBaseData>();	// space base levels
-	private System.Collections.Generic.List<CropData>	mCropDataList = new System.Collections.Generic.List<CropData>();	// crops
-	private System.Collections.Generic.List<MineralData>	mMineralDataList = new System.Collections.Generic.List<MineralData>();	// minerals
-	private System.Collections.Generic.List<MixMineralData>	mMixMineralDataList = new System.Collections.Generic.List<MixMineralData>();	// mineral mixing
-	private System.Collections.Generic.List<RareCropMineralData>	mRareCropDataList = new System.Collections.Generic.List<RareCropMineralData>();	// rare crops
-	private System.Collections.Generic.List<RareCropMineralData>	mRareMineralDataList = new System.Collections.Generic.List<RareCropMineralData>();	// rare minerals
-	private System.Collections.Generic.List<FarmerData>	mFarmerDataList = new System.Collections.Generic.List<FarmerData>();	// farmers
-	private System.Collections.Generic.List<SkillInfoData>	mFarmerSkillInfoDataList = new System.Collections.Generic.List<SkillInfoData>();	// farmer skill info
-	private System.Collections.Generic.List<SkillData>	mFarmerSkillDataList = new System.Collections.Generic.List<SkillData>();	// farmer skills
-	private System.Collections.Generic.List<FarmerData>	mFarmerAlienDataList = new System.Collections.Generic.List<FarmerData>();	// farm alien workers
-	private System.Collections.Generic.List<FarmerData>	mFarmSpaceMachineDataList = new System.Collections.Generic.List<FarmerData>();	// farm space machines
-	private System.Collections.Generic.List<GearInfoData>	mFarmGearInfoDataList = new System.Collections.Generic.List<GearInfoData>();	// farm gear info
-	private System.Collections.Generic.List<GearData>	mFarmGearDataList = new System.Collections.Generic.List<GearData>();	// farm gear levels
-	private System.Collections.Generic.List<GearInfoData>	mExploreGearInfoDataList = new System.Collections.Generic.List<GearInfoData>();	// explore gear info
-	private System.Collections.Generic.List<GearData>	mExploreGearDataList = new System.Collections.Generic.List<GearData>();	// explore gear levels
-	private System.Collections.Generic.List<SpaceShipData>	mSpaceShipDataList = new System.Collections.Generic.List<SpaceShipData>();	// space ship levels
-	private System.Collections.Generic.List<O2DefecatorData>	mO2DefecatorDataList = new System.Collections.Generic.List<O2DefecatorData>();	// O2 defecator levels
-	private System.Collections.Generic.List<H2OGeneratorData>	mH2OGeneratorDataList = new System.Collections.Generic.List<H2OGeneratorData>();	// H2O generator levels
-	private System.Collections.Generic.List<ExplorerData>	mExplorerDataList = new System.Collections.Generic.List<ExplorerData>();	// explorers
-	private System.Collections.Generic.List<SkillInfoData>	mExplorerSkillInfoDataList = new System.Collections.Generic.List<SkillInfoData>();	// explorer skill info
-	private System.Collections.Generic.List<SkillData>	mExplorerSkillDataList = new System.Collections.Generic.List<SkillData>();	// explorer skills
-	private System.Collections.Generic.List<ExplorerData>	mExplorerAlienDataList = new System.Collections.Generic.List<ExplorerData>();	// explore alien workers
-	private System.Collections.Generic.List<ExplorerData>	mExploreSpaceMachineDataList = new System.Collections.Generic.List<ExplorerData>();	// explore space machines
-	private System.Collections.Generic.List<MineralRadarData>	mMineralRadarDataList = new System.Collections.Generic.List<MineralRadarData>();	// mineral radar levels
-	private System.Collections.Generic.List<MineralInduceData>	mMineralInduceDataList = new System.Collections.Generic.List<MineralInduceData>();	// mineral inducer levels
-	private System.Collections.Generic.List<MineralDepositoryData>	mMineralDepositoryDataList = new System.Collections.Generic.List<MineralDepositoryData>();	// mineral depository levels
-	private System.Collections.Generic.List<DayMissionData>	mDayMissionDataList = new System.Collections.Generic.List<DayMissionData>();	// daily missions
-	private System.Collections.Generic.List<MissionInfoData>	mMissionInfoDataList = new System.Collections.Generic.List<MissionInfoData>();	// step missions
-	private System.Collections.Generic.List<MissionData>	mMissionDataList = new System.Collections.Generic.List<MissionData>();	// step mission steps
-	private System.Collections.Generic.List<QuizData>	mQuizDataList = new System.Collections.Generic.List<QuizData>();	// quizzes
-	private System.Collections.Generic.List<FarmerExplorerSlotData>	mFarmerExplorerSlotDataList = new System.Collections.Generic.List<FarmerExplorerSlotData>();	// character slot prices
-	private System.Collections.Generic.List<AlienWorkerData>	mAlienWorkerDataList = new System.Collections.Generic.List<AlienWorkerData>();	// alien worker prices
-	private System.Collections.Generic.List<SpaceMachineData>	mSpaceMachineDataList = new System.Collections.Generic.List<SpaceMachineData>();	// space machine prices
-	private System.Collections.Generic.List<ScienceLabData>	mScienceLabDataList = new System.Collections.Generic.List<ScienceLabData>();	// science lab skills
-	private System.Collections.Generic.List<LevelUpPriceData>	mAlienLevelUpPriceDataList = new System.Collections.Generic.List<LevelUpPriceData>();	// alien worker level-up prices
-	private System.Collections.Generic.List<EnchantData>	mEnchantDataListList = new System.Collections.Generic.List<EnchantData>();	// enchant levels
-	private System.Collections.Generic.List<LevelUpPriceData>	mLevelUpPriceDataList = new System.Collections.Generic.List<LevelUpPriceData>();	// character level-up prices
-	private System.Collections.Generic.List<LevelUpPriceData>	mMachineLevelUpPriceDataList = new System.Collections.Generic.List<LevelUpPriceData>();	// space machine level-up prices
-	private System.Collections.Generic.List<SkillOpenData>	mSkillOpenDataList = new System.Collections.Generic.List<SkillOpenData>();	// skill opening levels
-	private System.Collections.Generic.List<SkillPriceData>	mSkillPriceDataList = new System.Collections.Generic.List<SkillPriceData>();	// skill prices
+	private List<SpaceBaseData>	mSpaceBaseDataList = new List<SpaceBaseData>();	// space base levels
+	private List<CropData>	mCropDataList = new List<CropData>();	// crops
+	private List<MineralData>	mMineralDataList = new List<MineralData>();	// minerals
+	private List<MixMineralData>	mMixMineralDataList = new List<MixMineralData>();	// mineral mixing
+	private List<RareCropMineralData>	mRareCropDataList = new List<RareCropMineralData>();	// rare crops
+	private List<RareCropMineralData>	mRareMineralDataList = new List<RareCropMineralData>();	// rare minerals
+	private List<FarmerData>	mFarmerDataList = new List<FarmerData>();	// farmers
+	private List<SkillInfoData>	mFarmerSkillInfoDataList = new List<SkillInfoData>();	// farmer skill info
+	private List<SkillData>	mFarmerSkillDataList = new List<SkillData>();	// farmer skills
+	private List<FarmerData>	mFarmerAlienDataList = new List<FarmerData>();	// farm alien workers
+	private List<FarmerData>	mFarmSpaceMachineDataList = new List<FarmerData>();	// farm space machines
+	private List<GearInfoData>	mFarmGearInfoDataList = new List<GearInfoData>();	// farm gear info
+	private List<GearData>	mFarmGearDataList = new List<GearData>();	// farm gear levels
+	private List<GearInfoData>	mExploreGearInfoDataList = new List<GearInfoData>();	// explore gear info
+	private List<GearData>	mExploreGearDataList = new List<GearData>();	// explore gear levels
+	private List<SpaceShipData>	mSpaceShipDataList = new List<SpaceShipData>();	// space ship levels
+	private List<O2DefecatorData>	mO2DefecatorDataList = new List<O2DefecatorData>();	// O2 defecator levels
+	private List<H2OGeneratorData>	mH2OGeneratorDataList = new List<H2OGeneratorData>();	// H2O generator levels
+	private List<ExplorerData>	mExplorerDataList = new List<ExplorerData>();	// explorers
+	private List<SkillInfoData>	mExplorerSkillInfoDataList = new List<SkillInfoData>();	// explorer skill info
+	private List<SkillData>	mExplorerSkillDataList = new List<SkillData>();	// explorer skills
+	private List<ExplorerData>	mExplorerAlienDataList = new List<ExplorerData>();	// explore alien workers
+	private List<ExplorerData>	mExploreSpaceMachineDataList = new List<ExplorerData>();	// explore space machines
+	private List<MineralRadarData>	mMineralRadarDataList = new List<MineralRadarData>();	// mineral radar levels
+	private List<MineralInduceData>	mMineralInduceDataList = new List<MineralInduceData>();	// mineral inducer levels
+	private List<MineralDepositoryData>	mMineralDepositoryDataList = new List<MineralDepositoryData>();	// mineral depository levels
+	private List<DayMissionData>	mDayMissionDataList = new List<DayMissionData>();	// daily missions
+	private List<MissionInfoData>	mMissionInfoDataList = new List<MissionInfoData>();	// step missions
+	private List<MissionData>	mMissionDataList = new List<MissionData>();	// step mission steps
+	private List<QuizData>	mQuizDataList = new List<QuizData>();	// quizzes
+	private List<FarmerExplorerSlotData>	mFarmerExplorerSlotDataList = new List<FarmerExplorerSlotData>();	// character slot prices
+	private List<AlienWorkerData>	mAlienWorkerDataList = new List<AlienWorkerData>();	// alien worker prices
+	private List<SpaceMachineData>	mSpaceMachineDataList = new List<SpaceMachineData>();	// space machine prices
+	private List<ScienceLabData>	mScienceLabDataList = new List<ScienceLabData>();	// science lab skills
+	private List<LevelUpPriceData>	mAlienLevelUpPriceDataList = new List<LevelUpPriceData>();	// alien worker level-up prices
+	private List<EnchantData>	mEnchantDataListList = new List<EnchantData>();	// enchant levels
+	private List<LevelUpPriceData>	mLevelUpPriceDataList = new List<LevelUpPriceData>();	// character level-up prices
+	private List<LevelUpPriceData>	mMachineLevelUpPriceDataList = new List<LevelUpPriceData>();	// space machine level-up prices
+	private List<SkillOpenData>	mSkillOpenDataList = new List<SkillOpenData>();	// skill opening levels
+	private List<SkillPriceData>	mSkillPriceDataList = new List<SkillPriceData>();	// skill prices
 	private PeriodLimitData	mPeriodLimitData = new PeriodLimitData();	// no sale running: a blank record
-	private System.Collections.Generic.List<LetterData>	mLetterDataList = new System.Collections.Generic.List<LetterData>();
+	private List<LetterData>	mLetterDataList = new List<LetterData>();
 	private UserData	mUserData;
 
 	// space base levels
-	public void setSpaceBaseDataList(System.Collections.Generic.List<SpaceBaseData> data)	{ mSpaceBaseDataList = data; }
-	public System.Collections.Generic.List<SpaceBaseData> getSpaceBaseDataList()	{ return mSpaceBaseDataList; }
+	public void setSpaceBaseDataList(List<SpaceBaseData> data)	{ mSpaceBaseDataList = data; }
+	public List<SpaceBaseData> getSpaceBaseDataList()	{ return mSpaceBaseDataList; }
 
 	// crops
-	public void setCropDataList(System.Collections.Generic.List<CropData> data)	{ mCropDataList = data; }
-	public System.Collections.Generic.List<CropData> getCropDataList()	{ return mCropDataList; }
+	public void setCropDataList(List<CropData> data)	{ mCropDataList = data; }
+	public List<CropData> getCropDataList()	{ return mCropDataList; }
 
 	// minerals
-	public void setMineralDataList(System.Collections.Generic.List<MineralData> data)	{ mMineralDataList = data; }
-	public System.Collections.Generic.List<MineralData> getMineralDataList()	{ return mMineralDataList; }
+	public void setMineralDataList(List<MineralData> data)	{ mMineralDataList = data; }
+	public List<MineralData> getMineralDataList()	{ return mMineralDataList; }
 
 	// mineral mixing
-	public void setMixMineralDataList(System.Collections.Generic.List<MixMineralData> data)	{ mMixMineralDataList = data; }
-	public System.Collections.Generic.List<MixMineralData> getMixMineralDataList()	{ return mMixMineralDataList; }
+	public void setMixMineralDataList(List<MixMineralData> data)	{ mMixMineralDataList = data; }
+	public List<MixMineralData> getMixMineralDataList()	{ return mMixMineralDataList; }
 
 	// rare crops
-	public void setRareCropDataList(System.Collections.Generic.List<RareCropMineralData> data)	{ mRareCropDataList = data; }
-	public System.Collections.Generic.List<RareCropMineralData> getRareCropDataList()	{ return mRareCropDataList; }
+	public void setRareCropDataList(List<RareCropMineralData> data)	{ mRareCropDataList = data; }
+	public List<RareCropMineralData> getRareCropDataList()	{ return mRareCropDataList; }
 
 	// rare minerals
-	public void setRareMineralDataList(System.Collections.Generic.List<RareCropMineralData> data)	{ mRareMineralDataList = data; }
-	public System.Collections.Generic.List<RareCropMineralData> getRareMineralDataList()	{ return mRareMineralDataList; }
+	public void setRareMineralDataList(List<RareCropMineralData> data)	{ mRareMineralDataList = data; }
+	public List<RareCropMineralData> getRareMineralDataList()	{ return mRareMineralDataList; }
 
 	// farmers
-	public void setFarmerDataList(System.Collections.Generic.List<FarmerData> data)	{ mFarmerDataList = data; }
-	public System.Collections.Generic.List<FarmerData> getFarmerDataList()	{ return mFarmerDataList; }
+	public void setFarmerDataList(List<FarmerData> data)	{ mFarmerDataList = data; }
+	public List<FarmerData> getFarmerDataList()	{ return mFarmerDataList; }
 
 	// farmer skill info
-	public void setFarmerSkillInfoDataList(System.Collections.Generic.List<SkillInfoData> data)	{ mFarmerSkillInfoDataList = data; }
-	public System.Collections.Generic.List<SkillInfoData> getFarmerSkillInfoDataList()	{ return mFarmerSkillInfoDataList; }
+	public void setFarmerSkillInfoDataList(List<SkillInfoData> data)	{ mFarmerSkillInfoDataList = data; }
+	public List<SkillInfoData> getFarmerSkillInfoDataList()	{ return mFarmerSkillInfoDataList; }
 
 	// farmer skills
-	public void setFarmerSkillDataList(System.Collections.Generic.List<SkillData> data)	{ mFarmerSkillDataList = data; }
-	public System.Collections.Generic.List<SkillData> getFarmerSkillDataList()	{ return mFarmerSkillDataList; }
+	public void setFarmerSkillDataList(List<SkillData> data)	{ mFarmerSkillDataList = data; }
+	public List<SkillData> getFarmerSkillDataList()	{ return mFarmerSkillDataList; }
 
 	// farm alien workers
-	public void setFarmerAlienDataList(System.Collections.Generic.List<FarmerData> data)	{ mFarmerAlienDataList = data; }
-	public System.Collections.Generic.List<FarmerData> getFarmerAlienDataList()	{ return mFarmerAlienDataList; }
+	public void setFarmerAlienDataList(List<FarmerData> data)	{ mFarmerAlienDataList = data; }
+	public List<FarmerData> getFarmerAlienDataList()	{ return mFarmerAlienDataList; }
 
 	// farm space machines
-	public void setFarmSpaceMachineDataList(System.Collections.Generic.List<FarmerData> data)	{ mFarmSpaceMachineDataList = data; }
-	public System.Collections.Generic.List<FarmerData> getFarmSpaceMachineDataList()	{ return mFarmSpaceMachineDataList; }
+	public void setFarmSpaceMachineDataList(List<FarmerData> data)	{ mFarmSpaceMachineDataList = data; }
+	public List<FarmerData> getFarmSpaceMachineDataList()	{ return mFarmSpaceMachineDataList; }
 
 	// farm gear info
-	public void setFarmGearInfoDataList(System.Collections.Generic.List<GearInfoData> data)	{ mFarmGearInfoDataList = data; }
-	public System.Collections.Generic.List<GearInfoData> getFarmGearInfoDataList()	{ return mFarmGearInfoDataList; }
+	public void setFarmGearInfoDataList(List<GearInfoData> data)	{ mFarmGearInfoDataList = data; }
+	public List<GearInfoData> getFarmGearInfoDataList()	{ return mFarmGearInfoDataList; }
 
 	// farm gear levels
-	public void setFarmGearDataList(System.Collections.Generic.List<GearData> data)	{ mFarmGearDataList = data; }
-	public System.Collections.Generic.List<GearData> getFarmGearDataList()	{ return mFarmGearDataList; }
+	public void setFarmGearDataList(List<GearData> data)	{ mFarmGearDataList = data; }
+	public List<GearData> getFarmGearDataList()	{ return mFarmGearDataList; }
 
 	// explore gear info
-	public void setExploreGearInfoDataList(System.Collections.Generic.List<GearInfoData> data)	{ mExploreGearInfoDataList = data; }
-	public System.Collections.Generic.List<GearInfoData> getExploreGearInfoDataList()	{ return mExploreGearInfoDataList; }
+	public void setExploreGearInfoDataList(List<GearInfoData> data)	{ mExploreGearInfoDataList = data; }
+	public List<GearInfoData> getExploreGearInfoDataList()	{ return mExploreGearInfoDataList; }
 
 	// explore gear levels
-	public void setExploreGearDataList(System.Collections.Generic.List<GearData> data)	{ mExploreGearDataList = data; }
-	public System.Collections.Generic.List<GearData> getExploreGearDataList()	{ return mExploreGearDataList; }
+	public void setExploreGearDataList(List<GearData> data)	{ mExploreGearDataList = data; }
+	public List<GearData> getExploreGearDataList()	{ return mExploreGearDataList; }
 
 	// space ship levels
-	public void setSpaceShipDataList(System.Collections.Generic.List<SpaceShipData> data)	{ mSpaceShipDataList = data; }
-	public System.Collections.Generic.List<SpaceShipData> getSpaceShipDataList()	{ return mSpaceShipDataList; }
+	public void setSpaceShipDataList(List<SpaceShipData> data)	{ mSpaceShipDataList = data; }
+	public List<SpaceShipData> getSpaceShipDataList()	{ return mSpaceShipDataList; }
 
 	// O2 defecator levels
-	public void setO2DefecatorDataList(System.Collections.Generic.List<O2DefecatorData> data)	{ mO2DefecatorDataList = data; }
-	public System.Collections.Generic.List<O2DefecatorData> getO2DefecatorDataList()	{ return mO2DefecatorDataList; }
+	public void setO2DefecatorDataList(List<O2DefecatorData> data)	{ mO2DefecatorDataList = data; }
+	public List<O2DefecatorData> getO2DefecatorDataList()	{ return mO2DefecatorDataList; }
 
 	// H2O generator levels
-	public void setH2OGeneratorDataList(System.Collections.Generic.List<H2OGeneratorData> data)	{ mH2OGeneratorDataList = data; }
-	public System.Collections.Generic.List<H2OGeneratorData> getH2OGeneratorDataList()	{ return mH2OGeneratorDataList; }
+	public void setH2OGeneratorDataList(List<H2OGeneratorData> data)	{ mH2OGeneratorDataList = data; }
+	public List<H2OGeneratorData> getH2OGeneratorDataList()	{ return mH2OGeneratorDataList; }
 
 	// explorers
-	public void setExplorerDataList(System.Collections.Generic.List<ExplorerData> data)	{ mExplorerDataList = data; }
-	public System.Collections.Generic.List<ExplorerData> getExplorerDataList()	{ return mExplorerDataList; }
+	public void setExplorerDataList(List<ExplorerData> data)	{ mExplorerDataList = data; }
+	public List<ExplorerData> getExplorerDataList()	{ return mExplorerDataList; }
 
 	// explorer skill info
-	public void setExplorerSkillInfoDataList(System.Collections.Generic.List<SkillInfoData> data)	{ mExplorerSkillInfoDataList = data; }
-	public System.Collections.Generic.List<SkillInfoData> getExplorerSkillInfoDataList()	{ return mExplorerSkillInfoDataList; }
+	public void setExplorerSkillInfoDataList(List<SkillInfoData> data)	{ mExplorerSkillInfoDataList = data; }
+	public List<SkillInfoData> getExplorerSkillInfoDataList()	{ return mExplorerSkillInfoDataList; }
 
 	// explorer skills
-	public void setExplorerSkillDataList(System.Collections.Generic.List<SkillData> data)	{ mExplorerSkillDataList = data; }
-	public System.Collections.Generic.List<SkillData> getExplorerSkillDataList()	{ return mExplorerSkillDataList; }
+	public void setExplorerSkillDataList(List<SkillData> data)	{ mExplorerSkillDataList = data; }
+	public List<SkillData> getExplorerSkillDataList()	{ return mExplorerSkillDataList; }
 
 	// explore alien workers
-	public void setExplorerAlienDataList(System.Collections.Generic.List<ExplorerData> data)	{ mExplorerAlienDataList = data; }
-	public System.Collections.Generic.List<ExplorerData> getExplorerAlienDataList()	{ return mExplorerAlienDataList; }
+	public void setExplorerAlienDataList(List<ExplorerData> data)	{ mExplorerAlienDataList = data; }
+	public List<ExplorerData> getExplorerAlienDataList()	{ return mExplorerAlienDataList; }
 
 	// explore space machines
-	public void setExploreSpaceMachineDataList(System.Collections.Generic.List<ExplorerData> data)	{ mExploreSpaceMachineDataList = data; }
-	public System.Collections.Generic.List<ExplorerData> getExploreSpaceMachineDataList()	{ return mExploreSpaceMachineDataList; }
+	public void setExploreSpaceMachineDataList(List<ExplorerData> data)	{ mExploreSpaceMachineDataList = data; }
+	public List<ExplorerData> getExploreSpaceMachineDataList()	{ return mExploreSpaceMachineDataList; }
 
 	// mineral radar levels
-	public void setMineralRadarDataList(System.Collections.Generic.List<MineralRadarData> data)	{ mMineralRadarDataList = data; }
-	public System.Collections.Generic.List<MineralRadarData> getMineralRadarDataList()	{ return mMineralRadarDataList; }
+	public void setMineralRadarDataList(List<MineralRadarData> data)	{ mMineralRadarDataList = data; }
+	public List<MineralRadarData> getMineralRadarDataList()	{ return mMineralRadarDataList; }
 
 	// mineral inducer levels
-	public void setMineralInduceDataList(System.Collections.Generic.List<MineralInduceData> data)	{ mMineralInduceDataList = data; }
-	public System.Collections.Generic.List<MineralInduceData> getMineralInduceDataList()	{ return mMineralInduceDataList; }
+	public void setMineralInduceDataList(List<MineralInduceData> data)	{ mMineralInduceDataList = data; }
+	public List<MineralInduceData> getMineralInduceDataList()	{ return mMineralInduceDataList; }
 
 	// mineral depository levels
-	public void setMineralDepositoryDataList(System.Collections.Generic.List<MineralDepositoryData> data)	{ mMineralDepositoryDataList = data; }
-	public System.Collections.Generic.List<MineralDepositoryData> getMineralDepositoryDataList()	{ return mMineralDepositoryDataList; }
+	public void setMineralDepositoryDataList(List<MineralDepositoryData> data)	{ mMineralDepositoryDataList = data; }
+	public List<MineralDepositoryData> getMineralDepositoryDataList()	{ return mMineralDepositoryDataList; }
 
 	// daily missions
-	public void setDayMissionDataList(System.Collections.Generic.List<DayMissionData> data)	{ mDayMissionDataList = data; }
-	public System.Collections.Generic.List<DayMissionData> getDayMissionDataList()	{ return mDayMissionDataList; }
+	public void setDayMissionDataList(List<DayMissionData> data)	{ mDayMissionDataList = data; }
+	public List<DayMissionData> getDayMissionDataList()	{ return mDayMissionDataList; }
 
 	// step missions
-	public void setMissionInfoDataList(System.Collections.Generic.List<MissionInfoData> data)	{ mMissionInfoDataList = data; }
-	public System.Collections.Generic.List<MissionInfoData> getMissionInfoDataList()	{ return mMissionInfoDataList; }
+	public void setMissionInfoDataList(List<MissionInfoData> data)	{ mMissionInfoDataList = data; }
+	public List<MissionInfoData> getMissionInfoDataList()	{ return mMissionInfoDataList; }
 
 	// step mission steps
-	public void setMissionDataList(System.Collections.Generic.List<MissionData> data)	{ mMissionDataList = data; }
-	public System.Collections.Generic.List<MissionData> getMissionDataList()	{ return mMissionDataList; }
+	public void setMissionDataList(List<MissionData> data)	{ mMissionDataList = data; }
+	public List<MissionData> getMissionDataList()	{ return mMissionDataList; }
 
 	// quizzes
-	public void setQuizDataList(System.Collections.Generic.List<QuizData> data)	{ mQuizDataList = data; }
-	public System.Collections.Generic.List<QuizData> getQuizDataList()	{ return mQuizDataList; }
+	public void setQuizDataList(List<QuizData> data)	{ mQuizDataList = data; }
+	public List<QuizData> getQuizDataList()	{ return mQuizDataList; }
 
 	// character slot prices
-	public void setFarmerExplorerSlotDataList(System.Collections.Generic.List<FarmerExplorerSlotData> data)	{ mFarmerExplorerSlotDataList = data; }
-	public System.Collections.Generic.List<FarmerExplorerSlotData> getFarmerExplorerSlotDataList()	{ return mFarmerExplorerSlotDataList; }
+	public void setFarmerExplorerSlotDataList(List<FarmerExplorerSlotData> data)	{ mFarmerExplorerSlotDataList = data; }
+	public List<FarmerExplorerSlotData> getFarmerExplorerSlotDataList()	{ return mFarmerExplorerSlotDataList; }
 
 	// alien worker prices
-	public void setAlienWorkerDataList(System.Collections.Generic.List<AlienWorkerData> data)	{ mAlienWorkerDataList = data; }
-	public System.Collections.Generic.List<AlienWorkerData> getAlienWorkerDataList()	{ return mAlienWorkerDataList; }
+	public void setAlienWorkerDataList(List<AlienWorkerData> data)	{ mAlienWorkerDataList = data; }
+	public List<AlienWorkerData> getAlienWorkerDataList()	{ return mAlienWorkerDataList; }
 
 	// space machine prices
-	public void setSpaceMachineDataList(System.Collections.Generic.List<SpaceMachineData> data)	{ mSpaceMachineDataList = data; }
-	public System.Collections.Generic.List<SpaceMachineData> getSpaceMachineDataList()	{ return mSpaceMachineDataList; }
+	public void setSpaceMachineDataList(List<SpaceMachineData> data)	{ mSpaceMachineDataList = data; }
+	public List<SpaceMachineData> getSpaceMachineDataList()	{ return mSpaceMachineDataList; }
 
 	// science lab skills
-	public void setScienceLabDataList(System.Collections.Generic.List<ScienceLabData> data)	{ mScienceLabDataList = data; }
-	public System.Collections.Generic.List<ScienceLabData> getScienceLabDataList()	{ return mScienceLabDataList; }
+	public void setScienceLabDataList(List<ScienceLabData> data)	{ mScienceLabDataList = data; }
+	public List<ScienceLabData> getScienceLabDataList()	{ return mScienceLabDataList; }
 
 	// alien worker level-up prices
-	public void setAlienLevelUpPriceDataList(System.Collections.Generic.List<LevelUpPriceData> data)	{ mAlienLevelUpPriceDataList = data; }
-	public System.Collections.Generic.List<LevelUpPriceData> getAlienLevelUpPriceDataList()	{ return mAlienLevelUpPriceDataList; }
+	public void setAlienLevelUpPriceDataList(List<LevelUpPriceData> data)	{ mAlienLevelUpPriceDataList = data; }
+	public List<LevelUpPriceData> getAlienLevelUpPriceDataList()	{ return mAlienLevelUpPriceDataList; }
 
 	// enchant levels
-	public void setEnchantDataListList(System.Collections.Generic.List<EnchantData> data)	{ mEnchantDataListList = data; }
-	public System.Collections.Generic.List<EnchantData> getEnchantDataListList()	{ return mEnchantDataListList; }
+	public void setEnchantDataListList(List<EnchantData> data)	{ mEnchantDataListList = data; }
+	public List<EnchantData> getEnchantDataListList()	{ return mEnchantDataListList; }
 
 	// character level-up prices
-	public void setLevelUpPriceDataList(System.Collections.Generic.List<LevelUpPriceData> data)	{ mLevelUpPriceDataList = data; }
-	public System.Collections.Generic.List<LevelUpPriceData> getLevelUpPriceDataList()	{ return mLevelUpPriceDataList; }
+	public void setLevelUpPriceDataList(List<LevelUpPriceData> data)	{ mLevelUpPriceDataList = data; }
+	public List<LevelUpPriceData> getLevelUpPriceDataList()	{ return mLevelUpPriceDataList; }
 
 	// space machine level-up prices
-	public void setMachineLevelUpPriceDataList(System.Collections.Generic.List<LevelUpPriceData> data)	{ mMachineLevelUpPriceDataList = data; }
-	public System.Collections.Generic.List<LevelUpPriceData> getMachineLevelUpPriceDataList()	{ return mMachineLevelUpPriceDataList; }
+	public void setMachineLevelUpPriceDataList(List<LevelUpPriceData> data)	{ mMachineLevelUpPriceDataList = data; }
+	public List<LevelUpPriceData> getMachineLevelUpPriceDataList()	{ return mMachineLevelUpPriceDataList; }
 
 	// skill opening levels
-	public void setSkillOpenDataList(System.Collections.Generic.List<SkillOpenData> data)	{ mSkillOpenDataList = data; }
-	public System.Collections.Generic.List<SkillOpenData> getSkillOpenDataList()	{ return mSkillOpenDataList; }
+	public void setSkillOpenDataList(List<SkillOpenData> data)	{ mSkillOpenDataList = data; }
+	public List<SkillOpenData> getSkillOpenDataList()	{ return mSkillOpenDataList; }
 
 	// skill prices
-	public void setSkillPriceDataList(System.Collections.Generic.List<SkillPriceData> data)	{ mSkillPriceDataList = data; }
-	public System.Collections.Generic.List<SkillPriceData> getSkillPriceDataList()	{ return mSkillPriceDataList; }
+	public void setSkillPriceDataList(List<SkillPriceData> data)	{ mSkillPriceDataList = data; }
+	public List<SkillPriceData> getSkillPriceDataList()	{ return mSkillPriceDataList; }
 
 	// period-limit sale (server)
 	public void setPeriodLimitData(PeriodLimitData data)	{ mPeriodLimitData = data; }
 	public PeriodLimitData getPeriodLimitData()	{ return mPeriodLimitData; }
 
 	// mailbox letters (server)
-	public void setLetterDataList(System.Collections.Generic.List<LetterData> data)	{ mLetterDataList = data; }
-	public System.Collections.Generic.List<LetterData> getLetterDataList()	{ return mLetterDataList; }
+	public void setLetterDataList(List<LetterData> data)	{ mLetterDataList = data; }
+	public List<LetterData> getLetterDataList()	{ return mLetterDataList; }
 
 	// the player's data
 	public void setUserData(UserData data)	{ mUserData = data; }
