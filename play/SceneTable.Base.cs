@@ -64,7 +64,7 @@ public static partial class SceneTable
 	{
 		GameObject prefab = Row(name, "mineral_sell", "mix", "all_mix");
 		prefab.AddComponent<Explore_AllMix_Checker>();
-		Obj("price_mix", Obj("price_mix_group", prefab));
+		Obj("price_mix", Obj("price_mix_group", prefab, false));	// never shown by the code
 		return prefab;
 	}
 

@@ -56,6 +56,7 @@ public class BaseTests
 		Assert.Equal(0, Count(run, 1, 1, 1));
 		run.Do("wait 1");
 		Assert.Equal((15 + 5 * potatoes).ToString(), Gold(run));
+		Assert.DoesNotContain("price_mix", run.Do("show mineral_1_01").Shown());
 		Assert.Empty(run.Errors);
 	}
 
