@@ -416,10 +416,10 @@ public class FarmingTests
 		NoErrors(run);
 	}
 
-	/// The player's character and the engineer walk in the farm, from where they stood when the
-	/// player last left it.
+	/// The player's character and the engineer run in the farm from the scene's components and
+	/// stand where they stood when the player last left it.
 	[Fact]
-	public void TheCharacterAndTheEngineerWalkInTheFarmFromTheirSavedPlaces()
+	public void TheCharacterAndTheEngineerRunInTheFarmFromTheirSavedPlaces()
 	{
 		using GameRun run = Steps.InGame();
 		Assert.Equal(320f, run.Eval("InGame_Event.Instance.mEngineer.transform.localPosition.x"));
