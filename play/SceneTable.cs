@@ -216,8 +216,12 @@ public static partial class SceneTable
 		GameObject root = Scene<InGameScene>("scene_ingame");
 		InGame_Event world = Add<InGame_Event>(root, "InGame");
 		world.mFarmView = Obj("farm_view", world.gameObject);	// the player's character and the engineer walk there
-		world.mMyCharacter = Add<MyCharacter>(world.mFarmView, "my_character").gameObject;
-		world.mEngineer = Add<Engineer>(world.mFarmView, "engineer").gameObject;
+		MyCharacter myCharacter = Add<MyCharacter>(world.mFarmView, "my_character");
+		myCharacter.mMoveSpeed = 100f;	// a step every frame (mSpeed 0), 100 units a second
+		world.mMyCharacter = myCharacter.gameObject;
+		Engineer engineer = Add<Engineer>(world.mFarmView, "engineer");
+		engineer.mMoveSpeed = 100f;
+		world.mEngineer = engineer.gameObject;
 		world.mFarmerObject = FarmerPrefab();
 		world.mExplorerObject = ExplorerPrefab();
 		world.mExploreFloorObject = Engine.CreatePrefab("explore_floor");

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -416,21 +417,36 @@ public class FarmingTests
 		NoErrors(run);
 	}
 
-	/// The player's character and the engineer run in the farm from the scene's components and
-	/// stand where they stood when the player last left it.
+	/// The player's character and the engineer walk in the farm (100 units a second, within x -320..320)
+	/// from where they stood when the player last left it.
 	[Fact]
 	public void TheCharacterAndTheEngineerRunInTheFarmFromTheirSavedPlaces()
 	{
 		using GameRun run = Steps.InGame();
-		Assert.Equal(320f, run.Eval("InGame_Event.Instance.mEngineer.transform.localPosition.x"));
 		run.Do("click MenuBar/home", "click MainPopup/GoMain/boxGroup/btnGroup/two/yes", "wait 6");
-		Assert.Equal(320f, run.Eval("PlayerPrefs.GetFloat(\"engineer_pos\")"));
 		run.Call("PlayerPrefsManager", "setPrefsFloat", "engineer_pos", 100f);
 		run.Call("PlayerPrefsManager", "setPrefsFloat", "mycharacter_pos", -50f);
-		run.Do("click game_start", "wait 6");
-		Assert.Equal(100f, run.Eval("InGame_Event.Instance.mEngineer.transform.localPosition.x"));
-		Assert.Equal(-50f, run.Eval("InGame_Event.Instance.mMyCharacter.transform.localPosition.x"));
-		Assert.Equal(-190f, run.Eval("InGame_Event.Instance.mMyCharacter.transform.localPosition.y"));
+		string[] walkers = { "mEngineer", "mMyCharacter" };
+		float X(string who) => (float)run.Eval("InGame_Event.Instance." + who + ".transform.localPosition.x");
+		run.Do("click game_start");
+		// Frame by frame until their Start has placed them (y -190): at most a frame's step (100 × 1/30) from the saved x.
+		while( run.Eval("GameObject.Find(\"engineer\").transform.localPosition.y") as float? != -190f ) run.Do("wait 0.034");
+		Assert.InRange(X("mEngineer"), 100f - 3.4f, 100f);
+		Assert.InRange(X("mMyCharacter"), -50f - 3.4f, -50f + 3.4f);
+		float[] before = walkers.Select(X).ToArray();
+		run.Do("wait 2");
+		float[] walked = walkers.Select(X).ToArray();
+		Assert.All(walkers.Select((w, i) => Math.Abs(walked[i] - before[i])), d => Assert.InRange(d, 195f, 201f));
+		run.Do("wait 20", "click MenuBar/home", "click MainPopup/GoMain/boxGroup/btnGroup/two/yes");
+		float[] last = walkers.Select(X).ToArray();
+		run.Do("wait 6");
+		// Saved as the farm closed, where they stood: the scene's half-second fade-out lets them walk 50 more.
+		float[] saved = new[] { "engineer_pos", "mycharacter_pos" }.Select(k => (float)run.Eval("PlayerPrefs.GetFloat(\"" + k + "\")")).ToArray();
+		for( int i = 0; i < 2; i++ )
+		{
+			Assert.InRange(last[i], -320f, 320f);
+			Assert.InRange(saved[i], Math.Max(-320f, last[i] - 50.1f), Math.Min(320f, last[i] + 50.1f));
+		}
 		NoErrors(run);
 	}
 }
