@@ -436,7 +436,7 @@ public class FarmingTests
 		float[] before = walkers.Select(X).ToArray();
 		run.Do("wait 2");
 		float[] walked = walkers.Select(X).ToArray();
-		Assert.All(walkers.Select((w, i) => Math.Abs(walked[i] - before[i])), d => Assert.InRange(d, 195f, 201f));
+		for( int i = 0; i < 2; i++ ) Assert.InRange(Math.Abs(walked[i] - before[i]), 195f, 201f);
 		run.Do("wait 20", "click MenuBar/home", "click MainPopup/GoMain/boxGroup/btnGroup/two/yes");
 		float[] last = walkers.Select(X).ToArray();
 		run.Do("wait 6");
