@@ -93,7 +93,7 @@ public class AlienInfo_Event : EventManager
 
 		UserCropMineralData rareCropData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData((int)ITEM_TYPE.CORP, 1, (int)CROP_GRADE.RARE);
 
-		if(rareCropData.count < levelUpPrice)
+		if(rareCropData == null || rareCropData.count < levelUpPrice)
 		{
 			MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 			

@@ -234,8 +234,11 @@ public class FarmingTests
 	{
 		using GameRun run = Steps.InGame();
 		run.Call("DataManager.Instance", "SetUserFarmerData", 1, 2);
-		Give(run, 1, 1, 2, 14);
 		Open(run, "farmers/farmer_2_1", "AlienInfo");
+		run.Do("click " + Popups + "AlienInfo/levelUp");	// with no rare crop at all
+		Assert.Equal(1, Farmer(run, 1, 2, "level"));
+		NoErrors(run);
+		Give(run, 1, 1, 2, 14);
 		run.Do("click " + Popups + "AlienInfo/levelUp");
 		Assert.Equal(4, Item(run, 1, 1, 2));
 		Assert.Equal(2, Pref(run, "user_farmer_level_2_1"));
