@@ -367,6 +367,8 @@ public class AllSellItem_Event : EventManager
 				else
 				{
 					bool flag = mCheckGameObjList[itemKeyStr];
+					mAddGameObjList[itemKeyStr]["count"] = count;
+					mAddGameObjList[itemKeyStr]["sellPirce"] = incomeGold;
 					
 					if(flag)
 					{

@@ -72,6 +72,12 @@ public class BaseTests
 		Assert.Contains("Label \"0\"", run.Shown());
 		run.Do("click crop_1_1", "click CropAllSellItem/yes", "wait 1");
 		Assert.Equal((5 * potatoes).ToString(), Gold(run));
+		// Opened again, the list sells what the store holds now, also after unticking and ticking.
+		Give(run, 1, 1, 1, 10);
+		run.Do("click mStoreListPanel/spacebase/crop_all_sell_popup");
+		int more = Count(run, 1, 1, 1);
+		run.Do("click crop_1_1/check", "click crop_1_1", "click CropAllSellItem/yes", "wait 1");
+		Assert.Equal((5 * (potatoes + more)).ToString(), Gold(run));
 	}
 
 	[Fact]
