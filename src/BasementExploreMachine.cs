@@ -231,7 +231,7 @@ public class BasementExploreMachine : MonoBehaviour {
 		mTrunFlag = flag;
 
 		// Built from raw components. A y of 180 marks the turned state that ActionMove reads back.
-		Quaternion qt = new Quaternion( 0, 0, 0, 0 );
+		Quaternion qt = new Quaternion( 0, 0, 0, 1 );
 		if ( flag == true ) qt = new Quaternion( 0, 180, 0, 0 );
 
 		this.gameObject.transform.localRotation = qt;
