@@ -104,6 +104,12 @@ public class BecomeParseServer : Singleton<BecomeParseServer>
 					Debug.Log(string.Format("LoadVersionData IsFaulted : {0} / LoadVersionData Exception : {1}", t.IsFaulted, t.Exception));
 				}
 
+				if (t.IsFaulted)
+				{
+					Debug.LogError(string.Format("BecomeParse: LoadVersionData Error Exception : {0}", t.Exception));
+					return;
+				}
+
                 ParseObject PackageNameDictionary = t.Result;
 
 				// Writes the server version and limit into static fields on StartMain.
@@ -151,6 +157,12 @@ public class BecomeParseServer : Singleton<BecomeParseServer>
                 if (showDebugLogging)
                 {
                     Debug.Log(string.Format("LoadPeriodLimitData IsFaulted : {0} / LoadPeriodLimitData Exception : {1}", t.IsFaulted, t.Exception));
+                }
+
+                if (t.IsFaulted)
+                {
+                    Debug.LogError(string.Format("BecomeParse: LoadPeriodLimitData Error Exception : {0}", t.Exception));
+                    return;
                 }
 
                 IEnumerable<ParseObject> dic = t.Result;
@@ -345,6 +357,13 @@ public class BecomeParseServer : Singleton<BecomeParseServer>
 					Debug.Log(string.Format("LoadData IsFaulted : {0} / LoadData Exception : {1}", t.IsFaulted, t.Exception));
 				}
 
+				if (t.IsFaulted)
+				{
+					firstLoadFailDelegate(tableName);
+					Debug.LogError(string.Format("BecomeParse: LoadData Error Exception : {0}", t.Exception));
+					return;
+				}
+
                 if ("UserData".Equals(tableName) && mSaveUserData == null)
                 {
                     mSaveUserData = t.Result;
@@ -378,6 +397,13 @@ public class BecomeParseServer : Singleton<BecomeParseServer>
             // and not as a failure.
             query.FirstOrDefaultAsync().ContinueWith(t =>
 			{
+                if (t.IsFaulted)
+                {
+                    dataLoadFail(tableName, null, loginType);
+                    Debug.LogError(string.Format("BecomeParse: LoadData FindKey Error Exception : {0}", t.Exception));
+                    return;
+                }
+
                 if (t.Result != null)
                 {
 					if (showDebugLogging)
@@ -413,7 +439,7 @@ public class BecomeParseServer : Singleton<BecomeParseServer>
 		}
 		catch (Exception exp)
 		{
-            // dataLoadFail is raised only when the query cannot be started. Errors from the
+            // Here dataLoadFail is raised when the query cannot be started. Errors from the
             // running query do not reach this.
             dataLoadFail(tableName, null, loginType);
 			Debug.LogError(string.Format("BecomeParse: LoadData FindKey Error Exception : {0}", exp));
@@ -437,6 +463,13 @@ public class BecomeParseServer : Singleton<BecomeParseServer>
 			ParseQuery<ParseObject> query = ParseObject.GetQuery(tableName).WhereEqualTo(findKey, findValue);
 			query.FirstOrDefaultAsync().ContinueWith(t =>
 			{
+				if (t.IsFaulted)
+				{
+					dataLoadFail(typeof(T).Name, null, loginType);
+					Debug.LogError(string.Format("BecomeParse: LoadData FindKey Error Exception : {0}", t.Exception));
+					return;
+				}
+
 				if (t.Result != null)
 				{
 					if (showDebugLogging)
@@ -482,6 +515,12 @@ public class BecomeParseServer : Singleton<BecomeParseServer>
                 if (showDebugLogging)
                 {
                     Debug.Log(string.Format("LoadAllData LetterData IsFaulted : {0} / LoadAllData LetterData Exception : {1}", t.IsFaulted, t.Exception));
+                }
+
+                if (t.IsFaulted)
+                {
+                    Debug.LogError(string.Format("BecomeParse: LoadAllData LetterData Error Exception : {0}", t.Exception));
+                    return;
                 }
 
                 IEnumerable<ParseObject> dic = t.Result;
@@ -892,7 +931,7 @@ public class BecomeParseServer : Singleton<BecomeParseServer>
 			ParseQuery<ParseObject> query = ParseObject.GetQuery(tableName);
 			query.GetAsync(objectId).ContinueWith(t =>
 			{
-				ParseObject parseObj = t.Result;
+				ParseObject parseObj = t.IsFaulted ? null : t.Result;
 
 				if (parseObj != null)
 				{
@@ -945,6 +984,13 @@ public class BecomeParseServer : Singleton<BecomeParseServer>
 				if (showDebugLogging)
 				{
 					Debug.Log(string.Format("LoadData IsFaulted : {0} / LoadData Exception : {1}", t.IsFaulted, t.Exception));
+				}
+
+				if (t.IsFaulted)
+				{
+					Debug.LogError("BecomeParse: ChangeData FindKey Error Exception : " + t.Exception);
+					changeDelegate(tableName, false);
+					return;
 				}
 
 				foreach (ParseObject obj in t.Result)
