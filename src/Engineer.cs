@@ -155,7 +155,7 @@ public class Engineer : MonoBehaviour
         // Facing is remembered so that a restarted walk heads toward the side the worker is
         // facing.
         mTrunFlag = flag;
-        Quaternion rot = new Quaternion(0f, 0f, 0f, 0f);
+        Quaternion rot = Quaternion.identity;
         if (flag == true)
         {
             rot = new Quaternion(0f, 180, 0f, 0f);
