@@ -767,16 +767,12 @@ public class ExploreSpaceMachine : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The threshold here is built only from ed.collectCount and its boosts; it does not add the
-	/// level and depository terms used in MaxCollectCount.
+	/// The threshold here is the same capacity as MaxCollectCount, including the level and
+	/// depository terms.
 	/// </summary>
 	public bool CheckCollectCount()
 	{
-		double t_min = ed.collectCount + (ed.collectCount * mSkillMaxCollect);
-		double t_su2 = t_min + (ed.collectCount * MonoSingleton<DataManager>.Instance.FindSkillValue(2, 9));
-		double t_su3 = t_su2 + (ed.collectCount * MonoSingleton<DataManager>.Instance.FindGearSkillAbility(2, 3));
-
-		if( mCollectCount >= t_su3)
+		if( mCollectCount >= MaxCollectCount())
 		{
 			mInfiniteStandbyFlag = true;
 		}
@@ -1000,9 +996,7 @@ public class ExploreSpaceMachine : MonoBehaviour
 				mInfiniteStandbyFlag = true;
 			}
 
-			// A haul that fills storage is counted in mCollectCount but never added to the away
-			// total.
-			if( mInfiniteStandbyFlag)
+			if( mInfiniteStandbyFlag && value <= 0)
 				break;
 			
 			// Keys take the form "machineNo_mineralNo", so the same mineral from several cycles is
