@@ -1492,7 +1492,7 @@ public class Explorer : MonoBehaviour {
 				mInfiniteStandbyFlag = true;
 			}
 			
-			if(mInfiniteStandbyFlag)
+			if(mInfiniteStandbyFlag && tempInt5 <= 0)
 				break;
 			
 			// 탐험대의 광물 갯수 다시 체크
