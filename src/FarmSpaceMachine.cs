@@ -287,8 +287,12 @@ public class FarmSpaceMachine : MonoBehaviour {
     {
         StopAllCoroutines();
 
+        bool cropHeld = mFindCropNo > 0;
         GetCropAction();
-        StartCoroutine("CollectionAction");
+        if (cropHeld == false)
+        {
+            StartCoroutine("CollectionAction");
+        }
 
         yield return new WaitForEndOfFrame();
     }
@@ -378,7 +382,7 @@ public class FarmSpaceMachine : MonoBehaviour {
 
 
         // 바라보는 방향 변경
-        Quaternion newRotation = new Quaternion(0, 0, 0, 0);
+        Quaternion newRotation = Quaternion.identity;
 
         // Rotated 180 on Y when heading left. The icons get the same rotation.
         if (startVec.x > endVec.x)
