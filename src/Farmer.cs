@@ -1120,6 +1120,7 @@ public class Farmer : MonoBehaviour {
             // waiting if it was holding a crop, or starts working otherwise.
             StopAllCoroutines();
             mImpedeStartFlag = false;
+            mImpedeFlag = false;
             mImpede.SetActive(false);
             mCharacterObj.SetActive(true);
 
