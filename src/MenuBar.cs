@@ -232,6 +232,7 @@ public class MenuBar : EventManagerSingleTone<MenuBar> {
 			yield return StartCoroutine(StoreGameobjectFadeInOut(mStoreObject, true));
 			yield return StartCoroutine(slideBgPosition(0));
 			yield return StartCoroutine(StoreGameobjectFadeInOut(tempObj, false));
+			mStoreObject = null;
 			yield break;
 		}
 
@@ -349,9 +350,9 @@ public class MenuBar : EventManagerSingleTone<MenuBar> {
 			ViewMoveBtn(0);
 			mStoreObject = null;
 		} else {
-			// The chained AddStorePrefab returns at once while mClickFlag is still set, so the
-			// next store is never opened on this path.
+			// mClickFlag is released first so the chained AddStorePrefab can take it.
 			mStoreObject = null;
+			mClickFlag = false;
 			yield return StartCoroutine(AddStorePrefab(nextStoreName, nextStoreSliderbgPos));
 		}
 		mClickFlag = false;
