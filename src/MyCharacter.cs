@@ -69,7 +69,7 @@ public class MyCharacter : MonoBehaviour {
     {
         // OnEnable runs before Start, so Start's choice overrides this first WALK. Later
         // re-enables restart walking.
-        mCharacterAction = MYCHARACTER_ACTION.WALK;
+        mCharacterAction = mIngameFlag ? MYCHARACTER_ACTION.WALK : MYCHARACTER_ACTION.WALK_HELMET;
     }
     void OnDisable()
     {
@@ -199,7 +199,7 @@ public class MyCharacter : MonoBehaviour {
     {
         mTrunFlag = flag;
 
-        Quaternion q = new Quaternion(0, 0, 0, 0);
+        Quaternion q = Quaternion.identity;
         if (flag)
         {
             q = new Quaternion(0, 180, 0, 0);
