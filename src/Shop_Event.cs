@@ -620,10 +620,8 @@ public class Shop_Event : EventManager {
 				
 				return;
 			} else {
-				// The first argument here is fixed at 1 (crop), while the lookup above used
-				// worker.materialType. The deduction goes to crop material whatever materialType
-				// says.
-				DataManager.Instance.SetUserCropMineralData(1, worker.materialNo, 2, -worker.materialCount);
+				// The deduction uses worker.materialType, the same type as the lookup above.
+				DataManager.Instance.SetUserCropMineralData(worker.materialType, worker.materialNo, 2, -worker.materialCount);
 				
 				ViewRareCount();
 			}
@@ -680,9 +678,8 @@ public class Shop_Event : EventManager {
 				
 				return;
 			} else {
-				// The first argument here is fixed at 2 (mineral), while the lookup above used
-				// machine.materialType.
-				DataManager.Instance.SetUserCropMineralData(2, machine.materialNo, 2, -machine.materialCount);
+				// The deduction uses machine.materialType, the same type as the lookup above.
+				DataManager.Instance.SetUserCropMineralData(machine.materialType, machine.materialNo, 2, -machine.materialCount);
 				
 				ViewRareCount();
 			}
