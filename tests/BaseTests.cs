@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// The space base (selling, upgrades), the shop, the gear lab and the in-app purchases (J39-J49, J51).
+// The space base (selling, upgrades), the shop, the gear lab and the in-app purchases.
 public class BaseTests
 {
 	const string User = "DataInfo.Instance.getUserData().";
@@ -35,7 +35,7 @@ public class BaseTests
 		return ((IList<string>)run.Eval("AudioController.PlayedSounds")).Contains(sound);
 	}
 
-	// ---- J49 selling
+	// ---- selling
 
 	[Fact]
 	public void SellingFromTheSpaceBasePaysGoldForCropsAndGemsForRareOnes()
@@ -115,7 +115,7 @@ public class BaseTests
 		Assert.Equal("260", Gold(run));
 	}
 
-	// ---- J51 upgrading the space base
+	// ---- upgrading the space base
 
 	[Fact]
 	public void UpgradingTheSpaceBaseWithGoldAndMaterial()
@@ -152,7 +152,7 @@ public class BaseTests
 		Assert.Equal("7", Cash(run));	// 60 x 1/5 x 0.33
 	}
 
-	// ---- J39 / J40 the gear lab
+	// ---- the gear lab
 
 	[Fact]
 	public void TheGearLabMakesThenUpgradesGearForRareCrops()
@@ -185,7 +185,7 @@ public class BaseTests
 		Assert.Empty(run.Errors);
 	}
 
-	// ---- J41 / J42 the shop
+	// ---- the shop
 
 	[Fact]
 	public void AlienWorkersAreHiredInTheShop()
@@ -236,7 +236,7 @@ public class BaseTests
 		Assert.True(Played(run, "buy_fail"));
 	}
 
-	// ---- J43 rewarded videos
+	// ---- rewarded videos
 
 	[Fact]
 	public void AWatchedVideoGivesGoldOrDoubleSpeed()
@@ -251,7 +251,7 @@ public class BaseTests
 		Assert.Empty(run.Errors);
 	}
 
-	// ---- J44 / J45 / J48 in-app purchases
+	// ---- in-app purchases
 
 	[Fact]
 	public void GemsAreGrantedOnlyForAPaidPurchase()
@@ -345,7 +345,7 @@ public class BaseTests
 		Assert.Empty(run.Errors);
 	}
 
-	// ---- J46 / J47 spending milestones, "don't show again today"
+	// ---- spending milestones, "don't show again today"
 
 	[Fact]
 	public void TheFirstPurchaseMilestoneRewardIsClaimedOnce()

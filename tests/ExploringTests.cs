@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// The mine and what it leads to: explorers and machines digging (J20), the explorer store (J34-J38),
-// mixing (J50), the explore machines and the space ship (J53, J54), the space adventure (J55), the
-// basement (J56) and the alien visitor (J57).
+// The mine and what it leads to: explorers and machines digging, the explorer store, mixing, the
+// explore machines and the space ship, the space adventure, the basement and the alien visitor.
 public class ExploringTests
 {
 	const string Scout = "explore_explorer/mExplorerScoutListPanel/";
@@ -72,7 +71,7 @@ public class ExploringTests
 		return line.Substring(line.IndexOf('"') + 1).TrimEnd().TrimEnd('"');
 	}
 
-	// ---- J20
+	// ---- digging
 
 	[Fact]
 	public void ExplorersAndAnExploreMachineDigMineralsThatATapStores()
@@ -109,7 +108,7 @@ public class ExploringTests
 		Assert.Empty(run.Errors);
 	}
 
-	// ---- J34-J38 the explorer store
+	// ---- the explorer store
 
 	static GameRun ExplorerStore(long cash, string gold, params (string, object[])[] setup)
 	{
@@ -222,7 +221,7 @@ public class ExploringTests
 		Assert.Empty(run.Errors);
 	}
 
-	// ---- J50
+	// ---- mixing
 
 	[Fact]
 	public void MixingTurnsThreeMineralsAndGoldIntoTheNextOneOnceOrAsOftenAsTheyLast()
@@ -239,7 +238,7 @@ public class ExploringTests
 		Assert.Empty(run.Errors);
 	}
 
-	// ---- J53, J54
+	// ---- the explore machines and the space ship
 
 	[Fact]
 	public void TheRadarInducerAndDepositoryUpgradeForGoldOrGems()
@@ -282,7 +281,7 @@ public class ExploringTests
 		Assert.Empty(run.Errors);
 	}
 
-	// ---- J55
+	// ---- the space adventure
 
 	static (int crop, int mineral, long gold, long cash, int ticket) Owned(GameRun run)
 	{
@@ -332,7 +331,7 @@ public class ExploringTests
 		Assert.Empty(run.Errors);
 	}
 
-	// ---- J56
+	// ---- the basement
 
 	const string Board = "scene_basement_explore/board/";
 	const string Finish = "MainPopup/BasementExploreFinish/boxGroup/btnGroup/";
@@ -403,7 +402,7 @@ public class ExploringTests
 		Assert.Empty(run.Errors);
 	}
 
-	// ---- J57
+	// ---- the alien visitor
 
 	[Fact]
 	public void TheAlienVisitorTakesAGemAndLeavesAGift()

@@ -4,8 +4,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Farming and the characters (jobs J19, J21-J33, J52): a player past the tutorials in the farm,
-// driven with the taps the jobs stand for.
+// Farming and the characters: a player past the tutorials in the farm, driven with the taps the
+// jobs stand for.
 public class FarmingTests
 {
 	const string Floor = "scene_ingame/InGame/mFarmList/floor_1/";
@@ -65,7 +65,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J19_FarmersAndAFarmMachineGrowCropsIntoTheStore()
+	public void FarmersAndAFarmMachineGrowCropsIntoTheStore()
 	{
 		using GameRun run = Steps.InGame();
 		run.Call("DataManager.Instance", "SetUserSpaceMachineData", 1, 1);
@@ -83,7 +83,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J21_AUfoAlienTappedInTimePaysOneRewardAndLateNothingButBothFreeTheFarmer()
+	public void AUfoAlienTappedInTimePaysOneRewardAndLateNothingButBothFreeTheFarmer()
 	{
 		using GameRun run = Steps.InGame();
 		string alien = Farmers + "farm_alien_13_1";
@@ -111,7 +111,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J25_LevelUpAFarmerForGoldThenForCashAndRefuseItWithoutGold()
+	public void LevelUpAFarmerForGoldThenForCashAndRefuseItWithoutGold()
 	{
 		using GameRun run = Steps.InGame(100, "5310");
 		// Explorers, like farmers, show that a level-up can be paid.
@@ -140,7 +140,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J22_TappingAFarmerAnAlienWorkerAndAMachineShowsTheirInfo()
+	public void TappingAFarmerAnAlienWorkerAndAMachineShowsTheirInfo()
 	{
 		using GameRun run = Steps.InGame();
 		run.Call("DataManager.Instance", "SetUserFarmerData", 1, 2);
@@ -164,7 +164,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J23_MovingAFarmerSwapsItsPlaceWithTheNextTappedOne()
+	public void MovingAFarmerSwapsItsPlaceWithTheNextTappedOne()
 	{
 		using GameRun run = Steps.InGame();
 		run.Call("DataManager.Instance", "SetUserFarmerData", 4, 1);
@@ -184,7 +184,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J24_AFarmerSentOutLeavesAndTheNextHiredOneIsSavedAtItsPlace()
+	public void AFarmerSentOutLeavesAndTheNextHiredOneIsSavedAtItsPlace()
 	{
 		using GameRun run = Steps.InGame();
 		run.Call("DataManager.Instance", "SetUserFarmerData", 10, 1);
@@ -203,7 +203,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J26_ABoughtSkillIsPaidInCashAndStillWorksAfterARestart()
+	public void ABoughtSkillIsPaidInCashAndStillWorksAfterARestart()
 	{
 		string dir = GameRun.NewDir();
 		using( GameRun run = Steps.InGame(25, "1060", dir) )
@@ -230,7 +230,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J27_AnAlienWorkerLevelsUpForRareCropsAndNotWithoutEnough()
+	public void AnAlienWorkerLevelsUpForRareCropsAndNotWithoutEnough()
 	{
 		using GameRun run = Steps.InGame();
 		run.Call("DataManager.Instance", "SetUserFarmerData", 1, 2);
@@ -253,7 +253,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J28_AFarmMachineLevelsUpForRareMineralsAndNotWithoutEnough()
+	public void AFarmMachineLevelsUpForRareMineralsAndNotWithoutEnough()
 	{
 		using GameRun run = Steps.InGame();
 		run.Call("DataManager.Instance", "SetUserSpaceMachineData", 1, 1);
@@ -270,7 +270,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J29_HireFarmersForGoldAndCashUntilTheSlotsAreFull()
+	public void HireFarmersForGoldAndCashUntilTheSlotsAreFull()
 	{
 		using GameRun run = FarmerStore(250, "700", 2, 4, 10);
 		run.Do("click " + Scouts + "farmer_04/buy_gold", "click " + Scouts + "farmer_10/buy_cash", "wait 1");
@@ -292,7 +292,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J30_EnchantAnOwnedScoutedFarmerForRareCropsAndNotWithoutEnough()
+	public void EnchantAnOwnedScoutedFarmerForRareCropsAndNotWithoutEnough()
 	{
 		using GameRun run = FarmerStore(0, "0", 13);
 		Give(run, 1, 1, 2, 45);
@@ -312,7 +312,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J31_RefreshTheScoutListFreeThenForRisingCash()
+	public void RefreshTheScoutListFreeThenForRisingCash()
 	{
 		using GameRun run = FarmerStore(15, "0");
 		Assert.True(Shows(run, "MenuBar.Instance.mStoreObject.transform.FindChild(\"refresh\").FindChild(\"free\").gameObject"));
@@ -332,7 +332,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J32_BuyAFarmerSlotForCashAndNotWithoutEnough()
+	public void BuyAFarmerSlotForCashAndNotWithoutEnough()
 	{
 		using GameRun run = FarmerStore(100, "0");
 		run.Do("click " + Store + "mTopObj/buy_slot");
@@ -350,7 +350,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J33_UpgradeFarmGearForRareCropsAndNotWithoutEnough()
+	public void UpgradeFarmGearForRareCropsAndNotWithoutEnough()
 	{
 		GameRun run = Steps.InGame();
 		run.Call("DataManager.Instance", "SetUserGearLevelUp", 1, 1);
@@ -372,7 +372,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J52_UpgradeTheO2DefecatorForGoldAndTheH2OGeneratorForCash()
+	public void UpgradeTheO2DefecatorForGoldAndTheH2OGeneratorForCash()
 	{
 		using GameRun run = Steps.InGame(20, "300");
 		Give(run, 2, 1, 1, 3);
@@ -396,7 +396,7 @@ public class FarmingTests
 	}
 
 	[Fact]
-	public void J52_MissingMaterialIsMixedFromLowerMineralsForGoldOrBoughtForCash()
+	public void MissingMaterialIsMixedFromLowerMineralsForGoldOrBoughtForCash()
 	{
 		using GameRun run = Steps.InGame(100, "5000");
 		run.Call("DataManager.Instance", "SetUserFarmMachineData", 1);

@@ -5,7 +5,7 @@ using System.Linq;
 using Xunit;
 
 // Coupons, mail, options, missions, quiz, menu, science lab, debug cheats and the sample screens
-// (jobs J15-J17, J58-J70; the tutorial, J67, is in TutorialTests).
+// (the tutorial is in TutorialTests).
 public class MenuTests
 {
 	/// A guest past every tutorial, back on the main screen after a restart.

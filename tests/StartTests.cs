@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Start-up, account and save (J1-J14, J18), from the start through the same commands.
+// Start-up, account and save, from the start through the same commands.
 public class StartTests
 {
 	static string Scene(GameRun run)
@@ -21,7 +21,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J1_J3_StartSyncsServerTimeThenSplashThenPermissionGrantedIntroScreen()
+	public void StartSyncsServerTimeThenSplashThenPermissionGrantedIntroScreen()
 	{
 		using GameRun run = new GameRun();
 		run.Do("wait 2");
@@ -34,7 +34,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J1_WithoutTheServerTimeTheNetworkFailPopupShowsAndTheGameDoesNotStart()
+	public void WithoutTheServerTimeTheNetworkFailPopupShowsAndTheGameDoesNotStart()
 	{
 		using GameRun run = new GameRun(null, null, ("GAME_SERVER", "off"));
 		run.Do("wait 14", "show MainPopup");
@@ -46,7 +46,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J2_ANewerStoredVersionOpensTheVersionPopupWhoseYesOpensTheStore()
+	public void ANewerStoredVersionOpensTheVersionPopupWhoseYesOpensTheStore()
 	{
 		string dir = GameRun.NewDir();
 		Directory.CreateDirectory(Path.Combine(dir, "parse"));
@@ -60,7 +60,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J4_J5_TouchToStartShowsTheLoginChoiceAndAGuestLoginShowsTheStartButton()
+	public void TouchToStartShowsTheLoginChoiceAndAGuestLoginShowsTheStartButton()
 	{
 		using GameRun run = new GameRun().TouchToStart();
 		run.Do("show scene_intro_main");
@@ -73,7 +73,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J6_J11_FacebookLoginMakesTheServerRowsAndCharacterCreationSavesToThem()
+	public void FacebookLoginMakesTheServerRowsAndCharacterCreationSavesToThem()
 	{
 		using GameRun run = new GameRun().TouchToStart();
 		run.Do("click facebook_login", "wait 6");
@@ -89,7 +89,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J7_GoogleLoginUsesThePlayerIdOfGooglePlay()
+	public void GoogleLoginUsesThePlayerIdOfGooglePlay()
 	{
 		using GameRun run = new GameRun().TouchToStart();
 		run.Do("click game_login", "wait 6");
@@ -99,7 +99,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J8_J10_AGuestLinksGameCenterOnTheAccountScreen()
+	public void AGuestLinksGameCenterOnTheAccountScreen()
 	{
 		using GameRun run = new GameRun().TouchToStart();
 		run.Do("click guest_login", "click Message/two/yes", "click account", "show LoginSupport");
@@ -145,7 +145,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J9_ASocialLoginWithDataOnBothSidesAsksWhichSaveWins()
+	public void ASocialLoginWithDataOnBothSidesAsksWhichSaveWins()
 	{
 		using GameRun run = new GameRun(GuestBesideAFacebookSave()).TouchToStart();
 		run.Do("click account", "click LoginSupport/facebook_login", "wait 4", "show IntroMainPopup");
@@ -156,7 +156,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J9_KeepingTheDeviceSaveGivesItToTheAccountForTheNextDevice()
+	public void KeepingTheDeviceSaveGivesItToTheAccountForTheNextDevice()
 	{
 		string device = GuestBesideAFacebookSave(), next = GameRun.NewDir();
 		using( GameRun run = new GameRun(device).TouchToStart() )
@@ -170,7 +170,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J11_ServerRowsRemovedAreRemadeFromTheDevice()
+	public void ServerRowsRemovedAreRemadeFromTheDevice()
 	{
 		string dir = FacebookPlayer();
 		foreach( string file in Directory.GetFiles(Path.Combine(dir, "parse"), "User*") )
@@ -185,7 +185,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J12_J14_ANewPlayerPassesTheIntroAndNamesACharacterToReachTheFarm()
+	public void ANewPlayerPassesTheIntroAndNamesACharacterToReachTheFarm()
 	{
 		using GameRun run = new GameRun().TouchToStart();
 		run.Do("click guest_login", "click Message/two/yes", "click game_start", "wait 2");
@@ -206,7 +206,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J18_HomeGoesBackToTheMainScreenAndTheNextStartLoadsThePlayer()
+	public void HomeGoesBackToTheMainScreenAndTheNextStartLoadsThePlayer()
 	{
 		string dir = GameRun.NewDir();
 		using( GameRun run = Steps.InGame(7, "0", dir) )

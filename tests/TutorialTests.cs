@@ -1,7 +1,7 @@
 using System.Collections;
 using Xunit;
 
-// The in-game tutorial (J67): a new player's first entry played step by step to its end, and its
+// The in-game tutorial: a new player's first entry played step by step to its end, and its
 // follow-ons at space base levels 3 and 4 that lead into the space and basement tutorials.
 public class TutorialTests
 {
