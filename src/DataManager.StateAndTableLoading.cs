@@ -75,8 +75,9 @@ public partial class DataManager : MonoSingleton<DataManager> {
 	public List<Hashtable> mTotalMineralList = new List<Hashtable>();
 
 	// Table loaders, written like InitMissionData in DataManager.cs: a debug build fetches each
-	// table from xmlUrl through its static Load* setter (DataManager.9.cs), which counts
-	// mLoadDataCount; a release build reads them from Resources and sets them before returning.
+	// table from xmlUrl through its static Load* setter (DataManager.SumsAndTableSetters.cs),
+	// which counts mLoadDataCount; a release build reads them from Resources and sets them before
+	// returning.
 
 	/// <summary>
 	/// Space base table (1).
