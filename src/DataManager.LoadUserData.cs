@@ -39,10 +39,10 @@ public partial class DataManager : MonoSingleton<DataManager>
 		mUd.userExplorerCount = PlayerPrefsManager.getPrefsInt("user_explorer_count");
 		
 		List<UserCropMineralData> cropDataList = new List<UserCropMineralData>();
-		List<CropData> list1 = MonoSingleton<DataInfo>.Instance.getCropDataList();
+		List<CropData> cropTable = MonoSingleton<DataInfo>.Instance.getCropDataList();
 		IDictionary<string, int> dicCrops = new Dictionary<string, int>();
 		
-		foreach ( CropData cd in list1 )
+		foreach ( CropData cd in cropTable )
 		{
 			// Crop keys put the item number before the kind: "user_crop_7_1" is normal crop 7 and
 			// "user_crop_7_2" is rare crop 7. dicCrops is keyed by this full string, so a normal
@@ -62,8 +62,8 @@ public partial class DataManager : MonoSingleton<DataManager>
 		}
 		
 		
-		List<RareCropMineralData> list2 = MonoSingleton<DataInfo>.Instance.getRareCropDataList();
-		foreach ( RareCropMineralData cd in list2 )
+		List<RareCropMineralData> rareCropTable = MonoSingleton<DataInfo>.Instance.getRareCropDataList();
+		foreach ( RareCropMineralData cd in rareCropTable )
 		{
 			string key = string.Format("{0}_{1}_{2}", "user_crop", cd.no, 2);
 			if ( PlayerPrefsManager.CheckPrefsKey(key) )
@@ -82,10 +82,10 @@ public partial class DataManager : MonoSingleton<DataManager>
 		
 		
 		List<UserCropMineralData> mineralDataList = new List<UserCropMineralData>();
-		List<MineralData> list11 = MonoSingleton<DataInfo>.Instance.getMineralDataList();
+		List<MineralData> mineralTable = MonoSingleton<DataInfo>.Instance.getMineralDataList();
 		IDictionary<string, int> dicMinerals = new Dictionary<string, int>();
 		
-		foreach ( MineralData md in list11 )
+		foreach ( MineralData md in mineralTable )
 		{
 			string key = string.Format("{0}_{1}_{2}", "user_mineral", md.no, 1);
 			if ( PlayerPrefsManager.CheckPrefsKey(key) )
@@ -101,11 +101,11 @@ public partial class DataManager : MonoSingleton<DataManager>
 			}
 		}
 		
-		List<RareCropMineralData> list22 = MonoSingleton<DataInfo>.Instance.getRareMineralDataList();
+		List<RareCropMineralData> rareMineralTable = MonoSingleton<DataInfo>.Instance.getRareMineralDataList();
 		// Nothing is ever added to dicRMinerals. Rare minerals go into dicMinerals instead.
 		IDictionary<string, int> dicRMinerals = new Dictionary<string, int>();
 	
-		foreach ( RareCropMineralData md in list22 )
+		foreach ( RareCropMineralData md in rareMineralTable )
 		{
 			string key = string.Format("{0}_{1}_{2}", "user_mineral", md.no, 2);
 			if ( PlayerPrefsManager.CheckPrefsKey(key) )
@@ -122,9 +122,9 @@ public partial class DataManager : MonoSingleton<DataManager>
 		
 		
 		List<UserFarmerData> farmerList = new List<UserFarmerData>();
-		List<FarmerData> list3 = MonoSingleton<DataInfo>.Instance.getFarmerDataList();
+		List<FarmerData> farmerTable = MonoSingleton<DataInfo>.Instance.getFarmerDataList();
 		IDictionary<string, string> dicFarmers = new Dictionary<string, string>();
-		foreach ( FarmerData fd in list3 )
+		foreach ( FarmerData fd in farmerTable )
 		{
 			// farmer
 			string key = string.Format( "{0}_{1}_{2}", "user_farmer", 1, fd.no);
@@ -184,13 +184,13 @@ public partial class DataManager : MonoSingleton<DataManager>
 		
 		
 		List<UserExplorerData> explorerList = new List<UserExplorerData>();
-		List<ExplorerData> list4 = MonoSingleton<DataInfo>.Instance.getExplorerDataList();
+		List<ExplorerData> explorerTable = MonoSingleton<DataInfo>.Instance.getExplorerDataList();
 		IDictionary<string, string> dicExplorers = new Dictionary<string, string>();
 		// One collect map is shared by catalog explorers and alien explorers. The kind segment in
 		// each key keeps their entries apart.
 		IDictionary<string, int> dicCollects = new Dictionary<string, int>();
 		
-		foreach ( ExplorerData ed in list4 )
+		foreach ( ExplorerData ed in explorerTable )
 		{
 			string key = string.Format( "{0}_{1}_{2}", "user_explorer", 1, ed.no);
 			if ( PlayerPrefsManager.CheckPrefsKey(key) )
@@ -205,19 +205,19 @@ public partial class DataManager : MonoSingleton<DataManager>
 
 				List<UserExplorerMineralData> collectList = new List<UserExplorerMineralData>();
 				// j is the collected mineral's kind, 1 or 2, but mineral numbers are taken only
-				// from the normal mineral catalog (list11).
+				// from the normal mineral catalog (mineralTable).
 				for ( int j = 1; j <= 2; j++ )
 				{
-					for ( int g = 0; g < list11.Count; g++ )
+					for ( int g = 0; g < mineralTable.Count; g++ )
 					{
 						// Layout is "user_explorer_mineral_{explorer}_{kind}_{mineral}_{j}". For
 						// example, explorer 4 holding 10 of mineral 2 in kind 1 reads
 						// "user_explorer_mineral_4_1_2_1" with value 10.
-						string key3 = string.Format("{0}_{1}_{2}_{3}_{4}", "user_explorer_mineral", ed.no, 1, list11[g].no, j);
+						string key3 = string.Format("{0}_{1}_{2}_{3}_{4}", "user_explorer_mineral", ed.no, 1, mineralTable[g].no, j);
 						if ( PlayerPrefsManager.CheckPrefsKey(key3) )
 						{
 							UserExplorerMineralData cd = new UserExplorerMineralData();
-							cd.no = list11[g].no;
+							cd.no = mineralTable[g].no;
 							cd.type = j;
 							cd.count = PlayerPrefsManager.getPrefsInt( key3 );
 							collectList.Add(cd);
@@ -266,11 +266,11 @@ public partial class DataManager : MonoSingleton<DataManager>
 		}
 		
 		
-		List<AlienWorkerData> list5 = MonoSingleton<DataInfo>.Instance.getAlienWorkerDataList();
+		List<AlienWorkerData> alienWorkerTable = MonoSingleton<DataInfo>.Instance.getAlienWorkerDataList();
 		
 		// Alien workers join the same farmer and explorer lists as catalog characters. Only
 		// workeType 1 and 2 are read; any other value is skipped.
-		foreach ( AlienWorkerData fd in list5 )
+		foreach ( AlienWorkerData fd in alienWorkerTable )
 		{
 			if ( fd.workeType == 1 )
 			{
@@ -330,13 +330,13 @@ public partial class DataManager : MonoSingleton<DataManager>
 					List<UserExplorerMineralData> collectList = new List<UserExplorerMineralData>();
 					for ( int j = 1; j <= 2; j++ )
 					{
-						for ( int g = 0; g < list11.Count; g++ )
+						for ( int g = 0; g < mineralTable.Count; g++ )
 						{
-							string key3 = string.Format("{0}_{1}_{2}_{3}_{4}", "user_explorer_mineral", fd.no, fd.workeType, list11[g].no, j);
+							string key3 = string.Format("{0}_{1}_{2}_{3}_{4}", "user_explorer_mineral", fd.no, fd.workeType, mineralTable[g].no, j);
 							if ( PlayerPrefsManager.CheckPrefsKey(key3) )
 							{
 								UserExplorerMineralData cd = new UserExplorerMineralData();
-								cd.no = list11[g].no;
+								cd.no = mineralTable[g].no;
 								cd.type = j;
 								cd.count = PlayerPrefsManager.getPrefsInt( key3 );
 								collectList.Add(cd);
@@ -604,15 +604,15 @@ public partial class DataManager : MonoSingleton<DataManager>
 					List<UserExplorerMineralData> collectList = new List<UserExplorerMineralData>();
 					for ( int j = 1; j <= 2; j++ )
 					{
-						for ( int g = 0; g < list11.Count; g++ )
+						for ( int g = 0; g < mineralTable.Count; g++ )
 						{
 							// Machine mineral keys have no kind segment and use a separate prefix
 							// from the explorer ones, so they go into their own map.
-							string key3_1 = string.Format("{0}_{1}_{2}_{3}", "user_explore_machine_mineral", data.no, list11[g].no, j);
+							string key3_1 = string.Format("{0}_{1}_{2}_{3}", "user_explore_machine_mineral", data.no, mineralTable[g].no, j);
 							if ( PlayerPrefsManager.CheckPrefsKey(key3_1) )
 							{
 								UserExplorerMineralData cd = new UserExplorerMineralData();
-								cd.no = list11[g].no;
+								cd.no = mineralTable[g].no;
 								cd.type = j;
 								cd.count = PlayerPrefsManager.getPrefsInt( key3_1 );
 								collectList.Add(cd);
@@ -753,9 +753,9 @@ public partial class DataManager : MonoSingleton<DataManager>
 		
 		// 해금된 농부캐릭터 리스트
 		List<int> open1CharacterList = new List<int>();
-		// Unlock checks reuse the farmer and explorer catalogs (list3, list4), so alien workers
-		// can never appear in these lists.
-		foreach ( FarmerData data in list3 )
+		// Unlock checks reuse the farmer and explorer catalogs (farmerTable, explorerTable), so alien
+		// workers can never appear in these lists.
+		foreach ( FarmerData data in farmerTable )
 		{
 			string key = string.Format("{0}_{1}", "farmer_character_out", data.no);
 			if ( PlayerPrefsManager.CheckPrefsKey(key) )
@@ -767,7 +767,7 @@ public partial class DataManager : MonoSingleton<DataManager>
 		
 		// 해금된 탐사원 리스트
 		List<int> open2CharacterList = new List<int>();
-		foreach ( ExplorerData data in list4 )
+		foreach ( ExplorerData data in explorerTable )
 		{
 			string key = string.Format("{0}_{1}", "explorer_character_out", data.no);
 			if ( PlayerPrefsManager.CheckPrefsKey(key) )

@@ -801,18 +801,14 @@ public class Shop_Event : EventManager {
 			#endregion
 		}
 
-		AlienWorkerData[] itemArr = workerList.ToArray();
-		AlienWorkerData[] arrayClone = (AlienWorkerData[])itemArr.Clone();
-		List<AlienWorkerData> list01 = arrayClone.ToList();
-		
 		// Except compares by reference equality unless AlienWorkerData overrides Equals. This
 		// works because usedWorkerList holds the same instances taken from workerList. Except also
 		// removes duplicates.
-		List<AlienWorkerData> list2 = list01.Except(usedWorkerList).ToList();
+		List<AlienWorkerData> unusedWorkerList = workerList.Except(usedWorkerList).ToList();
 		
 		GameObject itemObj = CreateItemObject(mWorkerListPanel, 285, "Worker");
 		
-		BindWorkerData(list2, itemObj);
+		BindWorkerData(unusedWorkerList, itemObj);
 	}
 	
 	/// <summary>
@@ -845,15 +841,11 @@ public class Shop_Event : EventManager {
 			#endregion
 		}
 		
-		SpaceMachineData[] itemArr = machineList.ToArray();
-		SpaceMachineData[] arrayClone = (SpaceMachineData[])itemArr.Clone();
-		List<SpaceMachineData> list01 = arrayClone.ToList();
-		
-		List<SpaceMachineData> list2 = list01.Except(usedMachineList).ToList();
+		List<SpaceMachineData> unusedMachineList = machineList.Except(usedMachineList).ToList();
 		
 		GameObject itemObj = CreateItemObject(mMachineListPanel, 285, "Machine");
 		
-		BindMachineData(list2, itemObj);
+		BindMachineData(unusedMachineList, itemObj);
 	}
 	
 	/// <summary>
