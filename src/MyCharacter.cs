@@ -67,8 +67,8 @@ public class MyCharacter : MonoBehaviour {
     }
     void OnEnable()
     {
-        // OnEnable runs before Start, so Start's choice overrides this first WALK. Later
-        // re-enables restart walking.
+        // OnEnable runs before Start, so Start's choice overrides this first walk. Later
+        // re-enables restart the walk of the mode Start chose.
         mCharacterAction = mIngameFlag ? MYCHARACTER_ACTION.WALK : MYCHARACTER_ACTION.WALK_HELMET;
     }
     void OnDisable()
