@@ -189,19 +189,19 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			}
 			// The parent name has the form "{crop|mineral}_{type}_{no}", as built in BindUserData.
 			// A prefix it does not recognize leaves the data type as 0.
-			string[] array = gui.transform.parent.name.Split('_');
-			int num = 0;
-			if ("crop".Equals(array[0]))
+			string[] nameParts = gui.transform.parent.name.Split('_');
+			int dataType = 0;
+			if ("crop".Equals(nameParts[0]))
 			{
-				num = 1;
+				dataType = 1;
 			}
-			else if ("mineral".Equals(array[0]))
+			else if ("mineral".Equals(nameParts[0]))
 			{
-				num = 2;
+				dataType = 2;
 			}
-			int num2 = int.Parse(array[1]);
-			int num3 = int.Parse(array[2]);
-			UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(num, num3, num2);
+			int itemType = int.Parse(nameParts[1]);
+			int itemNo = int.Parse(nameParts[2]);
+			UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(dataType, itemNo, itemType);
 			if (userCropMineralData == null)
 			{
 				return;
@@ -212,15 +212,15 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			}
 			if ("sell".Equals(gui.name))
 			{
-				Hashtable hashtable = new Hashtable();
-				hashtable.Add("dataType", num);
-				hashtable.Add("itemType", num2);
-				hashtable.Add("itemNo", num3);
-				MonoSingleton<InGamePopup>.Instance.OpenPopUP("SellItem", null, null, hashtable);
+				Hashtable sellItemTable = new Hashtable();
+				sellItemTable.Add("dataType", dataType);
+				sellItemTable.Add("itemType", itemType);
+				sellItemTable.Add("itemNo", itemNo);
+				MonoSingleton<InGamePopup>.Instance.OpenPopUP("SellItem", null, null, sellItemTable);
 			}
 			else if ("all_sell".Equals(gui.name))
 			{
-				AllSellItem(num, num2, num3);
+				AllSellItem(dataType, itemType, itemNo);
 			}
 		}
 		else if ("Tab1".Equals(gui.name) || "Tab2".Equals(gui.name))
@@ -333,8 +333,8 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		{
 			if (!MonoSingleton<StartMain>.Instance.isTutorial)
 			{
-				int mineralNo2 = int.Parse(gui.transform.parent.name.Split('_')[2]);
-				AllMixMineral(mineralNo2);
+				int mineralNo = int.Parse(gui.transform.parent.name.Split('_')[2]);
+				AllMixMineral(mineralNo);
 			}
 		}
 		else if ("mineral_sell".Equals(gui.name))
@@ -348,11 +348,11 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, itemNo, itemType);
 			if (userCropMineralData != null && userCropMineralData.count > 0)
 			{
-				Hashtable hashtable2 = new Hashtable();
-				hashtable2.Add("dataType", 2);
-				hashtable2.Add("itemType", itemType);
-				hashtable2.Add("itemNo", itemNo);
-				MonoSingleton<InGamePopup>.Instance.OpenPopUP("SellItem", null, null, hashtable2);
+				Hashtable sellItemTable = new Hashtable();
+				sellItemTable.Add("dataType", 2);
+				sellItemTable.Add("itemType", itemType);
+				sellItemTable.Add("itemNo", itemNo);
+				MonoSingleton<InGamePopup>.Instance.OpenPopUP("SellItem", null, null, sellItemTable);
 			}
 		}
 		else if ("price_mix".Equals(gui.name))
@@ -379,14 +379,14 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		// pays its gold, removes the lower mineral and adds the higher one.
 		for (int i = 0; i < addBatchMixTableList.Count; i++)
 		{
-			Hashtable hashtable = addBatchMixTableList[i];
-			int minusMineralNo = (int)hashtable["minusMineralNo"];
-			int minusMineralType = (int)hashtable["minusMineralType"];
-			long minusMineralCount = (long)hashtable["minusMineralCount"];
-			int plusMineralNo = (int)hashtable["plusMineralNo"];
-			int plusMineralType = (int)hashtable["plusMineralType"];
-			long plusMineralCount = (long)hashtable["plusMineralCount"];
-			long sumGold = (long)hashtable["sumGold"];
+			Hashtable mixStep = addBatchMixTableList[i];
+			int minusMineralNo = (int)mixStep["minusMineralNo"];
+			int minusMineralType = (int)mixStep["minusMineralType"];
+			long minusMineralCount = (long)mixStep["minusMineralCount"];
+			int plusMineralNo = (int)mixStep["plusMineralNo"];
+			int plusMineralType = (int)mixStep["plusMineralType"];
+			long plusMineralCount = (long)mixStep["plusMineralCount"];
+			long sumGold = (long)mixStep["sumGold"];
 			MonoSingleton<DataManager>.Instance.SetUserGold(-sumGold);
 			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, minusMineralNo, minusMineralType, -(int)minusMineralCount);
 			// Only type-1 (regular) minerals keep their own number; any other output type is
@@ -415,14 +415,14 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		// the plan from the new holdings.
 		for (int i = 0; i < ugradeBatchMixTableList.Count; i++)
 		{
-			Hashtable hashtable = ugradeBatchMixTableList[i];
-			int minusMineralNo = (int)hashtable["minusMineralNo"];
-			int minusMineralType = (int)hashtable["minusMineralType"];
-			long minusMineralCount = (long)hashtable["minusMineralCount"];
-			int plusMineralNo = (int)hashtable["plusMineralNo"];
-			int plusMineralType = (int)hashtable["plusMineralType"];
-			long plusMineralCount = (long)hashtable["plusMineralCount"];
-			long sumGold = (long)hashtable["sumGold"];
+			Hashtable mixStep = ugradeBatchMixTableList[i];
+			int minusMineralNo = (int)mixStep["minusMineralNo"];
+			int minusMineralType = (int)mixStep["minusMineralType"];
+			long minusMineralCount = (long)mixStep["minusMineralCount"];
+			int plusMineralNo = (int)mixStep["plusMineralNo"];
+			int plusMineralType = (int)mixStep["plusMineralType"];
+			long plusMineralCount = (long)mixStep["plusMineralCount"];
+			long sumGold = (long)mixStep["sumGold"];
 			MonoSingleton<DataManager>.Instance.SetUserGold(-sumGold);
 			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, minusMineralNo, minusMineralType, -(int)minusMineralCount);
 			if (plusMineralType == 1)
