@@ -508,19 +508,19 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		{
 			return;
 		}
-		Hashtable hashtable = caller as Hashtable;
-		int no = (int)hashtable["materialNo"];
-		int type = (int)hashtable["materialType"];
-		int count = (int)hashtable["materialCount"];
-		int num = (int)hashtable["price"];
+		Hashtable shortageMaterialTable = caller as Hashtable;
+		int no = (int)shortageMaterialTable["materialNo"];
+		int type = (int)shortageMaterialTable["materialType"];
+		int count = (int)shortageMaterialTable["materialCount"];
+		int price = (int)shortageMaterialTable["price"];
 		// The shortage price comes from mShortageMaterialTable, which ViewInfo built. If cash is
 		// short, only a fail effect plays and nothing is deducted.
-		if (mUserData.userCash < num)
+		if (mUserData.userCash < price)
 		{
 			MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 			return;
 		}
-		MonoSingleton<DataManager>.Instance.SetUserCash(-num);
+		MonoSingleton<DataManager>.Instance.SetUserCash(-price);
 		MonoSingleton<DataManager>.Instance.SetUserCropMineralData(type, no, 1, count, true);
 		if (InGame_Event.isInGameEvent)
 		{
@@ -555,23 +555,23 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			RareCropMineralData rareCropMineralData = MonoSingleton<DataManager>.Instance.FindRareCropMineralData(dataType, itemNo);
 			standardSellPrice = rareCropMineralData.price;
 		}
-		long num = 0L;
+		long totalPrice = 0L;
 		if (itemType == 1)
 		{
 			if (dataType == 1)
 			{
-				num = CropSellPriceSum(standardSellPrice) * userCropMineralData.count;
+				totalPrice = CropSellPriceSum(standardSellPrice) * userCropMineralData.count;
 			}
 			else if (dataType == 2)
 			{
-				num = MineralSellPriceSum(standardSellPrice) * userCropMineralData.count;
+				totalPrice = MineralSellPriceSum(standardSellPrice) * userCropMineralData.count;
 			}
-			MonoSingleton<DataManager>.Instance.SetUserGold(num);
+			MonoSingleton<DataManager>.Instance.SetUserGold(totalPrice);
 		}
 		else if (itemType == 2)
 		{
-			num = standardSellPrice * userCropMineralData.count;
-			MonoSingleton<DataManager>.Instance.SetUserCash(num);
+			totalPrice = standardSellPrice * userCropMineralData.count;
+			MonoSingleton<DataManager>.Instance.SetUserCash(totalPrice);
 		}
 		MonoSingleton<DataManager>.Instance.SetUserCropMineralData(dataType, itemNo, itemType, -userCropMineralData.count);
 		if (InGame_Event.isInGameEvent)
@@ -594,9 +594,9 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			// Both the material count and the gold amount are skill-adjusted, and they are checked
 			// before anything is deducted, so a failed upgrade leaves the player's resources
 			// untouched.
-			int num = FindKeepUserItemCount(spaceBaseData.material);
-			int num2 = (int)MonoSingleton<DataManager>.Instance.SumMineralBySkill(spaceBaseData.materialCount);
-			if (num < num2)
+			int nowMaterialCount = FindKeepUserItemCount(spaceBaseData.material);
+			int needMaterialCount = (int)MonoSingleton<DataManager>.Instance.SumMineralBySkill(spaceBaseData.materialCount);
+			if (nowMaterialCount < needMaterialCount)
 			{
 				MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 				return;
@@ -683,11 +683,10 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 
 	private void SendStats()
 	{
-		int num = mUserData.spaceBaseLv;
+		int level = mUserData.spaceBaseLv;
 		int skinNum = 0;
-		int num2 = num;
 		// The skin index changes only at levels 5, 10, 15 and 20. Every other level reports 0.
-		switch (num2)
+		switch (level)
 		{
 		case 5:
 			skinNum = 0;
