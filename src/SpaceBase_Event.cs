@@ -732,28 +732,28 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 	private void ViewTotalCount()
 	{
 		SpaceBaseData spaceBaseData = MonoSingleton<DataManager>.Instance.FindSpaceBaseData(mUserData.spaceBaseLv);
-		int num = MonoSingleton<DataManager>.Instance.FindUserCropMineralTotalCount(1);
-		int num2 = MonoSingleton<DataManager>.Instance.FindUserCropMineralTotalCount(2);
-		mInfo.text = string.Format(Localization.Get("INGAME_SCRIPT_39"), spaceBaseData.loadage.ToString("N0"), (num + num2).ToString("N0"));
+		int cropCount = MonoSingleton<DataManager>.Instance.FindUserCropMineralTotalCount(1);
+		int mineralCount = MonoSingleton<DataManager>.Instance.FindUserCropMineralTotalCount(2);
+		mInfo.text = string.Format(Localization.Get("INGAME_SCRIPT_39"), spaceBaseData.loadage.ToString("N0"), (cropCount + mineralCount).ToString("N0"));
 		// The crop and mineral fill percentages are each relative to the total loadage and rounded
 		// to whole numbers. Negative values are clamped to 0, and there is no upper clamp.
-		int num3 = (int)Math.Round((double)num / (double)spaceBaseData.loadage * 100.0, 0);
-		int num4 = (int)Math.Round((double)num2 / (double)spaceBaseData.loadage * 100.0, 0);
-		if (num3 < 0)
+		int cropPercent = (int)Math.Round((double)cropCount / (double)spaceBaseData.loadage * 100.0, 0);
+		int mineralPercent = (int)Math.Round((double)mineralCount / (double)spaceBaseData.loadage * 100.0, 0);
+		if (cropPercent < 0)
 		{
-			num3 = 0;
+			cropPercent = 0;
 		}
-		if (num4 < 0)
+		if (mineralPercent < 0)
 		{
-			num4 = 0;
+			mineralPercent = 0;
 		}
 		for (int i = 0; i < mCropTabLabel.Length; i++)
 		{
-			mCropTabLabel[i].text = $"{Localization.Get("INGAME_SCRIPT_40")} {num3}%";
+			mCropTabLabel[i].text = $"{Localization.Get("INGAME_SCRIPT_40")} {cropPercent}%";
 		}
 		for (int j = 0; j < mMineralTabLabel.Length; j++)
 		{
-			mMineralTabLabel[j].text = $"{Localization.Get("INGAME_SCRIPT_41")} {num4}%";
+			mMineralTabLabel[j].text = $"{Localization.Get("INGAME_SCRIPT_41")} {mineralPercent}%";
 		}
 	}
 
@@ -761,30 +761,30 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 	{
 		ViewTotalCount();
 		SpaceBaseData spaceBaseData = MonoSingleton<DataManager>.Instance.FindSpaceBaseData(mUserData.spaceBaseLv);
-		SpaceBaseData spaceBaseData2 = MonoSingleton<DataManager>.Instance.FindSpaceBaseData(mUserData.spaceBaseLv + 1);
+		SpaceBaseData nextSpaceBaseData = MonoSingleton<DataManager>.Instance.FindSpaceBaseData(mUserData.spaceBaseLv + 1);
 		mInfoGroup.transform.FindChild("info").FindChild("now_info_Label").GetComponent<UILabel>().text = string.Format("Lv.{0}\n{1}", mUserData.spaceBaseLv, spaceBaseData.loadage.ToString("N0"));
-		string empty = string.Empty;
+		string nextInfoText = string.Empty;
 		mShortageMaterialTable = new Hashtable();
-		if (spaceBaseData2 != null)
+		if (nextSpaceBaseData != null)
 		{
-			empty = string.Format("Lv.{0}\n{1}", spaceBaseData2.lv, spaceBaseData2.loadage.ToString("N0"));
+			nextInfoText = string.Format("Lv.{0}\n{1}", nextSpaceBaseData.lv, nextSpaceBaseData.loadage.ToString("N0"));
 			mInfoGroup.transform.FindChild("item").FindChild("icon").FindChild("img")
-				.GetComponent<UISprite>().spriteName = $"item_2_{spaceBaseData2.material}";
+				.GetComponent<UISprite>().spriteName = $"item_2_{nextSpaceBaseData.material}";
 			mInfoGroup.transform.FindChild("item").FindChild("name_Label").GetComponent<UILabel>().text =
-				Localization.Get(MonoSingleton<DataManager>.Instance.FindMineralData(spaceBaseData2.material).name);
-			int num = FindKeepUserItemCount(spaceBaseData2.material);
-			int num2 = (int)MonoSingleton<DataManager>.Instance.SumMineralBySkill(spaceBaseData2.materialCount);
-			string text = MonoSingleton<DataManager>.Instance.SumGoldBySkill(BigInteger.Parse(spaceBaseData2.lvUpGold)).ToString();
-			int num3 = spaceBaseData2.upgradeCash;
-			bool flag = false;
-			bool flag2 = false;
-			if (BigInteger.Parse(mUserData.userGold) >= BigInteger.Parse(text))
+				Localization.Get(MonoSingleton<DataManager>.Instance.FindMineralData(nextSpaceBaseData.material).name);
+			int nowMaterialCount = FindKeepUserItemCount(nextSpaceBaseData.material);
+			int needMaterialCount = (int)MonoSingleton<DataManager>.Instance.SumMineralBySkill(nextSpaceBaseData.materialCount);
+			string upgradeGold = MonoSingleton<DataManager>.Instance.SumGoldBySkill(BigInteger.Parse(nextSpaceBaseData.lvUpGold)).ToString();
+			int upgradeCash = nextSpaceBaseData.upgradeCash;
+			bool hasEnoughMaterial = false;
+			bool hasEnoughGold = false;
+			if (BigInteger.Parse(mUserData.userGold) >= BigInteger.Parse(upgradeGold))
 			{
-				flag2 = true;
+				hasEnoughGold = true;
 			}
-			if (num >= num2)
+			if (nowMaterialCount >= needMaterialCount)
 			{
-				flag = true;
+				hasEnoughMaterial = true;
 				mInfoGroup.transform.FindChild("item").FindChild("gold_upgrade").FindChild("gold_upgrade_false")
 					.gameObject.SetActive(false);
 			}
@@ -792,10 +792,10 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			{
 				// The missing material can be bought for cash. The table feeds the
 				// ShortageMaterial popup and its callback.
-				int price = MonoSingleton<DataManager>.Instance.SumShortageMaterialPrice(num3, num, num2);
-				mShortageMaterialTable.Add("materialNo", spaceBaseData2.material);
+				int price = MonoSingleton<DataManager>.Instance.SumShortageMaterialPrice(upgradeCash, nowMaterialCount, needMaterialCount);
+				mShortageMaterialTable.Add("materialNo", nextSpaceBaseData.material);
 				mShortageMaterialTable.Add("materialType", 2);
-				mShortageMaterialTable.Add("materialCount", num2 - num);
+				mShortageMaterialTable.Add("materialCount", needMaterialCount - nowMaterialCount);
 				mShortageMaterialTable.Add("price", price);
 				mInfoGroup.transform.FindChild("item").FindChild("gold_upgrade").FindChild("gold_upgrade_false")
 					.gameObject.SetActive(true);
@@ -805,130 +805,129 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 					.GetComponent<UILabel>()
 					.text = price.ToString();
 			}
-			string text2 = $"[DF4343]{NumberSymbolic.parseNumberSymbol(text)}[-]";
-			if (flag2)
+			string upgradeGoldText = $"[DF4343]{NumberSymbolic.parseNumberSymbol(upgradeGold)}[-]";
+			if (hasEnoughGold)
 			{
-				text2 = $"[FFFE8A]{NumberSymbolic.parseNumberSymbol(text)}[-]";
+				upgradeGoldText = $"[FFFE8A]{NumberSymbolic.parseNumberSymbol(upgradeGold)}[-]";
 			}
 			mInfoGroup.transform.FindChild("item").FindChild("gold_upgrade").FindChild("gold_upgrade_true")
 				.FindChild("price")
 				.FindChild("Label")
 				.GetComponent<UILabel>()
-				.text = text2;
-			string text3 = $"[DF4343]{num.ToString("N0")}[-]";
-			string text4 = "[DF4343]/[-]";
-			string text5 = $"[DF4343]{num2.ToString("N0")}[-]";
-			if (flag)
+				.text = upgradeGoldText;
+			string nowCountText = $"[DF4343]{nowMaterialCount.ToString("N0")}[-]";
+			string slashText = "[DF4343]/[-]";
+			string needCountText = $"[DF4343]{needMaterialCount.ToString("N0")}[-]";
+			if (hasEnoughMaterial)
 			{
-				text3 = $"[54AEE8]{num.ToString("N0")}[-]";
-				text5 = $"[54AEE8]{num2.ToString("N0")}[-]";
-				text4 = "[54AEE8]/[-]";
+				nowCountText = $"[54AEE8]{nowMaterialCount.ToString("N0")}[-]";
+				needCountText = $"[54AEE8]{needMaterialCount.ToString("N0")}[-]";
+				slashText = "[54AEE8]/[-]";
 			}
-			mInfoGroup.transform.FindChild("item").FindChild("now_count_Label").GetComponent<UILabel>().text = text3;
-			mInfoGroup.transform.FindChild("item").FindChild("Label").GetComponent<UILabel>().text = text4;
-			mInfoGroup.transform.FindChild("item").FindChild("need_count_Label").GetComponent<UILabel>().text = text5;
+			mInfoGroup.transform.FindChild("item").FindChild("now_count_Label").GetComponent<UILabel>().text = nowCountText;
+			mInfoGroup.transform.FindChild("item").FindChild("Label").GetComponent<UILabel>().text = slashText;
+			mInfoGroup.transform.FindChild("item").FindChild("need_count_Label").GetComponent<UILabel>().text = needCountText;
 			mInfoGroup.transform.FindChild("item").FindChild("cash_upgrade").FindChild("price")
 				.FindChild("Label")
 				.GetComponent<UILabel>()
-				.text = num3.ToString();
+				.text = upgradeCash.ToString();
 			// invokeFlag skips rebuilding the batch-mix plan, so a refresh call does not replay
 			// "buy_fail" or reset ugradeBatchMixTableList.
 			if (!invokeFlag)
 			{
-				if (!flag && spaceBaseData2.material > 1)
+				if (!hasEnoughMaterial && nextSpaceBaseData.material > 1)
 				{
 					// The list is cleared first so "upgrade_price_mix" only ever runs the plan
 					// computed for the current level and holdings.
 					ugradeBatchMixTableList.Clear();
-					long num4 = 0L;
-					for (int i = spaceBaseData2.material; i > 1; i--)
+					long estimatedMixGold = 0L;
+					for (int i = nextSpaceBaseData.material; i > 1; i--)
 					{
 						MixMineralData mixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(i);
-						int num5 = mixMineralData.changeRatio;
+						int changeRatio = mixMineralData.changeRatio;
 						switch (mixMineralData.no)
 						{
 						case 12:
-							num5 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
+							changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
 							break;
 						case 13:
-							num5 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
+							changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
 							break;
 						case 14:
-							num5 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
+							changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
 							break;
 						case 15:
-							num5 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
+							changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
 							break;
 						}
 						// Per-unit gold estimate for the whole chain from the upgrade material
 						// down to mineral 2; each tier is costed as one mix at its skill-reduced
 						// ratio. This is only a gate: if the player cannot afford even this, no
 						// batch plan is built.
-						long num6 = 1 * num5;
-						long value = num6 * MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData.changeGold);
-						num4 += value;
+						long oneMixRatio = 1 * changeRatio;
+						estimatedMixGold += oneMixRatio * MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData.changeGold);
 					}
-					long num7 = 0L;
-					BigInteger bigInteger = new BigInteger();
-					bool flag3 = true;
-					if (BigInteger.Parse(mUserData.userGold) < num4)
+					long finalPlusCount = 0L;
+					BigInteger totalMixGold = new BigInteger();
+					bool canBatchMix = true;
+					if (BigInteger.Parse(mUserData.userGold) < estimatedMixGold)
 					{
-						flag3 = false;
+						canBatchMix = false;
 					}
 					else
 					{
-						List<Hashtable> list = new List<Hashtable>();
+						List<Hashtable> needList = new List<Hashtable>();
 						// Shortfall still to cover, starting at required minus owned. For example,
 						// needing 10 and owning 4 starts the walk at 6.
-						long num8 = num2 - num;
-						for (int j = spaceBaseData2.material; j > 1; j--)
+						long shortfallCount = needMaterialCount - nowMaterialCount;
+						for (int j = nextSpaceBaseData.material; j > 1; j--)
 						{
-							MixMineralData mixMineralData2 = MonoSingleton<DataManager>.Instance.FindMixMineralData(j - 1);
-							MixMineralData mixMineralData3 = MonoSingleton<DataManager>.Instance.FindMixMineralData(j);
-							int num9 = mixMineralData3.changeRatio;
-							switch (mixMineralData3.no)
+							MixMineralData minusMixData = MonoSingleton<DataManager>.Instance.FindMixMineralData(j - 1);
+							MixMineralData plusMixData = MonoSingleton<DataManager>.Instance.FindMixMineralData(j);
+							int changeRatio = plusMixData.changeRatio;
+							switch (plusMixData.no)
 							{
 							case 12:
-								num9 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
 								break;
 							case 13:
-								num9 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
 								break;
 							case 14:
-								num9 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
 								break;
 							case 15:
-								num9 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
 								break;
 							}
 							// Lower-tier units needed to cover the remaining shortfall at this
 							// tier. For example, a shortfall of 6 at a ratio of 3 needs 18 of the
 							// tier below.
-							long num10 = num8 * num9;
-							UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, mixMineralData2.no, mixMineralData2.type);
-							long num11 = 0L;
+							long needCount = shortfallCount * changeRatio;
+							UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, minusMixData.no, minusMixData.type);
+							long ownedCount = 0L;
 							if (userCropMineralData != null)
 							{
-								num11 = userCropMineralData.count;
+								ownedCount = userCropMineralData.count;
 							}
-							long mineralCount = num10;
+							long mineralCount = needCount;
 							// Whatever the lower tier already holds is subtracted, and the
 							// remainder carries down to the next lower tier. When the holdings
 							// cover it, the remainder becomes 0 and the walk stops.
-							if (num10 <= num11)
+							if (needCount <= ownedCount)
 							{
-								num10 -= num10;
+								needCount -= needCount;
 							}
 							else
 							{
-								num10 -= num11;
+								needCount -= ownedCount;
 							}
-							num8 = num10;
-							Hashtable hashtable2 = new Hashtable();
-							hashtable2.Add("mineralNo", j - 1);
-							hashtable2.Add("mineralCount", mineralCount);
-							list.Add(hashtable2);
-							if (num8 <= 0)
+							shortfallCount = needCount;
+							Hashtable needInfo = new Hashtable();
+							needInfo.Add("mineralNo", j - 1);
+							needInfo.Add("mineralCount", mineralCount);
+							needList.Add(needInfo);
+							if (shortfallCount <= 0)
 							{
 								break;
 							}
@@ -936,104 +935,103 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 						// The plan is walked top-down but executed in the order BatchMixCompare
 						// gives, so lower tiers can be mixed before the tiers that consume their
 						// output.
-						list.Sort(MonoSingleton<DataManager>.Instance.BatchMixCompare);
-						long num12 = 0L;
-						for (int k = 0; k < list.Count; k++)
+						needList.Sort(MonoSingleton<DataManager>.Instance.BatchMixCompare);
+						long prevMixCount = 0L;
+						for (int k = 0; k < needList.Count; k++)
 						{
-							Hashtable hashtable3 = list[k];
-							int num13 = (int)hashtable3["mineralNo"];
-							long num14 = (long)hashtable3["mineralCount"];
-							MixMineralData mixMineralData4 = MonoSingleton<DataManager>.Instance.FindMixMineralData(num13);
-							MixMineralData mixMineralData5 = MonoSingleton<DataManager>.Instance.FindMixMineralData(num13 + 1);
-							int num15 = mixMineralData5.changeRatio;
-							switch (mixMineralData5.no)
+							Hashtable needInfo = needList[k];
+							int mineralNo = (int)needInfo["mineralNo"];
+							long mineralCount = (long)needInfo["mineralCount"];
+							MixMineralData minusMixData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo);
+							MixMineralData plusMixData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo + 1);
+							int changeRatio = plusMixData.changeRatio;
+							switch (plusMixData.no)
 							{
 							case 12:
-								num15 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
 								break;
 							case 13:
-								num15 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
 								break;
 							case 14:
-								num15 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
 								break;
 							case 15:
-								num15 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
 								break;
 							}
-							UserCropMineralData userCropMineralData2 = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, mixMineralData4.no, mixMineralData4.type);
-							long num16 = 0L;
-							if (userCropMineralData2 != null)
+							UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, minusMixData.no, minusMixData.type);
+							long ownedCount = 0L;
+							if (userCropMineralData != null)
 							{
-								num16 = userCropMineralData2.count;
+								ownedCount = userCropMineralData.count;
 							}
-							long num17 = 0L;
-							if (num14 <= num16)
+							long usableCount = 0L;
+							if (mineralCount <= ownedCount)
 							{
-								num17 = num14;
+								usableCount = mineralCount;
 							}
 							else
 							{
 								// When the holdings fall short of the planned amount, the output
-								// of the previous mix step (num12) is added, because that step
+								// of the previous mix step (prevMixCount) is added, because that step
 								// produces this tier's input.
-								num17 = num16 + num12;
+								usableCount = ownedCount + prevMixCount;
 							}
 							// Only whole mixes count; the fraction is truncated. For example, 17
 							// units at a ratio of 3 give 5 mixes, consume 15 and leave 2.
-							double num18 = (double)num17 / (double)num15;
-							long num19 = (long)Math.Truncate(num18);
-							num12 = num19;
-							long num20 = num19 * num15;
-							long value2 = num19 * MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData5.changeGold);
-							num7 = num19;
-							bigInteger += value2;
+							long mixCount = (long)Math.Truncate((double)usableCount / (double)changeRatio);
+							prevMixCount = mixCount;
+							long consumedCount = mixCount * changeRatio;
+							long stepGold = mixCount * MonoSingleton<DataManager>.Instance.SumMixGold(plusMixData.changeGold);
+							finalPlusCount = mixCount;
+							totalMixGold += stepGold;
 							// A step that yields zero mixes, or whose own cost or running cost
 							// exceeds the player's gold, stops the plan and hides the batch-mix
 							// offer.
-							if (num19 <= 0)
+							if (mixCount <= 0)
 							{
-								flag3 = false;
+								canBatchMix = false;
 								break;
 							}
-							if (BigInteger.Parse(mUserData.userGold) < value2)
+							if (BigInteger.Parse(mUserData.userGold) < stepGold)
 							{
-								flag3 = false;
+								canBatchMix = false;
 								break;
 							}
-							if (BigInteger.Parse(mUserData.userGold) < bigInteger)
+							if (BigInteger.Parse(mUserData.userGold) < totalMixGold)
 							{
-								flag3 = false;
+								canBatchMix = false;
 								break;
 							}
-							Hashtable hashtable4 = new Hashtable();
-							hashtable4.Add("minusMineralNo", mixMineralData4.no);
-							hashtable4.Add("minusMineralType", mixMineralData4.type);
-							hashtable4.Add("minusMineralCount", num20);
-							hashtable4.Add("plusMineralNo", mixMineralData5.no);
-							hashtable4.Add("plusMineralType", mixMineralData5.type);
-							hashtable4.Add("plusMineralCount", num19);
-							hashtable4.Add("sumGold", value2);
-							ugradeBatchMixTableList.Add(hashtable4);
+							Hashtable mixStep = new Hashtable();
+							mixStep.Add("minusMineralNo", minusMixData.no);
+							mixStep.Add("minusMineralType", minusMixData.type);
+							mixStep.Add("minusMineralCount", consumedCount);
+							mixStep.Add("plusMineralNo", plusMixData.no);
+							mixStep.Add("plusMineralType", plusMixData.type);
+							mixStep.Add("plusMineralCount", mixCount);
+							mixStep.Add("sumGold", stepGold);
+							ugradeBatchMixTableList.Add(mixStep);
 						}
 					}
 					// A plan that costs nothing means no mix step was added, so no batch-mix offer
 					// is shown.
-					if (bigInteger <= 0)
+					if (totalMixGold <= 0)
 					{
-						flag3 = false;
+						canBatchMix = false;
 					}
-					if (flag3)
+					if (canBatchMix)
 					{
 						mInfoGroup.transform.FindChild("item").FindChild("mixPriceGroup").FindChild("icon").FindChild("img")
 							.GetComponent<UISprite>()
-							.spriteName = $"item_2_{spaceBaseData2.material}";
+							.spriteName = $"item_2_{nextSpaceBaseData.material}";
 						mInfoGroup.transform.FindChild("item").FindChild("mixPriceGroup").FindChild("info_Label").GetComponent<UILabel>().text =
-							string.Format(Localization.Get("INGAME_SCRIPT_82"), Localization.Get(MonoSingleton<DataManager>.Instance.FindMineralData(spaceBaseData2.material).name), num7);
+							string.Format(Localization.Get("INGAME_SCRIPT_82"), Localization.Get(MonoSingleton<DataManager>.Instance.FindMineralData(nextSpaceBaseData.material).name), finalPlusCount);
 						mInfoGroup.transform.FindChild("item").FindChild("mixPriceGroup").FindChild("upgrade_price_mix").FindChild("price")
 							.FindChild("Label")
 							.GetComponent<UILabel>()
-							.text = NumberSymbolic.parseNumberSymbol(bigInteger.ToString());
+							.text = NumberSymbolic.parseNumberSymbol(totalMixGold.ToString());
 						mInfoGroup.transform.FindChild("item").FindChild("mixPriceGroup").gameObject.SetActive(true);
 					}
 					else
@@ -1053,7 +1051,7 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		{
 			mInfoGroup.transform.FindChild("item").gameObject.SetActive(false);
 		}
-		mInfoGroup.transform.FindChild("info").FindChild("next_info_Label").GetComponent<UILabel>().text = empty;
+		mInfoGroup.transform.FindChild("info").FindChild("next_info_Label").GetComponent<UILabel>().text = nextInfoText;
 	}
 
 	/// <summary>
