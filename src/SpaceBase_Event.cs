@@ -1076,24 +1076,24 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 	{
 		mMixMineralNo = mineralNo;
 		MixMineralData mixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo);
-		MixMineralData mixMineralData2 = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo + 1);
+		MixMineralData nextMixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo + 1);
 		UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, mixMineralData.no, mixMineralData.type);
-		if (userCropMineralData == null || userCropMineralData.count < mixMineralData2.changeRatio)
+		if (userCropMineralData == null || userCropMineralData.count < nextMixMineralData.changeRatio)
 		{
 			MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 		}
-		else if (BigInteger.Parse(mUserData.userGold) < MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData2.changeGold))
+		else if (BigInteger.Parse(mUserData.userGold) < MonoSingleton<DataManager>.Instance.SumMixGold(nextMixMineralData.changeGold))
 		{
 			MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 		}
 		else
 		{
-			MonoSingleton<DataManager>.Instance.SetUserGold(-MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData2.changeGold));
+			MonoSingleton<DataManager>.Instance.SetUserGold(-MonoSingleton<DataManager>.Instance.SumMixGold(nextMixMineralData.changeGold));
 			// The cost is the base changeRatio minus the mixing skill, but only for targets 12–15.
 			// The affordability check above uses the unreduced ratio, so it is the stricter of the
 			// two.
-			int count = mixMineralData2.changeRatio;
-			switch (mixMineralData2.no)
+			int count = nextMixMineralData.changeRatio;
+			switch (nextMixMineralData.no)
 			{
 			case 12:
 				count -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
@@ -1109,13 +1109,13 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 				break;
 			}
 			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, mixMineralData.no, mixMineralData.type, -count);
-			if (mixMineralData2.type == 1)
+			if (nextMixMineralData.type == 1)
 			{
-				MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, mixMineralData2.no, mixMineralData2.type, 1);
+				MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, nextMixMineralData.no, nextMixMineralData.type, 1);
 			}
 			else
 			{
-				MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, 1, mixMineralData2.type, 1);
+				MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, 1, nextMixMineralData.type, 1);
 			}
 			// Remembers the row so that a later "all_mix" can hide its button. RefreshListItem
 			// shows that button again when mMixMineralNo matches.
@@ -1138,56 +1138,55 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 	private void AllMixMineral(int mineralNo)
 	{
 		MixMineralData mixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo);
-		MixMineralData mixMineralData2 = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo + 1);
-		int num = mixMineralData2.changeRatio;
-		switch (mixMineralData2.no)
+		MixMineralData nextMixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo + 1);
+		int changeRatio = nextMixMineralData.changeRatio;
+		switch (nextMixMineralData.no)
 		{
 		case 12:
-			num -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
+			changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
 			break;
 		case 13:
-			num -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
+			changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
 			break;
 		case 14:
-			num -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
+			changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
 			break;
 		case 15:
-			num -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
+			changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
 			break;
 		}
 		UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, mixMineralData.no, mixMineralData.type);
-		// Also rejects a missing stack or a stack smaller than one batch, so num3 is always at
+		// Also rejects a missing stack or a stack smaller than one batch, so mixCount is always at
 		// least 1 after this check.
-		if (userCropMineralData == null || userCropMineralData.count < num)
+		if (userCropMineralData == null || userCropMineralData.count < changeRatio)
 		{
 			MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 			return;
 		}
 		// Mixes as many whole batches as the stock allows. For example, 50 units at a ratio of 4
 		// give 12 outputs, use 48 and charge 12 times the unit mix gold.
-		double num2 = (double)userCropMineralData.count / (double)num;
-		int num3 = (int)Math.Truncate(num2);
-		int num4 = num3 * num;
-		long num5 = num3 * MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData2.changeGold);
-		if (BigInteger.Parse(mUserData.userGold) < num5)
+		int mixCount = (int)Math.Truncate((double)userCropMineralData.count / (double)changeRatio);
+		int consumedCount = mixCount * changeRatio;
+		long mixGold = mixCount * MonoSingleton<DataManager>.Instance.SumMixGold(nextMixMineralData.changeGold);
+		if (BigInteger.Parse(mUserData.userGold) < mixGold)
 		{
 			MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 			return;
 		}
-		MonoSingleton<DataManager>.Instance.SetUserGold(-num5);
-		MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, mixMineralData.no, mixMineralData.type, -num4);
-		if (mixMineralData2.type == 1)
+		MonoSingleton<DataManager>.Instance.SetUserGold(-mixGold);
+		MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, mixMineralData.no, mixMineralData.type, -consumedCount);
+		if (nextMixMineralData.type == 1)
 		{
-			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, mixMineralData2.no, mixMineralData2.type, num3);
+			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, nextMixMineralData.no, nextMixMineralData.type, mixCount);
 		}
 		else
 		{
-			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, 1, mixMineralData2.type, num3);
+			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, 1, nextMixMineralData.type, mixCount);
 		}
 		if (mAllMixBtnMap.ContainsKey(mineralNo))
 		{
-			GameObject gameObject = mAllMixBtnMap[mineralNo] as GameObject;
-			gameObject.transform.FindChild("all_mix").gameObject.SetActive(false);
+			GameObject listItem = mAllMixBtnMap[mineralNo] as GameObject;
+			listItem.transform.FindChild("all_mix").gameObject.SetActive(false);
 			mAllMixBtnMap.Remove(mineralNo);
 		}
 		if (InGame_Event.isInGameEvent)
@@ -1202,22 +1201,22 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		// Keys here have no zero padding, unlike the "mineral_{type}_{0N}" names built in
 		// BindUserData, so they match only for numbers 10 and up.
 		string key = $"mineral_{itemType}_{itemNo}";
-		string key2 = $"mineral_{itemType}_{itemNo + 1}";
+		string nextKey = $"mineral_{itemType}_{itemNo + 1}";
 		if (mMineralDic.ContainsKey(key))
 		{
 			GameObject listItem = mMineralDic[key];
 			BindMixMachineData(listItem, itemNo);
 		}
-		if (mMineralDic.ContainsKey(key2))
+		if (mMineralDic.ContainsKey(nextKey))
 		{
-			GameObject obj = mMineralDic[key2];
+			GameObject nextListItem = mMineralDic[nextKey];
 			if (itemType == 1)
 			{
-				BindMixMachineData(obj, itemNo);
+				BindMixMachineData(nextListItem, itemNo);
 			}
 			else if (itemType == 2)
 			{
-				ObjectData(obj, 2, itemNo, itemType);
+				ObjectData(nextListItem, 2, itemNo, itemType);
 			}
 		}
 	}
