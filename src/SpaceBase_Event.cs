@@ -1223,39 +1223,39 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 
 	private GameObject CreateItemObject(GameObject parentObject, string keyStr)
 	{
-		GameObject gameObject = null;
+		GameObject itemObject = null;
 		if (!mItemDic.ContainsKey(keyStr))
 		{
-			gameObject = new GameObject("item");
-			gameObject.name = "item";
-			gameObject.transform.parent = parentObject.transform;
-			gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			UIGrid uIGrid = gameObject.AddComponent<UIGrid>();
-			uIGrid.arrangement = UIGrid.Arrangement.Vertical;
-			uIGrid.cellWidth = 690f;
-			uIGrid.cellHeight = 135f;
-			uIGrid.sorting = UIGrid.Sorting.Alphabetic;
-			uIGrid.pivot = UIWidget.Pivot.Top;
-			mItemDic.Add(keyStr, gameObject);
+			itemObject = new GameObject("item");
+			itemObject.name = "item";
+			itemObject.transform.parent = parentObject.transform;
+			itemObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+			itemObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			UIGrid grid = itemObject.AddComponent<UIGrid>();
+			grid.arrangement = UIGrid.Arrangement.Vertical;
+			grid.cellWidth = 690f;
+			grid.cellHeight = 135f;
+			grid.sorting = UIGrid.Sorting.Alphabetic;
+			grid.pivot = UIWidget.Pivot.Top;
+			mItemDic.Add(keyStr, itemObject);
 		}
 		else
 		{
-			gameObject = mItemDic[keyStr];
+			itemObject = mItemDic[keyStr];
 		}
-		return gameObject;
+		return itemObject;
 	}
 
 	public void ViewUserCropData()
 	{
-		GameObject g = CreateItemObject(mCropListPanel, "crop");
-		BindUserData(g, "crop");
+		GameObject itemObject = CreateItemObject(mCropListPanel, "crop");
+		BindUserData(itemObject, "crop");
 	}
 
 	public void ViewUserMineralData(bool allMixFlag = false)
 	{
-		GameObject g = CreateItemObject(mMineralListPanel, "mineral");
-		BindUserData(g, "mineral", allMixFlag);
+		GameObject itemObject = CreateItemObject(mMineralListPanel, "mineral");
+		BindUserData(itemObject, "mineral", allMixFlag);
 	}
 
 	public IEnumerator RefreshListItem(int dataType, int itemNo, int itemType)
@@ -1287,26 +1287,26 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		{
 			if (mCropDic.ContainsKey(objectName))
 			{
-				GameObject listItem2 = mCropDic[objectName];
-				ObjectData(listItem2, dataType, itemNo, itemType);
+				GameObject listItem = mCropDic[objectName];
+				ObjectData(listItem, dataType, itemNo, itemType);
 			}
 		}
 		else if (dataType == 2 && mMineralDic.ContainsKey(objectName))
 		{
 			if (itemType == 1)
 			{
-				GameObject gameObject = mMineralDic[objectName];
+				GameObject listItem = mMineralDic[objectName];
 				if (mMixMineralNo == itemNo)
 				{
 					mMixMineralNo = 0;
-					gameObject.transform.FindChild("all_mix").gameObject.SetActive(true);
+					listItem.transform.FindChild("all_mix").gameObject.SetActive(true);
 				}
-				BindMixMachineData(gameObject, itemNo);
+				BindMixMachineData(listItem, itemNo);
 			}
 			else if (itemType == 2)
 			{
-				GameObject listItem3 = mMineralDic[objectName];
-				ObjectData(listItem3, dataType, itemNo, itemType);
+				GameObject listItem = mMineralDic[objectName];
+				ObjectData(listItem, dataType, itemNo, itemType);
 			}
 		}
 		ViewTotalCount();
@@ -1315,91 +1315,91 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 	public void BindUserData(GameObject parentObj, string filename, bool allMixFlag = false)
 	{
 		// A filename other than "crop" or "mineral" leaves the list as null.
-		List<Hashtable> list = null;
-		int num = 1;
+		List<Hashtable> itemList = null;
+		int dataType = 1;
 		if ("crop".Equals(filename))
 		{
-			num = 1;
-			list = MonoSingleton<DataManager>.Instance.mTotalCropList;
+			dataType = 1;
+			itemList = MonoSingleton<DataManager>.Instance.mTotalCropList;
 		}
 		else if ("mineral".Equals(filename))
 		{
-			num = 2;
-			list = MonoSingleton<DataManager>.Instance.mTotalMineralList;
+			dataType = 2;
+			itemList = MonoSingleton<DataManager>.Instance.mTotalMineralList;
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < itemList.Count; i++)
 		{
-			Hashtable hashtable = list[i];
-			int num2 = (int)hashtable["no"];
-			int num3 = (int)hashtable["type"];
-			if (!CheckCropMineralHarvest(num, num2, num3))
+			Hashtable itemInfo = itemList[i];
+			int itemNo = (int)itemInfo["no"];
+			int itemType = (int)itemInfo["type"];
+			if (!CheckCropMineralHarvest(dataType, itemNo, itemType))
 			{
 				continue;
 			}
-			string empty = string.Empty;
-			if (num2 < 10)
+			string strItemNo = string.Empty;
+			if (itemNo < 10)
 			{
-				empty = $"0{num2}";
+				strItemNo = $"0{itemNo}";
 			}
 			else
 			{
-				empty = num2.ToString();
+				strItemNo = itemNo.ToString();
 			}
-			string text = $"{filename}_{num3}_{empty}";
-			GameObject gameObject = null;
-			if (num == 1)
+			string objectName = $"{filename}_{itemType}_{strItemNo}";
+			GameObject listItem = null;
+			if (dataType == 1)
 			{
-				if (!mCropDic.ContainsKey(text))
+				if (!mCropDic.ContainsKey(objectName))
 				{
-					gameObject = UnityEngine.Object.Instantiate(mCropMineralObject);
-					gameObject.name = text;
-					gameObject.transform.parent = parentObj.transform;
-					gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-					gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-					mCropDic.Add(text, gameObject);
+					listItem = UnityEngine.Object.Instantiate(mCropMineralObject);
+					listItem.name = objectName;
+					listItem.transform.parent = parentObj.transform;
+					listItem.transform.localPosition = new Vector3(0f, 0f, 0f);
+					listItem.transform.localScale = new Vector3(1f, 1f, 1f);
+					mCropDic.Add(objectName, listItem);
 				}
 				else
 				{
-					gameObject = mCropDic[text];
+					listItem = mCropDic[objectName];
 				}
-				ObjectData(gameObject, num, num2, num3);
+				ObjectData(listItem, dataType, itemNo, itemType);
 			}
 			else
 			{
-				if (num != 2)
+				if (dataType != 2)
 				{
 					continue;
 				}
-				if (!mMineralDic.ContainsKey(text))
+				if (!mMineralDic.ContainsKey(objectName))
 				{
-					if (num3 == 1)
+					if (itemType == 1)
 					{
 						// The first 14 list entries use one prefab and later entries use the
 						// alternate one. The choice depends on the list index, not on the mineral
 						// number.
-						gameObject = ((i < 14) ? UnityEngine.Object.Instantiate(mExplorerMineralObject) : UnityEngine.Object.Instantiate(mExplorerMineralObject15));
+						listItem = ((i < 14) ? UnityEngine.Object.Instantiate(mExplorerMineralObject) : UnityEngine.Object.Instantiate(mExplorerMineralObject15));
 					}
-					else if (num3 == 2)
+					else if (itemType == 2)
 					{
-						gameObject = UnityEngine.Object.Instantiate(mCropMineralObject);
+						listItem = UnityEngine.Object.Instantiate(mCropMineralObject);
 					}
-					gameObject.name = text;
-					gameObject.transform.parent = parentObj.transform;
-					gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-					gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-					mMineralDic.Add(text, gameObject);
+					listItem.name = objectName;
+					listItem.transform.parent = parentObj.transform;
+					listItem.transform.localPosition = new Vector3(0f, 0f, 0f);
+					listItem.transform.localScale = new Vector3(1f, 1f, 1f);
+					mMineralDic.Add(objectName, listItem);
 				}
 				else
 				{
-					gameObject = mMineralDic[text];
+					listItem = mMineralDic[objectName];
 				}
-				if (num3 == 1)
+				if (itemType == 1)
 				{
-					BindMixMachineData(gameObject, num2);
+					BindMixMachineData(listItem, itemNo);
 				}
-				else if (num3 == 2)
+				else if (itemType == 2)
 				{
-					ObjectData(gameObject, num, num2, num3);
+					ObjectData(listItem, dataType, itemNo, itemType);
 				}
 			}
 		}
