@@ -1411,91 +1411,91 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 
 	private void ObjectData(GameObject listItem, int dataType, int itemNo, int itemType)
 	{
-		string empty = string.Empty;
-		string text = string.Empty;
-		long num = 0L;
+		string itemName = string.Empty;
+		string iconPrefix = string.Empty;
+		long standardSellPrice = 0L;
 		UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(dataType, itemNo, itemType);
-		int num2 = 0;
+		int itemCount = 0;
 		if (userCropMineralData != null)
 		{
-			num2 = userCropMineralData.count;
+			itemCount = userCropMineralData.count;
 		}
 		if (itemType == 1)
 		{
-			text = "item";
+			iconPrefix = "item";
 			if (dataType == 1)
 			{
 				CropData cropData = MonoSingleton<DataManager>.Instance.FindCropData(itemNo);
-				empty = Localization.Get(cropData.name);
-				num = cropData.price;
+				itemName = Localization.Get(cropData.name);
+				standardSellPrice = cropData.price;
 			}
 			else if (dataType == 2)
 			{
 				MineralData mineralData = MonoSingleton<DataManager>.Instance.FindMineralData(itemNo);
-				empty = Localization.Get(mineralData.name);
-				num = mineralData.sellGold;
+				itemName = Localization.Get(mineralData.name);
+				standardSellPrice = mineralData.sellGold;
 			}
 		}
 		else if (itemType == 2)
 		{
-			text = "special_item";
+			iconPrefix = "special_item";
 			RareCropMineralData rareCropMineralData = MonoSingleton<DataManager>.Instance.FindRareCropMineralData(dataType, itemNo);
-			empty = Localization.Get(rareCropMineralData.name);
-			num = rareCropMineralData.price;
+			itemName = Localization.Get(rareCropMineralData.name);
+			standardSellPrice = rareCropMineralData.price;
 		}
 		listItem.transform.FindChild("icon").FindChild("img").GetComponent<UISprite>().spriteName =
-			$"{text}_{dataType}_{itemNo}";
-		listItem.transform.FindChild("name_Label").GetComponent<UILabel>().text = empty;
-		listItem.transform.FindChild("count_Label").GetComponent<UILabel>().text = $"{num2} {Localization.Get("INGAME_SCRIPT_68")}";
+			$"{iconPrefix}_{dataType}_{itemNo}";
+		listItem.transform.FindChild("name_Label").GetComponent<UILabel>().text = itemName;
+		listItem.transform.FindChild("count_Label").GetComponent<UILabel>().text = $"{itemCount} {Localization.Get("INGAME_SCRIPT_68")}";
 		listItem.transform.FindChild("sell").GetComponent<ClickEventReceiver>().Reciver = base.gameObject;
 		listItem.transform.FindChild("all_sell").GetComponent<ClickEventReceiver>().Reciver = base.gameObject;
 		// The displayed unit price is scaled by the current sell percentage. It is marked ▲ when
 		// it is at or above the base price and ▼ when it is below, with the base price shown in
 		// brackets.
-		long num3 = (long)Math.Round((double)num * InGame_Event.mSellItemPercent, 0);
-		string text2 = string.Empty;
-		if (num3 >= num)
+		long sellPrice = (long)Math.Round((double)standardSellPrice * InGame_Event.mSellItemPercent, 0);
+		string priceText = string.Empty;
+		if (sellPrice >= standardSellPrice)
 		{
-			text2 = $"[d64c50ff]▲ {NumberSymbolic.parseNumberSymbol(num3.ToString())}[-]\n[5c819bff]({Localization.Get("INGAME_SCRIPT_71")} {NumberSymbolic.parseNumberSymbol(num.ToString())})[-]";
+			priceText = $"[d64c50ff]▲ {NumberSymbolic.parseNumberSymbol(sellPrice.ToString())}[-]\n[5c819bff]({Localization.Get("INGAME_SCRIPT_71")} {NumberSymbolic.parseNumberSymbol(standardSellPrice.ToString())})[-]";
 		}
-		else if (num3 < num)
+		else if (sellPrice < standardSellPrice)
 		{
-			text2 = $"[54aee8ff]▼ {NumberSymbolic.parseNumberSymbol(num3.ToString())}[-]\n[5c819bff]({Localization.Get("INGAME_SCRIPT_71")} {NumberSymbolic.parseNumberSymbol(num.ToString())})[-]";
+			priceText = $"[54aee8ff]▼ {NumberSymbolic.parseNumberSymbol(sellPrice.ToString())}[-]\n[5c819bff]({Localization.Get("INGAME_SCRIPT_71")} {NumberSymbolic.parseNumberSymbol(standardSellPrice.ToString())})[-]";
 		}
-		listItem.transform.FindChild("Label").GetComponent<UILabel>().text = text2;
-		long num4 = 0L;
+		listItem.transform.FindChild("Label").GetComponent<UILabel>().text = priceText;
+		long totalPrice = 0L;
 		if (dataType == 1)
 		{
-			num4 = CropSellPriceSum(num) * num2;
+			totalPrice = CropSellPriceSum(standardSellPrice) * itemCount;
 			listItem.transform.FindChild("all_sell").gameObject.SetActive(true);
 		}
 		else if (dataType == 2)
 		{
-			num4 = MineralSellPriceSum(num) * num2;
+			totalPrice = MineralSellPriceSum(standardSellPrice) * itemCount;
 			// Mineral rows have no "all_sell" button, so "sell" takes its place.
 			listItem.transform.FindChild("sell").transform.localPosition = listItem.transform.FindChild("all_sell").transform.localPosition;
 			listItem.transform.FindChild("all_sell").gameObject.SetActive(false);
 		}
-		string text3 = string.Empty;
+		string totalPriceText = string.Empty;
 		if (itemType == 1)
 		{
 			listItem.transform.FindChild("price").FindChild("gold").gameObject.SetActive(true);
 			listItem.transform.FindChild("price").FindChild("cash").gameObject.SetActive(false);
-			text3 = $"[FFFE8AFF]{NumberSymbolic.parseNumberSymbol(num4.ToString())}[-]";
+			totalPriceText = $"[FFFE8AFF]{NumberSymbolic.parseNumberSymbol(totalPrice.ToString())}[-]";
 		}
 		else if (itemType == 2)
 		{
 			listItem.transform.FindChild("price").FindChild("gold").gameObject.SetActive(false);
 			listItem.transform.FindChild("price").FindChild("cash").gameObject.SetActive(true);
-			text3 = $"[5EB6E4FF]{NumberSymbolic.parseNumberSymbol(num4.ToString())}[-]";
+			totalPriceText = $"[5EB6E4FF]{NumberSymbolic.parseNumberSymbol(totalPrice.ToString())}[-]";
 		}
-		listItem.transform.FindChild("price").FindChild("Label").GetComponent<UILabel>().text = text3;
+		listItem.transform.FindChild("price").FindChild("Label").GetComponent<UILabel>().text = totalPriceText;
 	}
 
 	private void BindMixMachineData(GameObject listItem, int level)
 	{
 		MixMineralData mixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(level);
-		MixMineralData mixMineralData2 = MonoSingleton<DataManager>.Instance.FindMixMineralData(level + 1);
+		MixMineralData nextMixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(level + 1);
 		listItem.transform.FindChild("icon").FindChild("img").GetComponent<UISprite>().spriteName =
 			$"item_2_{mixMineralData.no}";
 		listItem.transform.FindChild("name_Label").GetComponent<UILabel>().text = Localization.Get(mixMineralData.name);
@@ -1508,15 +1508,15 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		{
 			listItem.transform.FindChild("count_Label").GetComponent<UILabel>().text = $"0{Localization.Get("INGAME_SCRIPT_68")}";
 		}
-		string empty = string.Empty;
-		if (mixMineralData2 != null)
+		string infoText = string.Empty;
+		if (nextMixMineralData != null)
 		{
-			empty = string.Format(Localization.Get("INGAME_SCRIPT_24"), Localization.Get(mixMineralData.name), mixMineralData2.changeRatio, MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData2.changeGold), Localization.Get(mixMineralData2.name));
+			infoText = string.Format(Localization.Get("INGAME_SCRIPT_24"), Localization.Get(mixMineralData.name), nextMixMineralData.changeRatio, MonoSingleton<DataManager>.Instance.SumMixGold(nextMixMineralData.changeGold), Localization.Get(nextMixMineralData.name));
 			listItem.transform.FindChild("mineral_sell").GetComponent<ClickEventReceiver>().Reciver = base.gameObject;
 			listItem.transform.FindChild("all_mix").GetComponent<ClickEventReceiver>().Reciver = base.gameObject;
 			listItem.transform.FindChild("mix").GetComponent<ClickEventReceiver>().Reciver = base.gameObject;
 		}
-		listItem.transform.FindChild("info_Label").GetComponent<UILabel>().text = empty;
+		listItem.transform.FindChild("info_Label").GetComponent<UILabel>().text = infoText;
 		listItem.GetComponent<Explore_AllMix_Checker>().CheckAllMixPirce();
 	}
 
@@ -1553,16 +1553,16 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		// The sell percentage is applied and rounded first, and then the crop skill bonus is added
 		// as a fraction and truncated. For example, a base of 100 at 1.2 gives 120, and a bonus of
 		// 0.1 brings it to 132.
-		long num = (long)Math.Round((double)standardSellPrice * InGame_Event.mSellItemPercent, 0);
-		double value = (double)num + (double)num * MonoSingleton<DataManager>.Instance.FindSkillValue(1, 13);
+		long sellPrice = (long)Math.Round((double)standardSellPrice * InGame_Event.mSellItemPercent, 0);
+		double value = (double)sellPrice + (double)sellPrice * MonoSingleton<DataManager>.Instance.FindSkillValue(1, 13);
 		return (long)value;
 	}
 
 	public long MineralSellPriceSum(long standardSellPrice)
 	{
-		long num = (long)Math.Round((double)standardSellPrice * InGame_Event.mSellItemPercent, 0);
+		long sellPrice = (long)Math.Round((double)standardSellPrice * InGame_Event.mSellItemPercent, 0);
 		// This is the same as the crop formula, but it uses skill 13 from group 2.
-		double value = (double)num + (double)num * MonoSingleton<DataManager>.Instance.FindSkillValue(2, 13);
+		double value = (double)sellPrice + (double)sellPrice * MonoSingleton<DataManager>.Instance.FindSkillValue(2, 13);
 		return (long)value;
 	}
 }
