@@ -189,19 +189,19 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			}
 			// The parent name has the form "{crop|mineral}_{type}_{no}", as built in BindUserData.
 			// A prefix it does not recognize leaves the data type as 0.
-			string[] array = gui.transform.parent.name.Split('_');
-			int num = 0;
-			if ("crop".Equals(array[0]))
+			string[] nameParts = gui.transform.parent.name.Split('_');
+			int dataType = 0;
+			if ("crop".Equals(nameParts[0]))
 			{
-				num = 1;
+				dataType = 1;
 			}
-			else if ("mineral".Equals(array[0]))
+			else if ("mineral".Equals(nameParts[0]))
 			{
-				num = 2;
+				dataType = 2;
 			}
-			int num2 = int.Parse(array[1]);
-			int num3 = int.Parse(array[2]);
-			UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(num, num3, num2);
+			int itemType = int.Parse(nameParts[1]);
+			int itemNo = int.Parse(nameParts[2]);
+			UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(dataType, itemNo, itemType);
 			if (userCropMineralData == null)
 			{
 				return;
@@ -212,15 +212,15 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			}
 			if ("sell".Equals(gui.name))
 			{
-				Hashtable hashtable = new Hashtable();
-				hashtable.Add("dataType", num);
-				hashtable.Add("itemType", num2);
-				hashtable.Add("itemNo", num3);
-				MonoSingleton<InGamePopup>.Instance.OpenPopUP("SellItem", null, null, hashtable);
+				Hashtable sellItemTable = new Hashtable();
+				sellItemTable.Add("dataType", dataType);
+				sellItemTable.Add("itemType", itemType);
+				sellItemTable.Add("itemNo", itemNo);
+				MonoSingleton<InGamePopup>.Instance.OpenPopUP("SellItem", null, null, sellItemTable);
 			}
 			else if ("all_sell".Equals(gui.name))
 			{
-				AllSellItem(num, num2, num3);
+				AllSellItem(dataType, itemType, itemNo);
 			}
 		}
 		else if ("Tab1".Equals(gui.name) || "Tab2".Equals(gui.name))
@@ -333,8 +333,8 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		{
 			if (!MonoSingleton<StartMain>.Instance.isTutorial)
 			{
-				int mineralNo2 = int.Parse(gui.transform.parent.name.Split('_')[2]);
-				AllMixMineral(mineralNo2);
+				int mineralNo = int.Parse(gui.transform.parent.name.Split('_')[2]);
+				AllMixMineral(mineralNo);
 			}
 		}
 		else if ("mineral_sell".Equals(gui.name))
@@ -348,11 +348,11 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, itemNo, itemType);
 			if (userCropMineralData != null && userCropMineralData.count > 0)
 			{
-				Hashtable hashtable2 = new Hashtable();
-				hashtable2.Add("dataType", 2);
-				hashtable2.Add("itemType", itemType);
-				hashtable2.Add("itemNo", itemNo);
-				MonoSingleton<InGamePopup>.Instance.OpenPopUP("SellItem", null, null, hashtable2);
+				Hashtable sellItemTable = new Hashtable();
+				sellItemTable.Add("dataType", 2);
+				sellItemTable.Add("itemType", itemType);
+				sellItemTable.Add("itemNo", itemNo);
+				MonoSingleton<InGamePopup>.Instance.OpenPopUP("SellItem", null, null, sellItemTable);
 			}
 		}
 		else if ("price_mix".Equals(gui.name))
@@ -379,14 +379,14 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		// pays its gold, removes the lower mineral and adds the higher one.
 		for (int i = 0; i < addBatchMixTableList.Count; i++)
 		{
-			Hashtable hashtable = addBatchMixTableList[i];
-			int minusMineralNo = (int)hashtable["minusMineralNo"];
-			int minusMineralType = (int)hashtable["minusMineralType"];
-			long minusMineralCount = (long)hashtable["minusMineralCount"];
-			int plusMineralNo = (int)hashtable["plusMineralNo"];
-			int plusMineralType = (int)hashtable["plusMineralType"];
-			long plusMineralCount = (long)hashtable["plusMineralCount"];
-			long sumGold = (long)hashtable["sumGold"];
+			Hashtable mixStep = addBatchMixTableList[i];
+			int minusMineralNo = (int)mixStep["minusMineralNo"];
+			int minusMineralType = (int)mixStep["minusMineralType"];
+			long minusMineralCount = (long)mixStep["minusMineralCount"];
+			int plusMineralNo = (int)mixStep["plusMineralNo"];
+			int plusMineralType = (int)mixStep["plusMineralType"];
+			long plusMineralCount = (long)mixStep["plusMineralCount"];
+			long sumGold = (long)mixStep["sumGold"];
 			MonoSingleton<DataManager>.Instance.SetUserGold(-sumGold);
 			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, minusMineralNo, minusMineralType, -(int)minusMineralCount);
 			// Only type-1 (regular) minerals keep their own number; any other output type is
@@ -415,14 +415,14 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		// the plan from the new holdings.
 		for (int i = 0; i < ugradeBatchMixTableList.Count; i++)
 		{
-			Hashtable hashtable = ugradeBatchMixTableList[i];
-			int minusMineralNo = (int)hashtable["minusMineralNo"];
-			int minusMineralType = (int)hashtable["minusMineralType"];
-			long minusMineralCount = (long)hashtable["minusMineralCount"];
-			int plusMineralNo = (int)hashtable["plusMineralNo"];
-			int plusMineralType = (int)hashtable["plusMineralType"];
-			long plusMineralCount = (long)hashtable["plusMineralCount"];
-			long sumGold = (long)hashtable["sumGold"];
+			Hashtable mixStep = ugradeBatchMixTableList[i];
+			int minusMineralNo = (int)mixStep["minusMineralNo"];
+			int minusMineralType = (int)mixStep["minusMineralType"];
+			long minusMineralCount = (long)mixStep["minusMineralCount"];
+			int plusMineralNo = (int)mixStep["plusMineralNo"];
+			int plusMineralType = (int)mixStep["plusMineralType"];
+			long plusMineralCount = (long)mixStep["plusMineralCount"];
+			long sumGold = (long)mixStep["sumGold"];
 			MonoSingleton<DataManager>.Instance.SetUserGold(-sumGold);
 			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, minusMineralNo, minusMineralType, -(int)minusMineralCount);
 			if (plusMineralType == 1)
@@ -508,19 +508,19 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		{
 			return;
 		}
-		Hashtable hashtable = caller as Hashtable;
-		int no = (int)hashtable["materialNo"];
-		int type = (int)hashtable["materialType"];
-		int count = (int)hashtable["materialCount"];
-		int num = (int)hashtable["price"];
+		Hashtable shortageMaterialTable = caller as Hashtable;
+		int no = (int)shortageMaterialTable["materialNo"];
+		int type = (int)shortageMaterialTable["materialType"];
+		int count = (int)shortageMaterialTable["materialCount"];
+		int price = (int)shortageMaterialTable["price"];
 		// The shortage price comes from mShortageMaterialTable, which ViewInfo built. If cash is
 		// short, only a fail effect plays and nothing is deducted.
-		if (mUserData.userCash < num)
+		if (mUserData.userCash < price)
 		{
 			MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 			return;
 		}
-		MonoSingleton<DataManager>.Instance.SetUserCash(-num);
+		MonoSingleton<DataManager>.Instance.SetUserCash(-price);
 		MonoSingleton<DataManager>.Instance.SetUserCropMineralData(type, no, 1, count, true);
 		if (InGame_Event.isInGameEvent)
 		{
@@ -555,23 +555,23 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			RareCropMineralData rareCropMineralData = MonoSingleton<DataManager>.Instance.FindRareCropMineralData(dataType, itemNo);
 			standardSellPrice = rareCropMineralData.price;
 		}
-		long num = 0L;
+		long totalPrice = 0L;
 		if (itemType == 1)
 		{
 			if (dataType == 1)
 			{
-				num = CropSellPriceSum(standardSellPrice) * userCropMineralData.count;
+				totalPrice = CropSellPriceSum(standardSellPrice) * userCropMineralData.count;
 			}
 			else if (dataType == 2)
 			{
-				num = MineralSellPriceSum(standardSellPrice) * userCropMineralData.count;
+				totalPrice = MineralSellPriceSum(standardSellPrice) * userCropMineralData.count;
 			}
-			MonoSingleton<DataManager>.Instance.SetUserGold(num);
+			MonoSingleton<DataManager>.Instance.SetUserGold(totalPrice);
 		}
 		else if (itemType == 2)
 		{
-			num = standardSellPrice * userCropMineralData.count;
-			MonoSingleton<DataManager>.Instance.SetUserCash(num);
+			totalPrice = standardSellPrice * userCropMineralData.count;
+			MonoSingleton<DataManager>.Instance.SetUserCash(totalPrice);
 		}
 		MonoSingleton<DataManager>.Instance.SetUserCropMineralData(dataType, itemNo, itemType, -userCropMineralData.count);
 		if (InGame_Event.isInGameEvent)
@@ -594,9 +594,9 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			// Both the material count and the gold amount are skill-adjusted, and they are checked
 			// before anything is deducted, so a failed upgrade leaves the player's resources
 			// untouched.
-			int num = FindKeepUserItemCount(spaceBaseData.material);
-			int num2 = (int)MonoSingleton<DataManager>.Instance.SumMineralBySkill(spaceBaseData.materialCount);
-			if (num < num2)
+			int nowMaterialCount = FindKeepUserItemCount(spaceBaseData.material);
+			int needMaterialCount = (int)MonoSingleton<DataManager>.Instance.SumMineralBySkill(spaceBaseData.materialCount);
+			if (nowMaterialCount < needMaterialCount)
 			{
 				MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 				return;
@@ -683,11 +683,10 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 
 	private void SendStats()
 	{
-		int num = mUserData.spaceBaseLv;
+		int level = mUserData.spaceBaseLv;
 		int skinNum = 0;
-		int num2 = num;
 		// The skin index changes only at levels 5, 10, 15 and 20. Every other level reports 0.
-		switch (num2)
+		switch (level)
 		{
 		case 5:
 			skinNum = 0;
@@ -733,28 +732,28 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 	private void ViewTotalCount()
 	{
 		SpaceBaseData spaceBaseData = MonoSingleton<DataManager>.Instance.FindSpaceBaseData(mUserData.spaceBaseLv);
-		int num = MonoSingleton<DataManager>.Instance.FindUserCropMineralTotalCount(1);
-		int num2 = MonoSingleton<DataManager>.Instance.FindUserCropMineralTotalCount(2);
-		mInfo.text = string.Format(Localization.Get("INGAME_SCRIPT_39"), spaceBaseData.loadage.ToString("N0"), (num + num2).ToString("N0"));
+		int cropCount = MonoSingleton<DataManager>.Instance.FindUserCropMineralTotalCount(1);
+		int mineralCount = MonoSingleton<DataManager>.Instance.FindUserCropMineralTotalCount(2);
+		mInfo.text = string.Format(Localization.Get("INGAME_SCRIPT_39"), spaceBaseData.loadage.ToString("N0"), (cropCount + mineralCount).ToString("N0"));
 		// The crop and mineral fill percentages are each relative to the total loadage and rounded
 		// to whole numbers. Negative values are clamped to 0, and there is no upper clamp.
-		int num3 = (int)Math.Round((double)num / (double)spaceBaseData.loadage * 100.0, 0);
-		int num4 = (int)Math.Round((double)num2 / (double)spaceBaseData.loadage * 100.0, 0);
-		if (num3 < 0)
+		int cropPercent = (int)Math.Round((double)cropCount / (double)spaceBaseData.loadage * 100.0, 0);
+		int mineralPercent = (int)Math.Round((double)mineralCount / (double)spaceBaseData.loadage * 100.0, 0);
+		if (cropPercent < 0)
 		{
-			num3 = 0;
+			cropPercent = 0;
 		}
-		if (num4 < 0)
+		if (mineralPercent < 0)
 		{
-			num4 = 0;
+			mineralPercent = 0;
 		}
 		for (int i = 0; i < mCropTabLabel.Length; i++)
 		{
-			mCropTabLabel[i].text = $"{Localization.Get("INGAME_SCRIPT_40")} {num3}%";
+			mCropTabLabel[i].text = $"{Localization.Get("INGAME_SCRIPT_40")} {cropPercent}%";
 		}
 		for (int j = 0; j < mMineralTabLabel.Length; j++)
 		{
-			mMineralTabLabel[j].text = $"{Localization.Get("INGAME_SCRIPT_41")} {num4}%";
+			mMineralTabLabel[j].text = $"{Localization.Get("INGAME_SCRIPT_41")} {mineralPercent}%";
 		}
 	}
 
@@ -762,30 +761,30 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 	{
 		ViewTotalCount();
 		SpaceBaseData spaceBaseData = MonoSingleton<DataManager>.Instance.FindSpaceBaseData(mUserData.spaceBaseLv);
-		SpaceBaseData spaceBaseData2 = MonoSingleton<DataManager>.Instance.FindSpaceBaseData(mUserData.spaceBaseLv + 1);
+		SpaceBaseData nextSpaceBaseData = MonoSingleton<DataManager>.Instance.FindSpaceBaseData(mUserData.spaceBaseLv + 1);
 		mInfoGroup.transform.FindChild("info").FindChild("now_info_Label").GetComponent<UILabel>().text = string.Format("Lv.{0}\n{1}", mUserData.spaceBaseLv, spaceBaseData.loadage.ToString("N0"));
-		string empty = string.Empty;
+		string nextInfoText = string.Empty;
 		mShortageMaterialTable = new Hashtable();
-		if (spaceBaseData2 != null)
+		if (nextSpaceBaseData != null)
 		{
-			empty = string.Format("Lv.{0}\n{1}", spaceBaseData2.lv, spaceBaseData2.loadage.ToString("N0"));
+			nextInfoText = string.Format("Lv.{0}\n{1}", nextSpaceBaseData.lv, nextSpaceBaseData.loadage.ToString("N0"));
 			mInfoGroup.transform.FindChild("item").FindChild("icon").FindChild("img")
-				.GetComponent<UISprite>().spriteName = $"item_2_{spaceBaseData2.material}";
+				.GetComponent<UISprite>().spriteName = $"item_2_{nextSpaceBaseData.material}";
 			mInfoGroup.transform.FindChild("item").FindChild("name_Label").GetComponent<UILabel>().text =
-				Localization.Get(MonoSingleton<DataManager>.Instance.FindMineralData(spaceBaseData2.material).name);
-			int num = FindKeepUserItemCount(spaceBaseData2.material);
-			int num2 = (int)MonoSingleton<DataManager>.Instance.SumMineralBySkill(spaceBaseData2.materialCount);
-			string text = MonoSingleton<DataManager>.Instance.SumGoldBySkill(BigInteger.Parse(spaceBaseData2.lvUpGold)).ToString();
-			int num3 = spaceBaseData2.upgradeCash;
-			bool flag = false;
-			bool flag2 = false;
-			if (BigInteger.Parse(mUserData.userGold) >= BigInteger.Parse(text))
+				Localization.Get(MonoSingleton<DataManager>.Instance.FindMineralData(nextSpaceBaseData.material).name);
+			int nowMaterialCount = FindKeepUserItemCount(nextSpaceBaseData.material);
+			int needMaterialCount = (int)MonoSingleton<DataManager>.Instance.SumMineralBySkill(nextSpaceBaseData.materialCount);
+			string upgradeGold = MonoSingleton<DataManager>.Instance.SumGoldBySkill(BigInteger.Parse(nextSpaceBaseData.lvUpGold)).ToString();
+			int upgradeCash = nextSpaceBaseData.upgradeCash;
+			bool hasEnoughMaterial = false;
+			bool hasEnoughGold = false;
+			if (BigInteger.Parse(mUserData.userGold) >= BigInteger.Parse(upgradeGold))
 			{
-				flag2 = true;
+				hasEnoughGold = true;
 			}
-			if (num >= num2)
+			if (nowMaterialCount >= needMaterialCount)
 			{
-				flag = true;
+				hasEnoughMaterial = true;
 				mInfoGroup.transform.FindChild("item").FindChild("gold_upgrade").FindChild("gold_upgrade_false")
 					.gameObject.SetActive(false);
 			}
@@ -793,10 +792,10 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 			{
 				// The missing material can be bought for cash. The table feeds the
 				// ShortageMaterial popup and its callback.
-				int price = MonoSingleton<DataManager>.Instance.SumShortageMaterialPrice(num3, num, num2);
-				mShortageMaterialTable.Add("materialNo", spaceBaseData2.material);
+				int price = MonoSingleton<DataManager>.Instance.SumShortageMaterialPrice(upgradeCash, nowMaterialCount, needMaterialCount);
+				mShortageMaterialTable.Add("materialNo", nextSpaceBaseData.material);
 				mShortageMaterialTable.Add("materialType", 2);
-				mShortageMaterialTable.Add("materialCount", num2 - num);
+				mShortageMaterialTable.Add("materialCount", needMaterialCount - nowMaterialCount);
 				mShortageMaterialTable.Add("price", price);
 				mInfoGroup.transform.FindChild("item").FindChild("gold_upgrade").FindChild("gold_upgrade_false")
 					.gameObject.SetActive(true);
@@ -806,130 +805,129 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 					.GetComponent<UILabel>()
 					.text = price.ToString();
 			}
-			string text2 = $"[DF4343]{NumberSymbolic.parseNumberSymbol(text)}[-]";
-			if (flag2)
+			string upgradeGoldText = $"[DF4343]{NumberSymbolic.parseNumberSymbol(upgradeGold)}[-]";
+			if (hasEnoughGold)
 			{
-				text2 = $"[FFFE8A]{NumberSymbolic.parseNumberSymbol(text)}[-]";
+				upgradeGoldText = $"[FFFE8A]{NumberSymbolic.parseNumberSymbol(upgradeGold)}[-]";
 			}
 			mInfoGroup.transform.FindChild("item").FindChild("gold_upgrade").FindChild("gold_upgrade_true")
 				.FindChild("price")
 				.FindChild("Label")
 				.GetComponent<UILabel>()
-				.text = text2;
-			string text3 = $"[DF4343]{num.ToString("N0")}[-]";
-			string text4 = "[DF4343]/[-]";
-			string text5 = $"[DF4343]{num2.ToString("N0")}[-]";
-			if (flag)
+				.text = upgradeGoldText;
+			string nowCountText = $"[DF4343]{nowMaterialCount.ToString("N0")}[-]";
+			string slashText = "[DF4343]/[-]";
+			string needCountText = $"[DF4343]{needMaterialCount.ToString("N0")}[-]";
+			if (hasEnoughMaterial)
 			{
-				text3 = $"[54AEE8]{num.ToString("N0")}[-]";
-				text5 = $"[54AEE8]{num2.ToString("N0")}[-]";
-				text4 = "[54AEE8]/[-]";
+				nowCountText = $"[54AEE8]{nowMaterialCount.ToString("N0")}[-]";
+				needCountText = $"[54AEE8]{needMaterialCount.ToString("N0")}[-]";
+				slashText = "[54AEE8]/[-]";
 			}
-			mInfoGroup.transform.FindChild("item").FindChild("now_count_Label").GetComponent<UILabel>().text = text3;
-			mInfoGroup.transform.FindChild("item").FindChild("Label").GetComponent<UILabel>().text = text4;
-			mInfoGroup.transform.FindChild("item").FindChild("need_count_Label").GetComponent<UILabel>().text = text5;
+			mInfoGroup.transform.FindChild("item").FindChild("now_count_Label").GetComponent<UILabel>().text = nowCountText;
+			mInfoGroup.transform.FindChild("item").FindChild("Label").GetComponent<UILabel>().text = slashText;
+			mInfoGroup.transform.FindChild("item").FindChild("need_count_Label").GetComponent<UILabel>().text = needCountText;
 			mInfoGroup.transform.FindChild("item").FindChild("cash_upgrade").FindChild("price")
 				.FindChild("Label")
 				.GetComponent<UILabel>()
-				.text = num3.ToString();
+				.text = upgradeCash.ToString();
 			// invokeFlag skips rebuilding the batch-mix plan, so a refresh call does not replay
 			// "buy_fail" or reset ugradeBatchMixTableList.
 			if (!invokeFlag)
 			{
-				if (!flag && spaceBaseData2.material > 1)
+				if (!hasEnoughMaterial && nextSpaceBaseData.material > 1)
 				{
 					// The list is cleared first so "upgrade_price_mix" only ever runs the plan
 					// computed for the current level and holdings.
 					ugradeBatchMixTableList.Clear();
-					long num4 = 0L;
-					for (int i = spaceBaseData2.material; i > 1; i--)
+					long estimatedMixGold = 0L;
+					for (int i = nextSpaceBaseData.material; i > 1; i--)
 					{
 						MixMineralData mixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(i);
-						int num5 = mixMineralData.changeRatio;
+						int changeRatio = mixMineralData.changeRatio;
 						switch (mixMineralData.no)
 						{
 						case 12:
-							num5 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
+							changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
 							break;
 						case 13:
-							num5 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
+							changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
 							break;
 						case 14:
-							num5 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
+							changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
 							break;
 						case 15:
-							num5 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
+							changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
 							break;
 						}
 						// Per-unit gold estimate for the whole chain from the upgrade material
 						// down to mineral 2; each tier is costed as one mix at its skill-reduced
 						// ratio. This is only a gate: if the player cannot afford even this, no
 						// batch plan is built.
-						long num6 = 1 * num5;
-						long value = num6 * MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData.changeGold);
-						num4 += value;
+						long oneMixRatio = 1 * changeRatio;
+						estimatedMixGold += oneMixRatio * MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData.changeGold);
 					}
-					long num7 = 0L;
-					BigInteger bigInteger = new BigInteger();
-					bool flag3 = true;
-					if (BigInteger.Parse(mUserData.userGold) < num4)
+					long finalPlusCount = 0L;
+					BigInteger totalMixGold = new BigInteger();
+					bool canBatchMix = true;
+					if (BigInteger.Parse(mUserData.userGold) < estimatedMixGold)
 					{
-						flag3 = false;
+						canBatchMix = false;
 					}
 					else
 					{
-						List<Hashtable> list = new List<Hashtable>();
+						List<Hashtable> needList = new List<Hashtable>();
 						// Shortfall still to cover, starting at required minus owned. For example,
 						// needing 10 and owning 4 starts the walk at 6.
-						long num8 = num2 - num;
-						for (int j = spaceBaseData2.material; j > 1; j--)
+						long shortfallCount = needMaterialCount - nowMaterialCount;
+						for (int j = nextSpaceBaseData.material; j > 1; j--)
 						{
-							MixMineralData mixMineralData2 = MonoSingleton<DataManager>.Instance.FindMixMineralData(j - 1);
-							MixMineralData mixMineralData3 = MonoSingleton<DataManager>.Instance.FindMixMineralData(j);
-							int num9 = mixMineralData3.changeRatio;
-							switch (mixMineralData3.no)
+							MixMineralData minusMixData = MonoSingleton<DataManager>.Instance.FindMixMineralData(j - 1);
+							MixMineralData plusMixData = MonoSingleton<DataManager>.Instance.FindMixMineralData(j);
+							int changeRatio = plusMixData.changeRatio;
+							switch (plusMixData.no)
 							{
 							case 12:
-								num9 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
 								break;
 							case 13:
-								num9 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
 								break;
 							case 14:
-								num9 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
 								break;
 							case 15:
-								num9 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
 								break;
 							}
 							// Lower-tier units needed to cover the remaining shortfall at this
 							// tier. For example, a shortfall of 6 at a ratio of 3 needs 18 of the
 							// tier below.
-							long num10 = num8 * num9;
-							UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, mixMineralData2.no, mixMineralData2.type);
-							long num11 = 0L;
+							long needCount = shortfallCount * changeRatio;
+							UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, minusMixData.no, minusMixData.type);
+							long ownedCount = 0L;
 							if (userCropMineralData != null)
 							{
-								num11 = userCropMineralData.count;
+								ownedCount = userCropMineralData.count;
 							}
-							long mineralCount = num10;
+							long mineralCount = needCount;
 							// Whatever the lower tier already holds is subtracted, and the
 							// remainder carries down to the next lower tier. When the holdings
 							// cover it, the remainder becomes 0 and the walk stops.
-							if (num10 <= num11)
+							if (needCount <= ownedCount)
 							{
-								num10 -= num10;
+								needCount -= needCount;
 							}
 							else
 							{
-								num10 -= num11;
+								needCount -= ownedCount;
 							}
-							num8 = num10;
-							Hashtable hashtable2 = new Hashtable();
-							hashtable2.Add("mineralNo", j - 1);
-							hashtable2.Add("mineralCount", mineralCount);
-							list.Add(hashtable2);
-							if (num8 <= 0)
+							shortfallCount = needCount;
+							Hashtable needInfo = new Hashtable();
+							needInfo.Add("mineralNo", j - 1);
+							needInfo.Add("mineralCount", mineralCount);
+							needList.Add(needInfo);
+							if (shortfallCount <= 0)
 							{
 								break;
 							}
@@ -937,104 +935,103 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 						// The plan is walked top-down but executed in the order BatchMixCompare
 						// gives, so lower tiers can be mixed before the tiers that consume their
 						// output.
-						list.Sort(MonoSingleton<DataManager>.Instance.BatchMixCompare);
-						long num12 = 0L;
-						for (int k = 0; k < list.Count; k++)
+						needList.Sort(MonoSingleton<DataManager>.Instance.BatchMixCompare);
+						long prevMixCount = 0L;
+						for (int k = 0; k < needList.Count; k++)
 						{
-							Hashtable hashtable3 = list[k];
-							int num13 = (int)hashtable3["mineralNo"];
-							long num14 = (long)hashtable3["mineralCount"];
-							MixMineralData mixMineralData4 = MonoSingleton<DataManager>.Instance.FindMixMineralData(num13);
-							MixMineralData mixMineralData5 = MonoSingleton<DataManager>.Instance.FindMixMineralData(num13 + 1);
-							int num15 = mixMineralData5.changeRatio;
-							switch (mixMineralData5.no)
+							Hashtable needInfo = needList[k];
+							int mineralNo = (int)needInfo["mineralNo"];
+							long mineralCount = (long)needInfo["mineralCount"];
+							MixMineralData minusMixData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo);
+							MixMineralData plusMixData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo + 1);
+							int changeRatio = plusMixData.changeRatio;
+							switch (plusMixData.no)
 							{
 							case 12:
-								num15 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
 								break;
 							case 13:
-								num15 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
 								break;
 							case 14:
-								num15 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
 								break;
 							case 15:
-								num15 -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
+								changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
 								break;
 							}
-							UserCropMineralData userCropMineralData2 = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, mixMineralData4.no, mixMineralData4.type);
-							long num16 = 0L;
-							if (userCropMineralData2 != null)
+							UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, minusMixData.no, minusMixData.type);
+							long ownedCount = 0L;
+							if (userCropMineralData != null)
 							{
-								num16 = userCropMineralData2.count;
+								ownedCount = userCropMineralData.count;
 							}
-							long num17 = 0L;
-							if (num14 <= num16)
+							long usableCount = 0L;
+							if (mineralCount <= ownedCount)
 							{
-								num17 = num14;
+								usableCount = mineralCount;
 							}
 							else
 							{
 								// When the holdings fall short of the planned amount, the output
-								// of the previous mix step (num12) is added, because that step
+								// of the previous mix step (prevMixCount) is added, because that step
 								// produces this tier's input.
-								num17 = num16 + num12;
+								usableCount = ownedCount + prevMixCount;
 							}
 							// Only whole mixes count; the fraction is truncated. For example, 17
 							// units at a ratio of 3 give 5 mixes, consume 15 and leave 2.
-							double num18 = (double)num17 / (double)num15;
-							long num19 = (long)Math.Truncate(num18);
-							num12 = num19;
-							long num20 = num19 * num15;
-							long value2 = num19 * MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData5.changeGold);
-							num7 = num19;
-							bigInteger += value2;
+							long mixCount = (long)Math.Truncate((double)usableCount / (double)changeRatio);
+							prevMixCount = mixCount;
+							long consumedCount = mixCount * changeRatio;
+							long stepGold = mixCount * MonoSingleton<DataManager>.Instance.SumMixGold(plusMixData.changeGold);
+							finalPlusCount = mixCount;
+							totalMixGold += stepGold;
 							// A step that yields zero mixes, or whose own cost or running cost
 							// exceeds the player's gold, stops the plan and hides the batch-mix
 							// offer.
-							if (num19 <= 0)
+							if (mixCount <= 0)
 							{
-								flag3 = false;
+								canBatchMix = false;
 								break;
 							}
-							if (BigInteger.Parse(mUserData.userGold) < value2)
+							if (BigInteger.Parse(mUserData.userGold) < stepGold)
 							{
-								flag3 = false;
+								canBatchMix = false;
 								break;
 							}
-							if (BigInteger.Parse(mUserData.userGold) < bigInteger)
+							if (BigInteger.Parse(mUserData.userGold) < totalMixGold)
 							{
-								flag3 = false;
+								canBatchMix = false;
 								break;
 							}
-							Hashtable hashtable4 = new Hashtable();
-							hashtable4.Add("minusMineralNo", mixMineralData4.no);
-							hashtable4.Add("minusMineralType", mixMineralData4.type);
-							hashtable4.Add("minusMineralCount", num20);
-							hashtable4.Add("plusMineralNo", mixMineralData5.no);
-							hashtable4.Add("plusMineralType", mixMineralData5.type);
-							hashtable4.Add("plusMineralCount", num19);
-							hashtable4.Add("sumGold", value2);
-							ugradeBatchMixTableList.Add(hashtable4);
+							Hashtable mixStep = new Hashtable();
+							mixStep.Add("minusMineralNo", minusMixData.no);
+							mixStep.Add("minusMineralType", minusMixData.type);
+							mixStep.Add("minusMineralCount", consumedCount);
+							mixStep.Add("plusMineralNo", plusMixData.no);
+							mixStep.Add("plusMineralType", plusMixData.type);
+							mixStep.Add("plusMineralCount", mixCount);
+							mixStep.Add("sumGold", stepGold);
+							ugradeBatchMixTableList.Add(mixStep);
 						}
 					}
 					// A plan that costs nothing means no mix step was added, so no batch-mix offer
 					// is shown.
-					if (bigInteger <= 0)
+					if (totalMixGold <= 0)
 					{
-						flag3 = false;
+						canBatchMix = false;
 					}
-					if (flag3)
+					if (canBatchMix)
 					{
 						mInfoGroup.transform.FindChild("item").FindChild("mixPriceGroup").FindChild("icon").FindChild("img")
 							.GetComponent<UISprite>()
-							.spriteName = $"item_2_{spaceBaseData2.material}";
+							.spriteName = $"item_2_{nextSpaceBaseData.material}";
 						mInfoGroup.transform.FindChild("item").FindChild("mixPriceGroup").FindChild("info_Label").GetComponent<UILabel>().text =
-							string.Format(Localization.Get("INGAME_SCRIPT_82"), Localization.Get(MonoSingleton<DataManager>.Instance.FindMineralData(spaceBaseData2.material).name), num7);
+							string.Format(Localization.Get("INGAME_SCRIPT_82"), Localization.Get(MonoSingleton<DataManager>.Instance.FindMineralData(nextSpaceBaseData.material).name), finalPlusCount);
 						mInfoGroup.transform.FindChild("item").FindChild("mixPriceGroup").FindChild("upgrade_price_mix").FindChild("price")
 							.FindChild("Label")
 							.GetComponent<UILabel>()
-							.text = NumberSymbolic.parseNumberSymbol(bigInteger.ToString());
+							.text = NumberSymbolic.parseNumberSymbol(totalMixGold.ToString());
 						mInfoGroup.transform.FindChild("item").FindChild("mixPriceGroup").gameObject.SetActive(true);
 					}
 					else
@@ -1054,7 +1051,7 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		{
 			mInfoGroup.transform.FindChild("item").gameObject.SetActive(false);
 		}
-		mInfoGroup.transform.FindChild("info").FindChild("next_info_Label").GetComponent<UILabel>().text = empty;
+		mInfoGroup.transform.FindChild("info").FindChild("next_info_Label").GetComponent<UILabel>().text = nextInfoText;
 	}
 
 	/// <summary>
@@ -1079,24 +1076,24 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 	{
 		mMixMineralNo = mineralNo;
 		MixMineralData mixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo);
-		MixMineralData mixMineralData2 = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo + 1);
+		MixMineralData nextMixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo + 1);
 		UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, mixMineralData.no, mixMineralData.type);
-		if (userCropMineralData == null || userCropMineralData.count < mixMineralData2.changeRatio)
+		if (userCropMineralData == null || userCropMineralData.count < nextMixMineralData.changeRatio)
 		{
 			MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 		}
-		else if (BigInteger.Parse(mUserData.userGold) < MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData2.changeGold))
+		else if (BigInteger.Parse(mUserData.userGold) < MonoSingleton<DataManager>.Instance.SumMixGold(nextMixMineralData.changeGold))
 		{
 			MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 		}
 		else
 		{
-			MonoSingleton<DataManager>.Instance.SetUserGold(-MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData2.changeGold));
+			MonoSingleton<DataManager>.Instance.SetUserGold(-MonoSingleton<DataManager>.Instance.SumMixGold(nextMixMineralData.changeGold));
 			// The cost is the base changeRatio minus the mixing skill, but only for targets 12–15.
 			// The affordability check above uses the unreduced ratio, so it is the stricter of the
 			// two.
-			int count = mixMineralData2.changeRatio;
-			switch (mixMineralData2.no)
+			int count = nextMixMineralData.changeRatio;
+			switch (nextMixMineralData.no)
 			{
 			case 12:
 				count -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
@@ -1112,13 +1109,13 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 				break;
 			}
 			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, mixMineralData.no, mixMineralData.type, -count);
-			if (mixMineralData2.type == 1)
+			if (nextMixMineralData.type == 1)
 			{
-				MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, mixMineralData2.no, mixMineralData2.type, 1);
+				MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, nextMixMineralData.no, nextMixMineralData.type, 1);
 			}
 			else
 			{
-				MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, 1, mixMineralData2.type, 1);
+				MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, 1, nextMixMineralData.type, 1);
 			}
 			// Remembers the row so that a later "all_mix" can hide its button. RefreshListItem
 			// shows that button again when mMixMineralNo matches.
@@ -1141,56 +1138,55 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 	private void AllMixMineral(int mineralNo)
 	{
 		MixMineralData mixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo);
-		MixMineralData mixMineralData2 = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo + 1);
-		int num = mixMineralData2.changeRatio;
-		switch (mixMineralData2.no)
+		MixMineralData nextMixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(mineralNo + 1);
+		int changeRatio = nextMixMineralData.changeRatio;
+		switch (nextMixMineralData.no)
 		{
 		case 12:
-			num -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
+			changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 14);
 			break;
 		case 13:
-			num -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
+			changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 15);
 			break;
 		case 14:
-			num -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
+			changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 16);
 			break;
 		case 15:
-			num -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
+			changeRatio -= (int)MonoSingleton<DataManager>.Instance.FindSkillValue(2, 17);
 			break;
 		}
 		UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(2, mixMineralData.no, mixMineralData.type);
-		// Also rejects a missing stack or a stack smaller than one batch, so num3 is always at
+		// Also rejects a missing stack or a stack smaller than one batch, so mixCount is always at
 		// least 1 after this check.
-		if (userCropMineralData == null || userCropMineralData.count < num)
+		if (userCropMineralData == null || userCropMineralData.count < changeRatio)
 		{
 			MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 			return;
 		}
 		// Mixes as many whole batches as the stock allows. For example, 50 units at a ratio of 4
 		// give 12 outputs, use 48 and charge 12 times the unit mix gold.
-		double num2 = (double)userCropMineralData.count / (double)num;
-		int num3 = (int)Math.Truncate(num2);
-		int num4 = num3 * num;
-		long num5 = num3 * MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData2.changeGold);
-		if (BigInteger.Parse(mUserData.userGold) < num5)
+		int mixCount = (int)Math.Truncate((double)userCropMineralData.count / (double)changeRatio);
+		int consumedCount = mixCount * changeRatio;
+		long mixGold = mixCount * MonoSingleton<DataManager>.Instance.SumMixGold(nextMixMineralData.changeGold);
+		if (BigInteger.Parse(mUserData.userGold) < mixGold)
 		{
 			MonoSingleton<StartMain>.Instance.PlayEffect("buy_fail");
 			return;
 		}
-		MonoSingleton<DataManager>.Instance.SetUserGold(-num5);
-		MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, mixMineralData.no, mixMineralData.type, -num4);
-		if (mixMineralData2.type == 1)
+		MonoSingleton<DataManager>.Instance.SetUserGold(-mixGold);
+		MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, mixMineralData.no, mixMineralData.type, -consumedCount);
+		if (nextMixMineralData.type == 1)
 		{
-			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, mixMineralData2.no, mixMineralData2.type, num3);
+			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, nextMixMineralData.no, nextMixMineralData.type, mixCount);
 		}
 		else
 		{
-			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, 1, mixMineralData2.type, num3);
+			MonoSingleton<DataManager>.Instance.SetUserCropMineralData(2, 1, nextMixMineralData.type, mixCount);
 		}
 		if (mAllMixBtnMap.ContainsKey(mineralNo))
 		{
-			GameObject gameObject = mAllMixBtnMap[mineralNo] as GameObject;
-			gameObject.transform.FindChild("all_mix").gameObject.SetActive(false);
+			GameObject listItem = mAllMixBtnMap[mineralNo] as GameObject;
+			listItem.transform.FindChild("all_mix").gameObject.SetActive(false);
 			mAllMixBtnMap.Remove(mineralNo);
 		}
 		if (InGame_Event.isInGameEvent)
@@ -1205,61 +1201,61 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		// Keys here have no zero padding, unlike the "mineral_{type}_{0N}" names built in
 		// BindUserData, so they match only for numbers 10 and up.
 		string key = $"mineral_{itemType}_{itemNo}";
-		string key2 = $"mineral_{itemType}_{itemNo + 1}";
+		string nextKey = $"mineral_{itemType}_{itemNo + 1}";
 		if (mMineralDic.ContainsKey(key))
 		{
 			GameObject listItem = mMineralDic[key];
 			BindMixMachineData(listItem, itemNo);
 		}
-		if (mMineralDic.ContainsKey(key2))
+		if (mMineralDic.ContainsKey(nextKey))
 		{
-			GameObject obj = mMineralDic[key2];
+			GameObject nextListItem = mMineralDic[nextKey];
 			if (itemType == 1)
 			{
-				BindMixMachineData(obj, itemNo);
+				BindMixMachineData(nextListItem, itemNo);
 			}
 			else if (itemType == 2)
 			{
-				ObjectData(obj, 2, itemNo, itemType);
+				ObjectData(nextListItem, 2, itemNo, itemType);
 			}
 		}
 	}
 
 	private GameObject CreateItemObject(GameObject parentObject, string keyStr)
 	{
-		GameObject gameObject = null;
+		GameObject itemObject = null;
 		if (!mItemDic.ContainsKey(keyStr))
 		{
-			gameObject = new GameObject("item");
-			gameObject.name = "item";
-			gameObject.transform.parent = parentObject.transform;
-			gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			UIGrid uIGrid = gameObject.AddComponent<UIGrid>();
-			uIGrid.arrangement = UIGrid.Arrangement.Vertical;
-			uIGrid.cellWidth = 690f;
-			uIGrid.cellHeight = 135f;
-			uIGrid.sorting = UIGrid.Sorting.Alphabetic;
-			uIGrid.pivot = UIWidget.Pivot.Top;
-			mItemDic.Add(keyStr, gameObject);
+			itemObject = new GameObject("item");
+			itemObject.name = "item";
+			itemObject.transform.parent = parentObject.transform;
+			itemObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+			itemObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			UIGrid grid = itemObject.AddComponent<UIGrid>();
+			grid.arrangement = UIGrid.Arrangement.Vertical;
+			grid.cellWidth = 690f;
+			grid.cellHeight = 135f;
+			grid.sorting = UIGrid.Sorting.Alphabetic;
+			grid.pivot = UIWidget.Pivot.Top;
+			mItemDic.Add(keyStr, itemObject);
 		}
 		else
 		{
-			gameObject = mItemDic[keyStr];
+			itemObject = mItemDic[keyStr];
 		}
-		return gameObject;
+		return itemObject;
 	}
 
 	public void ViewUserCropData()
 	{
-		GameObject g = CreateItemObject(mCropListPanel, "crop");
-		BindUserData(g, "crop");
+		GameObject itemObject = CreateItemObject(mCropListPanel, "crop");
+		BindUserData(itemObject, "crop");
 	}
 
 	public void ViewUserMineralData(bool allMixFlag = false)
 	{
-		GameObject g = CreateItemObject(mMineralListPanel, "mineral");
-		BindUserData(g, "mineral", allMixFlag);
+		GameObject itemObject = CreateItemObject(mMineralListPanel, "mineral");
+		BindUserData(itemObject, "mineral", allMixFlag);
 	}
 
 	public IEnumerator RefreshListItem(int dataType, int itemNo, int itemType)
@@ -1291,26 +1287,26 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		{
 			if (mCropDic.ContainsKey(objectName))
 			{
-				GameObject listItem2 = mCropDic[objectName];
-				ObjectData(listItem2, dataType, itemNo, itemType);
+				GameObject listItem = mCropDic[objectName];
+				ObjectData(listItem, dataType, itemNo, itemType);
 			}
 		}
 		else if (dataType == 2 && mMineralDic.ContainsKey(objectName))
 		{
 			if (itemType == 1)
 			{
-				GameObject gameObject = mMineralDic[objectName];
+				GameObject listItem = mMineralDic[objectName];
 				if (mMixMineralNo == itemNo)
 				{
 					mMixMineralNo = 0;
-					gameObject.transform.FindChild("all_mix").gameObject.SetActive(true);
+					listItem.transform.FindChild("all_mix").gameObject.SetActive(true);
 				}
-				BindMixMachineData(gameObject, itemNo);
+				BindMixMachineData(listItem, itemNo);
 			}
 			else if (itemType == 2)
 			{
-				GameObject listItem3 = mMineralDic[objectName];
-				ObjectData(listItem3, dataType, itemNo, itemType);
+				GameObject listItem = mMineralDic[objectName];
+				ObjectData(listItem, dataType, itemNo, itemType);
 			}
 		}
 		ViewTotalCount();
@@ -1319,91 +1315,91 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 	public void BindUserData(GameObject parentObj, string filename, bool allMixFlag = false)
 	{
 		// A filename other than "crop" or "mineral" leaves the list as null.
-		List<Hashtable> list = null;
-		int num = 1;
+		List<Hashtable> itemList = null;
+		int dataType = 1;
 		if ("crop".Equals(filename))
 		{
-			num = 1;
-			list = MonoSingleton<DataManager>.Instance.mTotalCropList;
+			dataType = 1;
+			itemList = MonoSingleton<DataManager>.Instance.mTotalCropList;
 		}
 		else if ("mineral".Equals(filename))
 		{
-			num = 2;
-			list = MonoSingleton<DataManager>.Instance.mTotalMineralList;
+			dataType = 2;
+			itemList = MonoSingleton<DataManager>.Instance.mTotalMineralList;
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < itemList.Count; i++)
 		{
-			Hashtable hashtable = list[i];
-			int num2 = (int)hashtable["no"];
-			int num3 = (int)hashtable["type"];
-			if (!CheckCropMineralHarvest(num, num2, num3))
+			Hashtable itemInfo = itemList[i];
+			int itemNo = (int)itemInfo["no"];
+			int itemType = (int)itemInfo["type"];
+			if (!CheckCropMineralHarvest(dataType, itemNo, itemType))
 			{
 				continue;
 			}
-			string empty = string.Empty;
-			if (num2 < 10)
+			string strItemNo = string.Empty;
+			if (itemNo < 10)
 			{
-				empty = $"0{num2}";
+				strItemNo = $"0{itemNo}";
 			}
 			else
 			{
-				empty = num2.ToString();
+				strItemNo = itemNo.ToString();
 			}
-			string text = $"{filename}_{num3}_{empty}";
-			GameObject gameObject = null;
-			if (num == 1)
+			string objectName = $"{filename}_{itemType}_{strItemNo}";
+			GameObject listItem = null;
+			if (dataType == 1)
 			{
-				if (!mCropDic.ContainsKey(text))
+				if (!mCropDic.ContainsKey(objectName))
 				{
-					gameObject = UnityEngine.Object.Instantiate(mCropMineralObject);
-					gameObject.name = text;
-					gameObject.transform.parent = parentObj.transform;
-					gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-					gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-					mCropDic.Add(text, gameObject);
+					listItem = UnityEngine.Object.Instantiate(mCropMineralObject);
+					listItem.name = objectName;
+					listItem.transform.parent = parentObj.transform;
+					listItem.transform.localPosition = new Vector3(0f, 0f, 0f);
+					listItem.transform.localScale = new Vector3(1f, 1f, 1f);
+					mCropDic.Add(objectName, listItem);
 				}
 				else
 				{
-					gameObject = mCropDic[text];
+					listItem = mCropDic[objectName];
 				}
-				ObjectData(gameObject, num, num2, num3);
+				ObjectData(listItem, dataType, itemNo, itemType);
 			}
 			else
 			{
-				if (num != 2)
+				if (dataType != 2)
 				{
 					continue;
 				}
-				if (!mMineralDic.ContainsKey(text))
+				if (!mMineralDic.ContainsKey(objectName))
 				{
-					if (num3 == 1)
+					if (itemType == 1)
 					{
 						// The first 14 list entries use one prefab and later entries use the
 						// alternate one. The choice depends on the list index, not on the mineral
 						// number.
-						gameObject = ((i < 14) ? UnityEngine.Object.Instantiate(mExplorerMineralObject) : UnityEngine.Object.Instantiate(mExplorerMineralObject15));
+						listItem = ((i < 14) ? UnityEngine.Object.Instantiate(mExplorerMineralObject) : UnityEngine.Object.Instantiate(mExplorerMineralObject15));
 					}
-					else if (num3 == 2)
+					else if (itemType == 2)
 					{
-						gameObject = UnityEngine.Object.Instantiate(mCropMineralObject);
+						listItem = UnityEngine.Object.Instantiate(mCropMineralObject);
 					}
-					gameObject.name = text;
-					gameObject.transform.parent = parentObj.transform;
-					gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-					gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-					mMineralDic.Add(text, gameObject);
+					listItem.name = objectName;
+					listItem.transform.parent = parentObj.transform;
+					listItem.transform.localPosition = new Vector3(0f, 0f, 0f);
+					listItem.transform.localScale = new Vector3(1f, 1f, 1f);
+					mMineralDic.Add(objectName, listItem);
 				}
 				else
 				{
-					gameObject = mMineralDic[text];
+					listItem = mMineralDic[objectName];
 				}
-				if (num3 == 1)
+				if (itemType == 1)
 				{
-					BindMixMachineData(gameObject, num2);
+					BindMixMachineData(listItem, itemNo);
 				}
-				else if (num3 == 2)
+				else if (itemType == 2)
 				{
-					ObjectData(gameObject, num, num2, num3);
+					ObjectData(listItem, dataType, itemNo, itemType);
 				}
 			}
 		}
@@ -1415,91 +1411,91 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 
 	private void ObjectData(GameObject listItem, int dataType, int itemNo, int itemType)
 	{
-		string empty = string.Empty;
-		string text = string.Empty;
-		long num = 0L;
+		string itemName = string.Empty;
+		string iconPrefix = string.Empty;
+		long standardSellPrice = 0L;
 		UserCropMineralData userCropMineralData = MonoSingleton<DataManager>.Instance.FindUserCropMineralData(dataType, itemNo, itemType);
-		int num2 = 0;
+		int itemCount = 0;
 		if (userCropMineralData != null)
 		{
-			num2 = userCropMineralData.count;
+			itemCount = userCropMineralData.count;
 		}
 		if (itemType == 1)
 		{
-			text = "item";
+			iconPrefix = "item";
 			if (dataType == 1)
 			{
 				CropData cropData = MonoSingleton<DataManager>.Instance.FindCropData(itemNo);
-				empty = Localization.Get(cropData.name);
-				num = cropData.price;
+				itemName = Localization.Get(cropData.name);
+				standardSellPrice = cropData.price;
 			}
 			else if (dataType == 2)
 			{
 				MineralData mineralData = MonoSingleton<DataManager>.Instance.FindMineralData(itemNo);
-				empty = Localization.Get(mineralData.name);
-				num = mineralData.sellGold;
+				itemName = Localization.Get(mineralData.name);
+				standardSellPrice = mineralData.sellGold;
 			}
 		}
 		else if (itemType == 2)
 		{
-			text = "special_item";
+			iconPrefix = "special_item";
 			RareCropMineralData rareCropMineralData = MonoSingleton<DataManager>.Instance.FindRareCropMineralData(dataType, itemNo);
-			empty = Localization.Get(rareCropMineralData.name);
-			num = rareCropMineralData.price;
+			itemName = Localization.Get(rareCropMineralData.name);
+			standardSellPrice = rareCropMineralData.price;
 		}
 		listItem.transform.FindChild("icon").FindChild("img").GetComponent<UISprite>().spriteName =
-			$"{text}_{dataType}_{itemNo}";
-		listItem.transform.FindChild("name_Label").GetComponent<UILabel>().text = empty;
-		listItem.transform.FindChild("count_Label").GetComponent<UILabel>().text = $"{num2} {Localization.Get("INGAME_SCRIPT_68")}";
+			$"{iconPrefix}_{dataType}_{itemNo}";
+		listItem.transform.FindChild("name_Label").GetComponent<UILabel>().text = itemName;
+		listItem.transform.FindChild("count_Label").GetComponent<UILabel>().text = $"{itemCount} {Localization.Get("INGAME_SCRIPT_68")}";
 		listItem.transform.FindChild("sell").GetComponent<ClickEventReceiver>().Reciver = base.gameObject;
 		listItem.transform.FindChild("all_sell").GetComponent<ClickEventReceiver>().Reciver = base.gameObject;
 		// The displayed unit price is scaled by the current sell percentage. It is marked ▲ when
 		// it is at or above the base price and ▼ when it is below, with the base price shown in
 		// brackets.
-		long num3 = (long)Math.Round((double)num * InGame_Event.mSellItemPercent, 0);
-		string text2 = string.Empty;
-		if (num3 >= num)
+		long sellPrice = (long)Math.Round((double)standardSellPrice * InGame_Event.mSellItemPercent, 0);
+		string priceText = string.Empty;
+		if (sellPrice >= standardSellPrice)
 		{
-			text2 = $"[d64c50ff]▲ {NumberSymbolic.parseNumberSymbol(num3.ToString())}[-]\n[5c819bff]({Localization.Get("INGAME_SCRIPT_71")} {NumberSymbolic.parseNumberSymbol(num.ToString())})[-]";
+			priceText = $"[d64c50ff]▲ {NumberSymbolic.parseNumberSymbol(sellPrice.ToString())}[-]\n[5c819bff]({Localization.Get("INGAME_SCRIPT_71")} {NumberSymbolic.parseNumberSymbol(standardSellPrice.ToString())})[-]";
 		}
-		else if (num3 < num)
+		else if (sellPrice < standardSellPrice)
 		{
-			text2 = $"[54aee8ff]▼ {NumberSymbolic.parseNumberSymbol(num3.ToString())}[-]\n[5c819bff]({Localization.Get("INGAME_SCRIPT_71")} {NumberSymbolic.parseNumberSymbol(num.ToString())})[-]";
+			priceText = $"[54aee8ff]▼ {NumberSymbolic.parseNumberSymbol(sellPrice.ToString())}[-]\n[5c819bff]({Localization.Get("INGAME_SCRIPT_71")} {NumberSymbolic.parseNumberSymbol(standardSellPrice.ToString())})[-]";
 		}
-		listItem.transform.FindChild("Label").GetComponent<UILabel>().text = text2;
-		long num4 = 0L;
+		listItem.transform.FindChild("Label").GetComponent<UILabel>().text = priceText;
+		long totalPrice = 0L;
 		if (dataType == 1)
 		{
-			num4 = CropSellPriceSum(num) * num2;
+			totalPrice = CropSellPriceSum(standardSellPrice) * itemCount;
 			listItem.transform.FindChild("all_sell").gameObject.SetActive(true);
 		}
 		else if (dataType == 2)
 		{
-			num4 = MineralSellPriceSum(num) * num2;
+			totalPrice = MineralSellPriceSum(standardSellPrice) * itemCount;
 			// Mineral rows have no "all_sell" button, so "sell" takes its place.
 			listItem.transform.FindChild("sell").transform.localPosition = listItem.transform.FindChild("all_sell").transform.localPosition;
 			listItem.transform.FindChild("all_sell").gameObject.SetActive(false);
 		}
-		string text3 = string.Empty;
+		string totalPriceText = string.Empty;
 		if (itemType == 1)
 		{
 			listItem.transform.FindChild("price").FindChild("gold").gameObject.SetActive(true);
 			listItem.transform.FindChild("price").FindChild("cash").gameObject.SetActive(false);
-			text3 = $"[FFFE8AFF]{NumberSymbolic.parseNumberSymbol(num4.ToString())}[-]";
+			totalPriceText = $"[FFFE8AFF]{NumberSymbolic.parseNumberSymbol(totalPrice.ToString())}[-]";
 		}
 		else if (itemType == 2)
 		{
 			listItem.transform.FindChild("price").FindChild("gold").gameObject.SetActive(false);
 			listItem.transform.FindChild("price").FindChild("cash").gameObject.SetActive(true);
-			text3 = $"[5EB6E4FF]{NumberSymbolic.parseNumberSymbol(num4.ToString())}[-]";
+			totalPriceText = $"[5EB6E4FF]{NumberSymbolic.parseNumberSymbol(totalPrice.ToString())}[-]";
 		}
-		listItem.transform.FindChild("price").FindChild("Label").GetComponent<UILabel>().text = text3;
+		listItem.transform.FindChild("price").FindChild("Label").GetComponent<UILabel>().text = totalPriceText;
 	}
 
 	private void BindMixMachineData(GameObject listItem, int level)
 	{
 		MixMineralData mixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(level);
-		MixMineralData mixMineralData2 = MonoSingleton<DataManager>.Instance.FindMixMineralData(level + 1);
+		MixMineralData nextMixMineralData = MonoSingleton<DataManager>.Instance.FindMixMineralData(level + 1);
 		listItem.transform.FindChild("icon").FindChild("img").GetComponent<UISprite>().spriteName =
 			$"item_2_{mixMineralData.no}";
 		listItem.transform.FindChild("name_Label").GetComponent<UILabel>().text = Localization.Get(mixMineralData.name);
@@ -1512,15 +1508,15 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		{
 			listItem.transform.FindChild("count_Label").GetComponent<UILabel>().text = $"0{Localization.Get("INGAME_SCRIPT_68")}";
 		}
-		string empty = string.Empty;
-		if (mixMineralData2 != null)
+		string infoText = string.Empty;
+		if (nextMixMineralData != null)
 		{
-			empty = string.Format(Localization.Get("INGAME_SCRIPT_24"), Localization.Get(mixMineralData.name), mixMineralData2.changeRatio, MonoSingleton<DataManager>.Instance.SumMixGold(mixMineralData2.changeGold), Localization.Get(mixMineralData2.name));
+			infoText = string.Format(Localization.Get("INGAME_SCRIPT_24"), Localization.Get(mixMineralData.name), nextMixMineralData.changeRatio, MonoSingleton<DataManager>.Instance.SumMixGold(nextMixMineralData.changeGold), Localization.Get(nextMixMineralData.name));
 			listItem.transform.FindChild("mineral_sell").GetComponent<ClickEventReceiver>().Reciver = base.gameObject;
 			listItem.transform.FindChild("all_mix").GetComponent<ClickEventReceiver>().Reciver = base.gameObject;
 			listItem.transform.FindChild("mix").GetComponent<ClickEventReceiver>().Reciver = base.gameObject;
 		}
-		listItem.transform.FindChild("info_Label").GetComponent<UILabel>().text = empty;
+		listItem.transform.FindChild("info_Label").GetComponent<UILabel>().text = infoText;
 		listItem.GetComponent<Explore_AllMix_Checker>().CheckAllMixPirce();
 	}
 
@@ -1557,16 +1553,16 @@ public class SpaceBase_Event : EventManagerSingleTone<SpaceBase_Event>
 		// The sell percentage is applied and rounded first, and then the crop skill bonus is added
 		// as a fraction and truncated. For example, a base of 100 at 1.2 gives 120, and a bonus of
 		// 0.1 brings it to 132.
-		long num = (long)Math.Round((double)standardSellPrice * InGame_Event.mSellItemPercent, 0);
-		double value = (double)num + (double)num * MonoSingleton<DataManager>.Instance.FindSkillValue(1, 13);
+		long sellPrice = (long)Math.Round((double)standardSellPrice * InGame_Event.mSellItemPercent, 0);
+		double value = (double)sellPrice + (double)sellPrice * MonoSingleton<DataManager>.Instance.FindSkillValue(1, 13);
 		return (long)value;
 	}
 
 	public long MineralSellPriceSum(long standardSellPrice)
 	{
-		long num = (long)Math.Round((double)standardSellPrice * InGame_Event.mSellItemPercent, 0);
+		long sellPrice = (long)Math.Round((double)standardSellPrice * InGame_Event.mSellItemPercent, 0);
 		// This is the same as the crop formula, but it uses skill 13 from group 2.
-		double value = (double)num + (double)num * MonoSingleton<DataManager>.Instance.FindSkillValue(2, 13);
+		double value = (double)sellPrice + (double)sellPrice * MonoSingleton<DataManager>.Instance.FindSkillValue(2, 13);
 		return (long)value;
 	}
 }
