@@ -225,9 +225,9 @@ public class BasementExplore_Event : EventManager
         }
         else if (mPrevBlockNo > 0)
         {
-            // Reaching the bottom row switches to four-way movement for the rest of the run. Only
-            // ReStart resets the flag.
-            if (blockNo >= 26)
+            // Reaching the bottom row, by a step down from the row above, switches to four-way
+            // movement for the rest of the run. Only ReStart resets the flag.
+            if (blockNo >= 26 && blockNo == mPrevBlockNo + 5)
             {
                 mReverseFlag = true;
             }

@@ -695,8 +695,8 @@ public class BecomeParseServer : Singleton<BecomeParseServer>
 								{
 									object listObj = innerPropertyInfo.GetValue(obj, null);
 
-									// A non-string collection here must be a generic type, and its
-									// first type argument decides the branch.
+									// For a non-string collection, the element type of an array or
+									// the first type argument of a generic type decides the branch.
 									if (listObj is IEnumerable)
 									{
 										if (listObj.GetType() == typeof(string))
@@ -708,7 +708,7 @@ public class BecomeParseServer : Singleton<BecomeParseServer>
 												Debug.Log(string.Format("ClassName [ {0} ] Key [ {1} ] with value [ {2} ]", obj, innerPropertyInfo, listObj));
 											}
 										}
-										else if (listObj.GetType().GetGenericArguments()[0] == typeof(int))
+										else if ((listObj.GetType().GetElementType() ?? listObj.GetType().GetGenericArguments()[0]) == typeof(int))
 										{
 											dataDic.Add(innerPropertyInfo.Name, listObj);
 

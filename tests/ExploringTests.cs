@@ -357,7 +357,10 @@ public class ExploringTests
 		Assert.Equal(before.ticket - 1, User(run).Ticket);
 		Assert.Equal("5", Label(run, "scene_basement_explore/mStepCountLabel"));
 		before = Owned(run);
-		Dig(run, 1, 2, 3, 4, 5);
+		// 30 is no neighbour of 11: the tap opens nothing and lets no later step climb, so 7 above 12 stays shut.
+		Dig(run, 1, 6, 11, 30, 12, 7);
+		Assert.Equal("1", Label(run, "scene_basement_explore/mStepCountLabel"));
+		Dig(run, 13);
 		Assert.Equal(AfterReward(run, before), Owned(run));
 		run.Do($"click {Finish}cancel", "wait 3");
 		Assert.True((bool)run.Eval("InGame_Event.isInGameEvent"));
